@@ -1,7 +1,6 @@
 using GoogleMobileAds.Api;
 using System;
 using UnityEngine;
-using UnityEngine.Advertisements;
 
 public class AdMobController_BoostScreen : Singleton<AdMobController_BoostScreen>
 {

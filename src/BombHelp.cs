@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using LannoLin.Controllers;
-using UnityEngine.EventSystems;
 
 public class BombHelp : MonoBehaviour {
 	Transform block;

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using LannoLin.Controllers;
-using LannoLin.Networking;
 using UnityEngine;
 using UnityEngine.UI;
 

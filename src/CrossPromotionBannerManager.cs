@@ -1,5 +1,4 @@
 using LannoLin;
-using LannoLin.ScreenHandler;
 using System;
 using System.Collections.Generic;
 using System.IO;

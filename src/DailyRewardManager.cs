@@ -1,5 +1,4 @@
 using UnityEngine;
-using Solvotia.Services;
 using System;
 
 /// <summary>

@@ -7,9 +7,6 @@ using DG.Tweening;
 using Amazon;
 using Amazon.Runtime;
 using Amazon.CognitoIdentity;
-using Amazon.CognitoSync.SyncManager;
-using Amazon.CognitoIdentityProvider;
-using Amazon.CognitoIdentityProvider.Model;
 using Amazon.DynamoDBv2;
 using Amazon.DynamoDBv2.Model;
 using System.Collections.Generic;
@@ -19,7 +16,6 @@ using System.Linq;
 
 public partial class DataBaseManager : Singleton<DataBaseManager>
 {
-    public static bool allowTouch = true;
     
     #region Cognito Dynamo DB Implementation
 

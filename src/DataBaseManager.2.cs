@@ -8,7 +8,6 @@ using Amazon.DynamoDBv2.DataModel;
 using Facebook.Unity;
 using DG.Tweening;
 using UnityEngine.UI;
-using DG.Tweening.Core.Enums;
 using System.Collections;
 using Amazon.DynamoDBv2.Model;
 #endregion

@@ -1,16 +1,11 @@
 using Amazon;
 using Amazon.CognitoIdentity;
-using Amazon.CognitoIdentityProvider;
 using Amazon.DynamoDBv2;
 using Amazon.DynamoDBv2.DataModel;
 using Amazon.DynamoDBv2.DocumentModel;
 using Amazon.DynamoDBv2.Model;
-using Amazon.DynamoDBv2.Model.Internal.MarshallTransformations;
 using DG.Tweening;
 using Firebase.Analytics;
-using Newtonsoft.Json;
-using P31.ThreadSafe;
-using P31RestKit.Data;
 using System;
 using System.Collections.Generic;
 using System.Linq;

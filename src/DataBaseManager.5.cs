@@ -663,6 +663,6 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
         // order.
         lstserverLevelNo = lstserverLevelNo.GroupBy(f => f).Select(f => f.FirstOrDefault()).ToList();
 
-        UploadUserLevelDataHelper(lstserverLevelNo, lstLocalData);
+        UploadUserLevelDataHelper(lstserverLevelNo, lstLocalData, 0);
     }
 }

@@ -16,17 +16,12 @@ using Amazon.DynamoDBv2.DocumentModel;
 using Amazon.S3;
 using Amazon.S3.Model;
 using Amazon.Runtime;
-using UnityEngine.Networking;
 
 
 using Firebase;
 using Firebase.Analytics;
 
-using P31RestKit;
-using P31RestKit.Hooks;
 
-using LannoLin.Utils;
-using LannoLin.FruitBlast;
 using LannoLin.Controllers;
 
 public partial class DataBaseManager : Singleton<DataBaseManager>

@@ -249,7 +249,7 @@ public class EpisodeScreen : MonoBehaviour, INavigationController
         {
             SetAndEnableOfferButton();
         }
-        EpisodeScreenManager.instance.DisplayOfferPopup("EpisodeScreen", false);
+        EpisodeScreenManager.instance.DisplayOfferPopup("EpisodeScreen", false, false);
     }
 
     private void OfferController_OnOfferCountDownCompleted()

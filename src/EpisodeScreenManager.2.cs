@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using LannoLin;
 using LannoLin.Controllers;
-using LannoLin.Screens;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using DG.Tweening;
 using LannoLin.Controllers;
-using LannoLin.UI;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using GameAnalyticsSDK;
-using Solvotia.Utility;
 
 public class GameAnalyticsController : Singleton<GameAnalyticsController>
 {

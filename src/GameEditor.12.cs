@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using LannoLin.Controllers;
-using LannoLin.Extensions;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Game.Common;
 using LannoLin;
 using LannoLin.Controllers;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using DG.Tweening;
 using LannoLin;
 using LannoLin.Controllers;
-using LannoLin.Dynamo;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -80,7 +80,7 @@ public partial class GamePlay : MonoBehaviour
 				if (!isPowerName)
 				{
 					// Pieces whose name suffix is a power name skip the candy counter here.
-					UpdateCandyCounter(b);
+					UpdateCandyCounter(b, true);
 				}
 				
 				switch (int.Parse(b._Candy.tag))
@@ -844,10 +844,10 @@ public partial class GamePlay : MonoBehaviour
 					StartCoroutine(case47(b, candyToDestroy));
 					break;
 				case 50:
-					StartCoroutine(case50(b, candyToDestroy));
+					StartCoroutine(case50(b, candyToDestroy, false));
 					break;
 				case 48:
-					StartCoroutine(case48(b));
+					StartCoroutine(case48(b, false));
 					break;
 				case 55:
 					StartCoroutine(case55(b));

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
-using DG.Tweening.Core;
 using System.Linq;
 using DigitalRuby.ThunderAndLightning;
 using UnityEngine.UI;

@@ -6,7 +6,6 @@ using System.Linq;
 using System;
 using DG.Tweening;
 using LannoLin.Controllers;
-using Junk;
 using UnityEngine.Events;
 
 public partial class GamePlay : MonoBehaviour

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 using DG.Tweening;
-using DG.Tweening.Core.Easing;
-using DG.Tweening.Plugins.Options;
 using LannoLin;
 using LannoLin.Controllers;
 

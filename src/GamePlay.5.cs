@@ -680,7 +680,7 @@ public partial class GamePlay : MonoBehaviour {
 		}
 		else
 		{
-			StartCoroutine(afterMove());
+			StartCoroutine(afterMove(false));
 		}
 	}
 }

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
-using ParticleSpawner;
 using UnityEngine;
 using Random = UnityEngine.Random;
 
@@ -36,7 +35,7 @@ public partial class GamePlay : MonoBehaviour
 		if (fishThrowingDone) {
 			StartCoroutine (PlayClip (GamePlaySounds.instance.machineOffSplash, 0f));
 			foreach (var bubbleFish in bubbleFishObjList) {
-				var prtcl = ParticlePool.Spawn ("bubble_gen_splash");
+				var prtcl = ParticleSpawner.ParticlePool.Spawn ("bubble_gen_splash");
 				prtcl.position = new Vector3 (bubbleFish.transform.position.x, bubbleFish.transform.position.y, bubbleFish.transform.position.z - 5.5f);
 				StartCoroutine (stopGeneratingBubble (bubbleFish));
 			}

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using LannoLin.Common;
 using LannoLin.Controllers;
 using System.Collections;
 using System.Collections.Generic;

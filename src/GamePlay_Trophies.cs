@@ -1,5 +1,4 @@
 using DG.Tweening;
-using LannoLin.Common;
 using LannoLin.Controllers;
 using System;
 using System.Collections;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using SA.Common.Pattern;
 using System.Collections.Generic;
 using LannoLin;
 

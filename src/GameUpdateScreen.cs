@@ -1,5 +1,4 @@
 using LannoLin.Controllers;
-using LannoLin.Utils;
 using UnityEngine;
 using UnityEngine.UI;
 

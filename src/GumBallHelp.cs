@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using com.lannolin.candycrushsaga.matchthree;
+using LannoLin.Controllers;
 using DG.Tweening;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using LannoLin.Controllers;
-using LannoLin.Managers;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using System.Collections;
-using DarkTonic.MasterAudio;
 using DG.Tweening;
 using LannoLin;
 using LannoLin.Controllers;

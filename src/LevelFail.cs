@@ -1,4 +1,3 @@
-using BlackPearlGamesMini;
 using DG.Tweening;
 using LannoLin.Controllers;
 using System.Collections;

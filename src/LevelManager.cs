@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using LannoLin.Controllers;
-using LannoLin.Extensions.Progress;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -120,6 +120,6 @@ public partial class LevelReader : MonoBehaviour
 
     public enum LevelLoadFom
     {
-        Persistent, Runtime, Resource
+        Persistent, Runtime, Resource, Server
     }
 }

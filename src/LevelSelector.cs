@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using LannoLin.Controllers;
-using LannoLin.Extensions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

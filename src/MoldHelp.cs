@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using I2.Loc;
-using LannoLin.Board;
 using LannoLin.Controllers;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using UICanvas;
 using System;
 using System.Collections;
 public class PopsticleHelp : MonoBehaviour

@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using LannoLin;
 using LannoLin.Controllers;
-using LannoLin.UserProfile;
 using DG.Tweening;
 
 /// <summary>

@@ -5,14 +5,8 @@ using UnityEngine;
 using DG.Tweening;
 using TMPro;
 using UnityEngine.UI;
-using VoxelBusters.NativePlugins;
 using LannoLin;
-using LannoLin.Debugging;
-using LannoLin.Increments;
-using LannoLin.Analytics;
-using LannoLin.Helpers;
 using LannoLin.Controllers;
-using LannoLin.Utils;
 
 
 /// <summary>

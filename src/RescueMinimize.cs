@@ -3,8 +3,6 @@ using DG.Tweening;
 using TMPro;
 using UnityEngine.UI;
 using LannoLin.Controllers;
-using LannoLin.Ads;
-using LannoLin.Score;
 
 /// <summary>
 /// Shown over gameplay while a rescue offer is minimized; keeps the power panel and pause button

@@ -3,7 +3,6 @@ using Spine;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
-using Spine.Unity.Modules;
 
 /// <summary>
 /// Carries the cat and caramel mode flags; the animation handlers have no body.

@@ -3,11 +3,9 @@ using System.Collections;
 using LannoLin;
 using UnityEngine.UI;
 using System;
-using I2.Loc;
 using System.Collections.Generic;
 using UnityEngine.Events;
 using LannoLin.Controllers;
-using InGameBanner;
 
 /// <summary>
 /// First-level tutorial: dims the board, points at two pieces, then shows an OK tip that ends the

@@ -1,4 +1,3 @@
-using REBN.Scripts.Helpers;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;

@@ -90,7 +90,7 @@ public class StripeHelp : MonoBehaviour {
 
 		// In portrait the objective panel is pulled forward to z -650 so it shows above the dimmed
 		// board. Every teardown path resets it to z 0.
-		if (OrientationDetector.Instance.currentOrientation == OrientationDetector.ScreenOrientation.portrait) {
+		if (OrientationDetector.Instance.currentOrientation == ScreenOrientation.Portrait) {
 			Vector3 pos = GamePlayUI.instance.ObjectiveRoot.transform.parent.localPosition;
 			pos.z = -650f;
 			GamePlayUI.instance.ObjectiveRoot.transform.parent.localPosition = pos;
@@ -108,7 +108,7 @@ public class StripeHelp : MonoBehaviour {
 		GameObject HStripe = Instantiate (GamePlayUI.instance.HelpStripe);
 		HStripe.transform.SetParent (helpRoot.transform);
 		HStripe.transform.localScale = Vector3.one;
-		if(OrientationDetector.Instance.currentOrientation == OrientationDetector.ScreenOrientation.landScape)
+		if(OrientationDetector.Instance.currentOrientation == ScreenOrientation.Landscape)
 			HStripe.transform.localPosition = new Vector3(45,55,0);
 		else
 			HStripe.transform.localPosition = new Vector3 (0, 0, 0);
@@ -124,9 +124,9 @@ public class StripeHelp : MonoBehaviour {
 		BlackBgHelp.instance.PortraitTagPosition = new Vector2(36, -10);
 		BlackBgHelp.instance.LandScapeTagPosition = new Vector2(36, -10);
 
-		if(OrientationDetector.Instance.currentOrientation==OrientationDetector.ScreenOrientation.landScape)
+		if(OrientationDetector.Instance.currentOrientation==ScreenOrientation.Landscape)
 			helpDialog.transform.GetComponent<RectTransform>().anchoredPosition=BlackBgHelp.instance.LandScapePosition;
-		else if(OrientationDetector.Instance.currentOrientation==OrientationDetector.ScreenOrientation.portrait)
+		else if(OrientationDetector.Instance.currentOrientation==ScreenOrientation.Portrait)
 			helpDialog.transform.GetComponent<RectTransform>().anchoredPosition=BlackBgHelp.instance.PortraitPosition;
 		yield return new WaitForSeconds (0.2f);
 		// The arguments 1 and 3 are passed through unchanged. Step 2 passes 0 for the first one.
@@ -183,7 +183,7 @@ public class StripeHelp : MonoBehaviour {
 
 	IEnumerator Start2(){
 		Vector3 pos = new Vector3 ();
-		if (OrientationDetector.Instance.currentOrientation == OrientationDetector.ScreenOrientation.portrait) {
+		if (OrientationDetector.Instance.currentOrientation == ScreenOrientation.Portrait) {
 			pos = GamePlayUI.instance.ObjectiveRoot.transform.parent.localPosition;
 			pos.z = 0;
 			GamePlayUI.instance.ObjectiveRoot.transform.parent.localPosition = pos;
@@ -233,7 +233,7 @@ public class StripeHelp : MonoBehaviour {
 
 		GamePlayUI.instance.HelpMatchCandyCount.Clear();
 		GamePlayUI.instance.HelpMatchCandyCount.AddRange(blockViewlist);
-		if (OrientationDetector.Instance.currentOrientation == OrientationDetector.ScreenOrientation.portrait) {
+		if (OrientationDetector.Instance.currentOrientation == ScreenOrientation.Portrait) {
 			GamePlayUI.instance.ObjectiveRoot.transform.parent.GetComponent<Canvas>().overrideSorting = true;
 			pos = GamePlayUI.instance.ObjectiveRoot.transform.parent.localPosition;
 			pos.z = -650f;
@@ -258,9 +258,9 @@ public class StripeHelp : MonoBehaviour {
 
 		BlackBgHelp.instance.PortraitPosition = new Vector2(125, 200);
 		BlackBgHelp.instance.LandScapePosition = new Vector2(125, 200);
-		if(OrientationDetector.Instance.currentOrientation==OrientationDetector.ScreenOrientation.landScape)
+		if(OrientationDetector.Instance.currentOrientation==ScreenOrientation.Landscape)
 			helpDialog.transform.GetComponent<RectTransform>().anchoredPosition=BlackBgHelp.instance.LandScapePosition;
-		else if(OrientationDetector.Instance.currentOrientation==OrientationDetector.ScreenOrientation.portrait)
+		else if(OrientationDetector.Instance.currentOrientation==ScreenOrientation.Portrait)
 			helpDialog.transform.GetComponent<RectTransform>().anchoredPosition=BlackBgHelp.instance.PortraitPosition;
 		yield return new WaitForSeconds (0.2f);
 		StartCoroutine( BlackBgHelp.instance.StartHandAnimation(blockViewlist, 0, 3));
@@ -282,7 +282,7 @@ public class StripeHelp : MonoBehaviour {
 	/// </summary>
 	IEnumerator Start3(){
 		Vector3 pos = new Vector3 ();
-		if (OrientationDetector.Instance.currentOrientation == OrientationDetector.ScreenOrientation.portrait) {
+		if (OrientationDetector.Instance.currentOrientation == ScreenOrientation.Portrait) {
 			pos = GamePlayUI.instance.ObjectiveRoot.transform.parent.localPosition;
 			pos.z = 0;
 			GamePlayUI.instance.ObjectiveRoot.transform.parent.localPosition = pos;
@@ -315,7 +315,7 @@ public class StripeHelp : MonoBehaviour {
 		List<BlockManager> blockViewlist = new List<BlockManager> ();
 		BlackBgHelp.instance.BlackBgBlock (blockViewlist);
 
-		if (OrientationDetector.Instance.currentOrientation == OrientationDetector.ScreenOrientation.portrait) {
+		if (OrientationDetector.Instance.currentOrientation == ScreenOrientation.Portrait) {
 			GamePlayUI.instance.ObjectiveRoot.transform.parent.GetComponent<Canvas> ().overrideSorting = true;
 			pos = GamePlayUI.instance.ObjectiveRoot.transform.parent.localPosition;
 			pos.z = -650f;
@@ -343,9 +343,9 @@ public class StripeHelp : MonoBehaviour {
 		helpDialog.GetComponent<Animator> ().SetTrigger ("StartAnimation");
 		BlackBgHelp.instance.PortraitPosition = new Vector2(125, 0);
 		BlackBgHelp.instance.LandScapePosition = new Vector2(125, 0);
-		if(OrientationDetector.Instance.currentOrientation==OrientationDetector.ScreenOrientation.landScape)
+		if(OrientationDetector.Instance.currentOrientation==ScreenOrientation.Landscape)
 			helpDialog.transform.GetComponent<RectTransform>().anchoredPosition=BlackBgHelp.instance.LandScapePosition;
-		else if(OrientationDetector.Instance.currentOrientation==OrientationDetector.ScreenOrientation.portrait)
+		else if(OrientationDetector.Instance.currentOrientation==ScreenOrientation.Portrait)
 			helpDialog.transform.GetComponent<RectTransform>().anchoredPosition=BlackBgHelp.instance.PortraitPosition;
 		GenerateOKBtn ();
 
@@ -365,7 +365,7 @@ public class StripeHelp : MonoBehaviour {
 	IEnumerator PopupStripeHelpCoroutine(){
 		GamePlayUI.instance.HelpMatchCandyCount.Clear();
 		BlackBgHelp.instance.BlackBgBlockDisable ();
-		if (OrientationDetector.Instance.currentOrientation == OrientationDetector.ScreenOrientation.portrait) {
+		if (OrientationDetector.Instance.currentOrientation == ScreenOrientation.Portrait) {
 			Vector3 pos = GamePlayUI.instance.ObjectiveRoot.transform.parent.localPosition;
 			pos.z = 0;
 			GamePlayUI.instance.ObjectiveRoot.transform.parent.localPosition = pos;
@@ -424,7 +424,7 @@ public class StripeHelp : MonoBehaviour {
 	/// </summary>
 	void OnDisable()
 	{
-		if (OrientationDetector.Instance.currentOrientation == OrientationDetector.ScreenOrientation.portrait) {
+		if (OrientationDetector.Instance.currentOrientation == ScreenOrientation.Portrait) {
 			Vector3 pos = GamePlayUI.instance.ObjectiveRoot.transform.parent.localPosition;
 			pos.z = 0;
 			GamePlayUI.instance.ObjectiveRoot.transform.parent.localPosition = pos;
@@ -453,9 +453,9 @@ public class StripeHelp : MonoBehaviour {
 
 		btnSkip.instance.PortraitSkipBtnPosition = new Vector3 (-50f, -160, -210f);
 		btnSkip.instance.LandScapeSkipBtnPosition = new Vector3 (-50f, -160, -210f);
-		if(OrientationDetector.Instance.currentOrientation==OrientationDetector.ScreenOrientation.landScape)
+		if(OrientationDetector.Instance.currentOrientation==ScreenOrientation.Landscape)
 			okBtn.transform.GetComponent<RectTransform>().anchoredPosition3D=btnSkip.instance.LandScapeSkipBtnPosition;
-		else if(OrientationDetector.Instance.currentOrientation==OrientationDetector.ScreenOrientation.portrait)
+		else if(OrientationDetector.Instance.currentOrientation==ScreenOrientation.Portrait)
 			okBtn.transform.GetComponent<RectTransform>().anchoredPosition3D=btnSkip.instance.PortraitSkipBtnPosition;
 		GameObject gmOKText = okBtn.transform.Find ("btnTxt").gameObject;
 		helpokText = null;

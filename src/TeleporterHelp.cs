@@ -5,9 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using LannoLin;
 using LannoLin.Controllers;
-using LannoLin.Fonts;
 using DG.Tweening;
-using LannoLin.Controls;
 
 public class TeleporterHelp : MonoBehaviour
 {

@@ -8,7 +8,6 @@ using Facebook.MiniJSON;
 
 public partial class UserProfile : MonoBehaviour
 {
-    public enum XmlToSave { UserXml, LevelXml, UserAndLevelXml, AllXml };
 
     #region Update Retry count
     /// <summary>

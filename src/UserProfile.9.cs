@@ -1,5 +1,4 @@
 using LannoLin.Controllers;
-using LannoLin.TSB;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -65,17 +65,6 @@ public partial class UserProfile : MonoBehaviour
 	[HideInInspector] public string PayingUserType = "Normal";
 	[HideInInspector] public string OtherInstalledGames = "NA";
     public List<Int32> HardLevelDataFromList=new List<int>();
-    public enum UserType
-    {
-        NotDefined = 0,
-        InstalledPlayer,
-        NotPlayer,
-        CuriousPlayer,
-        StuckPlayer,
-        ActivePlayer,
-        AmbitiousPlayer,
-        DedicatedPlayer
-    }
     public UserType currentUserType = UserType.NotDefined;
     #endregion
   

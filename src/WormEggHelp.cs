@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
-using LannoLin.GameSparks;
 using LannoLin.Controllers;
 using LannoLin;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using System.Collections;
-using UnityEngine.SocialPlatforms;
 
 namespace LannoLin.Controllers
 {
