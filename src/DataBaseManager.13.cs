@@ -11,7 +11,6 @@ using Amazon.DynamoDBv2;
 using Amazon.DynamoDBv2.Model;
 using Facebook.MiniJSON;
 using UnityEngine;
-using AWSConfigs = Amazon.AWSConfigs;
 using Amazon.DynamoDBv2.DataModel;
 using Amazon.S3;
 using Amazon.S3.Model;

@@ -431,7 +431,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 
     #region Common Sync
 
-    public void EnableCommonSync(bool ShouldCallDisableLoading, float delay = 0f)
+    public void EnableCommonSync(bool ShouldCallDisableLoading = false, float delay = 0f)
     {
         // Any pending delayed hide is cancelled first so an older delay cannot close the overlay
         // that this call opens.

@@ -12,6 +12,16 @@ public class FrequencyManager : Singleton<FrequencyManager>
     bool isFacebookAppLunch;
     bool isInviteDialog;
 
+    private void OnEnable()
+    {
+        MainScene.OnMainMenuInitiazed += MainScene_OnMainMenuInitiazed;
+    }
+
+    private void OnDisable()
+    {
+        MainScene.OnMainMenuInitiazed -= MainScene_OnMainMenuInitiazed;
+    }
+
     private void MainScene_OnMainMenuInitiazed()
     {
         if (!GamePlayUI.withCreator)

@@ -815,7 +815,7 @@ public class RescueScreenNew : MonoBehaviour
 		GamePlayUI.instance.doShowTournamentRescue = true;
 		GameProcess.instance.isRescueUsed = true;
 		GameProcess.instance.isRescueUsedCount++;
-		GamePlayUI.instance.OnGameRescueFinished(flag: true);
+		GamePlayUI.instance.OnGameRescueFinished(true);
 		GamePlay.instance.gameOver = false;
 		GamePlay.instance.gameComplete = false;
 		GamePlay.instance.askedOnce = false;
@@ -889,7 +889,7 @@ public class RescueScreenNew : MonoBehaviour
 		}
 		Singleton<InputController>.Instance.DisableInputForDelay(1f);
 		Singleton<StackManager>.Instance.OnBackButtonPressed();
-		GamePlayUI.instance.OnGameRescueFinished(flag: false);
+		GamePlayUI.instance.OnGameRescueFinished(false);
 	}
 
 	/// <summary>
@@ -923,7 +923,7 @@ public class RescueScreenNew : MonoBehaviour
 		else
 		{
 			Singleton<StackManager>.Instance.OnBackButtonPressed();
-			GamePlayUI.instance.OnGameRescueFinished(flag: false);
+			GamePlayUI.instance.OnGameRescueFinished(false);
 		}
 	}
 
@@ -1012,8 +1012,8 @@ public class RescueScreenNew : MonoBehaviour
 
 	private void StartThresholdTimer()
 	{
-		Singleton<DataBaseManager>.Instance.DisableCommonSync(showMsg: false);
-		Singleton<StackManager>.Instance.ShowMessage("txt_error", "msg_internet", TimerReq: false);
+		Singleton<DataBaseManager>.Instance.DisableCommonSync(false);
+		Singleton<StackManager>.Instance.ShowMessage("txt_error", "msg_internet", false);
 	}
 
 	/// <summary>
@@ -1025,7 +1025,7 @@ public class RescueScreenNew : MonoBehaviour
 	{
 		if (UserProfile.CoinBalance >= coinsToRescue)
 		{
-			UserProfile.DeductCoins(coinsToRescue, updateText: true);
+			UserProfile.DeductCoins(coinsToRescue, true);
 			UserProfile.UpdateCoinBalance();
 			StartCoroutine(GamePlay.instance.IncreaseMoveByRescue(5));
 			FirebaseController.analytics.LogVirtualCurrencySpent(VirtualCurrency.Coin, VirtualItem.Rescue, coinsToRescue);
@@ -1054,7 +1054,7 @@ public class RescueScreenNew : MonoBehaviour
 		GamePlayUI.instance.HasWatchedVideoInRescue = true;
 		GamePlayUI.instance.doShowTournamentRescue = true;
 		GameProcess.instance.isRescueUsedCount++;
-		GamePlayUI.instance.OnGameRescueFinished(flag: true);
+		GamePlayUI.instance.OnGameRescueFinished(true);
 		GamePlay.instance.gameOver = false;
 		GamePlay.instance.gameComplete = false;
 		GamePlay.instance.askedOnce = false;

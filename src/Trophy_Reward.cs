@@ -128,7 +128,7 @@ public class Trophy_Reward : MonoBehaviour
             {
                 PowerCalc.Add(2);
             }
-            else if (item.Id == GameRewardType.Horizontal_Stripe)
+            else if (item.Id == GameRewardType.HorizontalStripe)
             {
                 PowerCalc.Add(3);
             }

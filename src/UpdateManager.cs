@@ -210,7 +210,7 @@ public class UpdateManager : Singleton<UpdateManager>
                 // keeps its files.
                 for (int i = LastStaticEpisodes + 1; i < UserProfile.instance.PredefinedEpisodes; i++)
                 {
-                    XMLParser.DeleteFile(Episode_XML_Name + i + ".xml", XMLParser.PersistantDirectory.Episodelevels.ToString());
+                    XMLParser.DeleteFile(DataEncryptor.GetEncryptedString(Episode_XML_Name + i + ".xml"), XMLParser.PersistantDirectory.Episodelevels.ToString());
 
                     // Episode 3 with 30 levels covers levels 61 to 90; every variant file of those
                     // levels is deleted.
@@ -218,12 +218,12 @@ public class UpdateManager : Singleton<UpdateManager>
                     int TempTotal = total + TotalLevelInEpisode - 1;
                     for (int j = total; j <= TempTotal; j++)
                     {
-                        XMLParser.DeleteFile("Level-" + j + ".xml", XMLParser.PersistantDirectory.Episodelevels.ToString());
-                        XMLParser.DeleteFile("Level-" + j + "_EM.xml", XMLParser.PersistantDirectory.Episodelevels.ToString());
-                        XMLParser.DeleteFile("Level-" + j + "_M.xml", XMLParser.PersistantDirectory.Episodelevels.ToString());
-                        XMLParser.DeleteFile("Level-" + j + "_MP.xml", XMLParser.PersistantDirectory.Episodelevels.ToString());
-                        XMLParser.DeleteFile("Level-" + j + "_H.xml", XMLParser.PersistantDirectory.Episodelevels.ToString());
-                        XMLParser.DeleteFile("Level-" + j + "_SPL.xml", XMLParser.PersistantDirectory.Episodelevels.ToString());
+                        XMLParser.DeleteFile(DataEncryptor.GetEncryptedString("Level-" + j + ".xml"), XMLParser.PersistantDirectory.Episodelevels.ToString());
+                        XMLParser.DeleteFile(DataEncryptor.GetEncryptedString("Level-" + j + "_EM.xml"), XMLParser.PersistantDirectory.Episodelevels.ToString());
+                        XMLParser.DeleteFile(DataEncryptor.GetEncryptedString("Level-" + j + "_M.xml"), XMLParser.PersistantDirectory.Episodelevels.ToString());
+                        XMLParser.DeleteFile(DataEncryptor.GetEncryptedString("Level-" + j + "_MP.xml"), XMLParser.PersistantDirectory.Episodelevels.ToString());
+                        XMLParser.DeleteFile(DataEncryptor.GetEncryptedString("Level-" + j + "_H.xml"), XMLParser.PersistantDirectory.Episodelevels.ToString());
+                        XMLParser.DeleteFile(DataEncryptor.GetEncryptedString("Level-" + j + "_SPL.xml"), XMLParser.PersistantDirectory.Episodelevels.ToString());
                     }
                 }
             }

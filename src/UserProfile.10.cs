@@ -69,6 +69,12 @@ public partial class UserProfile : MonoBehaviour
 		UserAndLevelXml=3,
 		AllXml=4
 	}
+	/// <summary>
+	/// Values of LevelData.status. Every level record is written with status 1, so Success is 1.
+	/// </summary>
+	public enum LevelStatus{
+		Success=1
+	}
 
 #endregion
 

@@ -50,7 +50,7 @@ public partial class UserProfile : MonoBehaviour {
         _PurchaseDetails.Add(data);
     }
 
-    public void CreatePurchaseDetailsNode(string sku, string price, int CoinsBalance, int ReasonId)
+    public void CreatePurchaseDetailsNode(string sku, string price, int CoinsBalance, int ReasonId = 0)
     {
         int LevelRetry = 0;
         // LevelRetry stays 0 when the last unlocked level has no stored data yet.

@@ -1,0 +1,225 @@
+using System;
+using System.Collections.Generic;
+using LannoLin.Controllers;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Example
+{
+    /// <summary>
+    /// Lays the game's scenes on the stand-in engine, as Unity would load them from the scene
+    /// files: the GameObjects each scene holds, with the game's own components and the references
+    /// the scene sets on them. Each object is built inactive and its fields are set before it is
+    /// switched on, so Awake sees them, as when Unity loads a scene; objects wake in the order
+    /// they are laid. Prefabs are not laid: screens loaded from Resources are blank placeholders.
+    /// </summary>
+    public static class Scenes
+    {
+        public const string LoadingScene = "LoadingScene";
+        public const string GameEditor = "GameEditor";
+
+        /// <summary>
+        /// The single-instance services of the boot scene, one GameObject each, in waking order.
+        /// They are named like scripts in a scene file; a script the build does not hold is
+        /// reported missing, as Unity does, and its object is laid without it.
+        /// </summary>
+        private static readonly string[] BootServices =
+        {
+            "KeyManager", "Constants", "InputController", "OrientationDetector", "IpAddressManager",
+            "LocaleManager", "NotificationController", "SecurityChecker", "AdvertIdController",
+            "CampaignManager", "Conversions", "SpotAdsManager", "SessionManager",
+            "FacebookManager", "FlurryController", "FirebaseHandler", "AppsFlyerManager",
+            "OneSignalController", "GoogleAnalyticsManager", "GameAnalyticsController",
+            "GoogleFlurryInitializer", "DeviceController", "GameCurrencyManager", "AudioReplaceManager",
+            "InAppDataManager", "InAppoffersManager", "OfferController", "ThemeSaleMangaer",
+            "StartupOfferController", "LifeController", "DailyRewardManager", "GameServices",
+            "AdMobController", "AdMobController_BoostScreen", "AdMobController_Interstitial",
+            "CrossPromotionBannerManager", "Spin_Timer", "Trophy_Timer", "TournamentManager",
+            "TournamentController", "TournamentTimerController", "StarTournamentController",
+            "StarTournamentTimerController", "LevelTournamentManager", "LevelTournamentTimer",
+            "LevelTournamentTimer_Repeat", "TrophyTournamentManager", "LevelGiftEventController",
+            "LevelGiftEventTimerController", "LevelAverageRetryController", "AssetBundleLoader",
+            "GameDataManager", "CreatorManager"
+        };
+
+        /// <summary>
+        /// Lays the named scene. Also the answer to SceneManager.LoadScene (EngineLoop.SceneRequested).
+        /// </summary>
+        public static void Lay(string sceneName)
+        {
+            switch (sceneName)
+            {
+                case LoadingScene:
+                    LayLoadingScene();
+                    break;
+                case GameEditor:
+                    LayGameEditorScene();
+                    break;
+                default:
+                    Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings.");
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// The game's scene: services, the UI canvas with its screens, and the start-up loader.
+        /// </summary>
+        private static void LayLoadingScene()
+        {
+            List<GameObject> roots = new List<GameObject>();
+
+            foreach (string service in BootServices)
+            {
+                AddScript(NewRoot(service, roots), service);
+            }
+
+            // The frequency checks and the hard-level data for the map share one object.
+            GameObject frequency = NewRoot("FrequencyManager", roots);
+            AddScript(frequency, "FrequencyManager");
+            AddScript(frequency, "SetHardLevelData");
+
+            // Interface sounds and the menu music.
+            GameObject uiAudio = NewRoot("UIAudioController", roots);
+            uiAudio.AddComponent<AudioSource>();
+            UIAudioController audioController = uiAudio.AddComponent<UIAudioController>();
+            audioController.UIBGSound = NewChild("UIBGSound", uiAudio.transform).AddComponent<AudioSource>();
+            audioController.LevelcomplateSound = NewChild("LevelCompleteSound", uiAudio.transform).AddComponent<AudioSource>();
+
+            // The game's music during a level.
+            NewRoot("GameplayBGSound", roots).AddComponent<AudioSource>();
+
+            // Cameras: the loader sits on "Cameras" (EnterAge finds it there by name).
+            GameObject cameras = NewRoot("Cameras", roots);
+            GameObject mainCamera = NewChild("Main Camera", cameras.transform);
+            mainCamera.tag = "MainCamera";
+            mainCamera.AddComponent<Camera>();
+            Camera uiCamera = NewChild("UICamera", cameras.transform).AddComponent<Camera>();
+
+            // The UI canvas: screen stack, loading screens, sync overlays and the main menu.
+            GameObject uiCanvas = NewRoot("UICanvas", roots);
+            uiCanvas.AddComponent<RectTransform>();
+            Canvas canvas = uiCanvas.AddComponent<Canvas>();
+            canvas.worldCamera = uiCamera;
+            uiCanvas.AddComponent<GraphicRaycaster>();
+
+            GameObject mainMenu = NewScreen("MainMenu", uiCanvas.transform);
+            mainMenu.AddComponent<MainScene>();
+            mainMenu.SetActive(false);
+
+            foreach (string overlay in new[] { "CommonSync", "Facebook-Sync", "Facebook-Sync-Successful", "Facebook-Sync-Unsuccessful" })
+            {
+                NewScreen(overlay, uiCanvas.transform).SetActive(false);
+            }
+
+            GameObject loadingHintScreen = NewScreen("LoadingHintScreen", uiCanvas.transform);
+            loadingHintScreen.AddComponent<Image>();
+            loadingHintScreen.AddComponent<LoadingHint>();
+            loadingHintScreen.SetActive(false);
+
+            GameObject loadingScreen = NewScreen("LoadingScreen", uiCanvas.transform);
+            loadingScreen.AddComponent<Image>();
+            loadingScreen.AddComponent<Loading>();
+            loadingScreen.SetActive(false);
+
+            // The particle pool's root; it is switched on when the board first needs it.
+            GameObject particleSpawner = new GameObject("ParticleSpawner");
+            particleSpawner.SetActive(false);
+
+            GameUIController gameUI = uiCanvas.AddComponent<GameUIController>();
+            gameUI.UICamera = uiCamera;
+            gameUI.UICanvas = canvas;
+            gameUI.loadingScreen = loadingScreen;
+            gameUI.loadingHintScreen = loadingHintScreen;
+            gameUI.particleSpawnerObject = particleSpawner;
+
+            StackManager stack = uiCanvas.AddComponent<StackManager>();
+            stack.UIScreensContainer = ScriptableObject.CreateInstance<UIScreenPrefabContainer>();
+            stack.prespawedScreens.Add(new PrespawedScreen(mainMenu, true));
+
+            // The player's data and the server.
+            GameObject userProfile = NewRoot("UserProfile", roots);
+            AddScript(userProfile, "UserProfile");
+
+            GameObject dataBase = NewRoot("DataBaseManager", roots);
+            DataBaseManager dataBaseManager = dataBase.AddComponent<DataBaseManager>();
+            dataBaseManager.CommonSync = uiCanvas.transform.Find("CommonSync").gameObject;
+            dataBaseManager.FacebookSync = uiCanvas.transform.Find("Facebook-Sync").gameObject;
+            dataBaseManager.FacebookSyncSuccess = uiCanvas.transform.Find("Facebook-Sync-Successful").gameObject;
+            dataBaseManager.FacebookSyncUnsuccess = uiCanvas.transform.Find("Facebook-Sync-Unsuccessful").gameObject;
+
+            AddScript(NewRoot("UpdateManager", roots), "UpdateManager");
+
+            cameras.AddComponent<MainMenuDataLoadAsync>();
+
+            Wake(roots);
+        }
+
+        /// <summary>
+        /// The level editor's scene: the editor on its own object, its camera, and the object
+        /// that shows the ids.
+        /// </summary>
+        private static void LayGameEditorScene()
+        {
+            List<GameObject> roots = new List<GameObject>();
+
+            GameObject mainCamera = NewRoot("Main Camera", roots);
+            mainCamera.tag = "MainCamera";
+            mainCamera.AddComponent<Camera>();
+
+            NewRoot("Ids", roots);
+
+            AddScript(NewRoot("GameEditor", roots), "GameEditor");
+
+            Wake(roots);
+        }
+
+        private static GameObject NewRoot(string name, List<GameObject> roots)
+        {
+            GameObject go = new GameObject(name);
+            go.SetActive(false);
+            roots.Add(go);
+            return go;
+        }
+
+        private static GameObject NewChild(string name, Transform parent)
+        {
+            GameObject go = new GameObject(name);
+            go.transform.SetParent(parent, false);
+            return go;
+        }
+
+        private static GameObject NewScreen(string name, Transform canvas)
+        {
+            GameObject go = new GameObject(name);
+            go.AddComponent<RectTransform>();
+            go.transform.SetParent(canvas, false);
+            return go;
+        }
+
+        /// <summary>
+        /// Adds the game's script of this name, or reports it missing.
+        /// </summary>
+        private static Component AddScript(GameObject go, string scriptName)
+        {
+            Type type = typeof(Constants).Assembly.GetType(scriptName);
+            if (type == null || !typeof(MonoBehaviour).IsAssignableFrom(type))
+            {
+                Debug.LogWarning("The referenced script (" + scriptName + ") on '" + go.name + "' is missing!");
+                return null;
+            }
+            return go.AddComponent(type);
+        }
+
+        /// <summary>
+        /// Switches the scene's objects on in laying order: each wakes (Awake, OnEnable) as the
+        /// scene comes in.
+        /// </summary>
+        private static void Wake(List<GameObject> roots)
+        {
+            foreach (GameObject go in roots)
+            {
+                go.SetActive(true);
+            }
+        }
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// One pending Facebook app request; callers only count them.
+/// </summary>
+public class AppRequestsData
+{
+}

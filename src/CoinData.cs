@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// A coin-pack product: its store SKU and the rewards it grants.
+/// </summary>
+[System.Serializable]
+public class CoinData
+{
+    public string sku;
+    public List<PurchaseRewards> purchaserewardsdata = new List<PurchaseRewards>();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// User properties set on analytics.
+/// </summary>
+public enum UserProperty
+{
+    RescueUser
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Currencies logged to analytics when spent.
+/// </summary>
+public enum VirtualCurrency
+{
+    Coin
+}

@@ -1,0 +1,39 @@
+// Stand-in for the AWS SDK's DynamoDB object-persistence attributes (Amazon.DynamoDBv2.DataModel):
+// DynamoDBTable names a record class's table, DynamoDBHashKey and DynamoDBRangeKey mark its key,
+// DynamoDBProperty marks a stored member and DynamoDBIgnore keeps a public member out of the item.
+// DynamoDBContext reads them by reflection.
+using System;
+
+namespace Amazon.DynamoDBv2.DataModel
+{
+	[AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct | AttributeTargets.Interface, Inherited = true, AllowMultiple = false)]
+	public sealed class DynamoDBTableAttribute : Attribute
+	{
+		public string TableName { get; set; }
+
+		public DynamoDBTableAttribute(string tableName)
+		{
+			TableName = tableName;
+		}
+	}
+
+	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
+	public class DynamoDBPropertyAttribute : Attribute
+	{
+	}
+
+	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
+	public sealed class DynamoDBHashKeyAttribute : DynamoDBPropertyAttribute
+	{
+	}
+
+	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
+	public sealed class DynamoDBRangeKeyAttribute : DynamoDBPropertyAttribute
+	{
+	}
+
+	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
+	public sealed class DynamoDBIgnoreAttribute : Attribute
+	{
+	}
+}

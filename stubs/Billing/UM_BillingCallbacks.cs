@@ -1,0 +1,57 @@
+// Stand-in for the billing plugin's hidden listener object: a hidden GameObject whose Update hands
+// the store's answers to the game, never on the frame the call was made.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+internal class UM_BillingCallbacks : MonoBehaviour
+{
+	static UM_BillingCallbacks instance;
+	static readonly List<KeyValuePair<int, Action>> pending = new List<KeyValuePair<int, Action>>();
+
+	internal static void Post(Action callback)
+	{
+		if (instance == null)
+		{
+			GameObject go = new GameObject("UM_BillingListener");
+			go.hideFlags = HideFlags.HideAndDontSave;
+			DontDestroyOnLoad(go);
+			instance = go.AddComponent<UM_BillingCallbacks>();
+		}
+		pending.Add(new KeyValuePair<int, Action>(Time.frameCount, callback));
+	}
+
+	void Update()
+	{
+		List<Action> due = new List<Action>();
+		for (int i = 0; i < pending.Count; i++)
+		{
+			if (pending[i].Key < Time.frameCount)
+			{
+				due.Add(pending[i].Value);
+				pending.RemoveAt(i);
+				i--;
+			}
+		}
+		foreach (Action callback in due)
+		{
+			try
+			{
+				callback();
+			}
+			catch (Exception e)
+			{
+				Debug.LogException(e);
+			}
+		}
+	}
+
+	void OnDestroy()
+	{
+		if (instance == this)
+		{
+			instance = null;
+			pending.Clear();
+		}
+	}
+}

@@ -1,0 +1,25 @@
+// Stand-in for Spine's TrackEntry (Spine runtime): one animation set or queued on a track of an
+// AnimationState, with its play time.
+namespace Spine
+{
+    public class TrackEntry
+    {
+        public Animation animation;
+        internal int trackIndex;
+        internal bool loop;
+        internal float delay;
+        internal float trackTime;
+        internal TrackEntry next;
+
+        /// <summary>Drops what was queued to play after this entry.</summary>
+        public void Reset()
+        {
+            next = null;
+        }
+
+        public override string ToString()
+        {
+            return animation == null ? "<none>" : animation.name;
+        }
+    }
+}

@@ -1,0 +1,54 @@
+// Stand-in for Unity's Application: an Android player with no network; paths on this machine.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	public enum RuntimePlatform
+	{
+		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16
+	}
+
+	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+
+	public static class Application
+	{
+		internal static string s_PersistentDataPath;
+
+		/// <summary>Where the player keeps its files; EngineLoop.SetPersistentDataPath points it elsewhere.</summary>
+		public static string persistentDataPath
+		{
+			get
+			{
+				if (s_PersistentDataPath == null)
+				{
+					s_PersistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share", "unity-standin");
+				}
+				Directory.CreateDirectory(s_PersistentDataPath);
+				return s_PersistentDataPath;
+			}
+		}
+
+		public static string dataPath => AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
+		public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+		/// <summary>A neutral bundle id, not the game's own.</summary>
+		public static string identifier => "com.example.standin";
+		public static string version => "1.0";
+		public static RuntimePlatform platform => RuntimePlatform.Android;
+		public static bool isEditor => false;
+		public static bool isMobilePlatform => true;
+		public static NetworkReachability internetReachability => NetworkReachability.NotReachable;
+		public static int targetFrameRate { get; set; } = -1;
+
+		public static void OpenURL(string url)
+		{
+			Debug.Log("Application.OpenURL: " + url);
+		}
+
+		/// <summary>Ends the frame loop: EngineLoop.Quit is set and RunFrames stops after the current frame.</summary>
+		public static void Quit()
+		{
+			EngineLoop.RequestQuit();
+		}
+	}
+}

@@ -1,0 +1,37 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Base of the tests: a fresh engine stand-in and a persistentDataPath (and so a PlayerPrefs file)
+/// of the test's own, removed afterwards. Errors the game logs are collected in Errors.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+	protected readonly string DataPath;
+	protected readonly List<string> Errors = new List<string>();
+
+	protected GameTest()
+	{
+		EngineLoop.Reset();
+		DataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(DataPath);
+		EngineLoop.SetPersistentDataPath(DataPath);
+		EngineLoop.LogMessage = (type, message) =>
+		{
+			if (type == LogType.Error || type == LogType.Exception)
+				Errors.Add(message);
+		};
+	}
+
+	public void Dispose()
+	{
+		EngineLoop.Reset();
+		EngineLoop.LogMessage = null;
+		try { Directory.Delete(DataPath, true); } catch (IOException) { }
+	}
+}
