@@ -63,15 +63,12 @@ public class OfferController : Singleton<OfferController>
 	}
 
 	/// <summary>
-	/// Counts a purchase of an offer SKU. The offer ends once the allowed purchases are used.
+	/// Counts a purchase of an offer SKU. Once the allowed purchases are used the offer popup is
+	/// no longer shown, and the next offer load does not reopen the offer.
 	/// </summary>
 	public void UpdateOfferPurchaseCount()
 	{
 		CurrentPurchaseCount++;
-		if (isOfferAvailable && CurrentPurchaseCount >= MaxOfferPurchaseCount)
-		{
-			CallOfferCompletedEvent();
-		}
 	}
 
 	public void CallOfferStartedEvent()

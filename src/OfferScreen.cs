@@ -175,8 +175,7 @@ public class OfferScreen : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The offer has ended. During a purchase the screen waits for the purchase result, since
-	/// buying the last allowed offer product also ends the offer.
+	/// The offer's time is over. During a purchase the screen waits for the purchase result.
 	/// </summary>
 	void OfferController_OnOfferCompleted()
 	{
