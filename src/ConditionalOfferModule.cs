@@ -1,8 +1,7 @@
 /// <summary>
-/// The module that gave a conditional offer, stored as an int in ConditionalOfferData.OfferByModule.
-/// Normal is 1, the module number the same offer's row in the individual offer table carries.
+/// Which part of the game gave a conditional offer; stored as a number in the offer record.
 /// </summary>
 public enum ConditionalOfferModule
 {
-    Normal = 1
+    Normal
 }

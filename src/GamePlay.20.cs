@@ -579,6 +579,89 @@ public partial class GamePlay : MonoBehaviour
 	}
 	#endregion
 
+	#region In-game powers
+	/// <summary>
+	/// An in-game power of the power panel on cell b (1 hammer: the cell and its layer, 2 the row, 4
+	/// the column, 3 every candy of b's colour). It is not a move: the moves left stay as they are.
+	/// </summary>
+	public IEnumerator PlayInGamePower(int powerId, BlockManager b)
+	{
+		isDoneAfterMoveCalled = true;
+		InputController.Instance.DisableInput();
+		MatchIndicator.instance.StopHint();
+		GamePlayInput.OnTouchObject = b;
+		finishMoveCalled = false;
+		matchedBlock.Clear();
+		affectedColumns.Clear();
+		affectedBlock.Clear();
+		GamePlayUI.instance.isPowerInUse = true;
+		List<BlockManager> hit = new List<BlockManager>();
+		bool downgrade = false;
+		switch (powerId)
+		{
+			case 1:
+				DowngradeBlockEnergy(b, false, false, false, null, null, true);
+				hit.Add(b);
+				break;
+			case 2:
+				hit.AddRange(GetEntireLineByBlock(b, 2, 0, 0, true));
+				break;
+			case 4:
+				hit.AddRange(GetEntireLineByBlock(b, 1, 0, 0, true));
+				break;
+			case 3:
+				hit.AddRange(GetAllSameTypedObject(b));
+				downgrade = true;
+				break;
+		}
+		// The line powers leave out the touched cell; its piece goes with the line and, being kept
+		// as it is, sets off its own power.
+		if (!hit.Contains(b) && b._Candy != null)
+		{
+			hit.Add(b);
+		}
+		hit = hit.OrderByDescending(o => o._RowID).ToList();
+		SetCandyAnimationPosition(hit);
+		addToMatchedBlock(hit, false, 0, downgrade);
+		yield return StartCoroutine(UpdateMatchBlocks(0, true));
+		if (affectedColumns.Count > 0)
+		{
+			yield return StartCoroutine(CheckAllAffectedColumns(false));
+		}
+		GamePlayUI.instance.isPowerInUse = false;
+		yield return StartCoroutine(afterMove(false));
+	}
+
+	/// <summary>
+	/// The swap power: the two pieces trade places whether or not that makes a match; the matches
+	/// it makes are played, without taking a move.
+	/// </summary>
+	public IEnumerator PlaySwapPower(BlockManager first, BlockManager second)
+	{
+		isDoneAfterMoveCalled = true;
+		InputController.Instance.DisableInput();
+		MatchIndicator.instance.StopHint();
+		GamePlayUI.instance.isPowerInUse = true;
+		swapPowerUsedInLevel = true;
+		GameObject candy1 = first._Candy;
+		GameObject candy2 = second._Candy;
+		MoveCandyToCell(candy1, second, SwapTime);
+		MoveCandyToCell(candy2, first, SwapTime);
+		first._Candy = candy2;
+		second._Candy = candy1;
+		yield return new WaitForSeconds(SwapTime);
+		finishMoveCalled = false;
+		matchedBlock.Clear();
+		affectedColumns.Clear();
+		affectedBlock.Clear();
+		affectedBlock.Add(first);
+		affectedBlock.Add(second);
+		yield return StartCoroutine(CheckAllAffectedColumns(false));
+		GamePlayUI.instance.isPowerInUse = false;
+		yield return StartCoroutine(afterMove(false));
+	}
+	#endregion
+
 	#region Possible moves
 	/// <summary>
 	/// A move the player can make now: the two cells of a swap that makes a match or moves a power,

@@ -24,6 +24,8 @@ public class StarTournamentController : Singleton<StarTournamentController>
     public static event Action<TournamentScreen> OnTournamentScreenStatus;
     public static event Action<bool> OnTournamentDataFetched;
     public static event Action OnTournamentUserListFetched;
+    public static event Action OnTournamentScoreUpdate;
+    public static event Action OnTournamentRankUpdate;
 
     [HideInInspector]
     public int TournamentId = 0;
@@ -428,6 +430,18 @@ public class StarTournamentController : Singleton<StarTournamentController>
                 lstTournamentPlayersDetails = lstTournamentPlayersDetails.OrderByDescending(f => f.Score).ToList();
                 if (OnTournamentUserListFetched != null)
                     OnTournamentUserListFetched();
+                if (OnTournamentScoreUpdate != null)
+                    OnTournamentScoreUpdate();
+
+                // The player's place in the slot; players with equal scores share a place.
+                int userIndex = lstTournamentPlayersDetails.FindIndex(f => f.Unique_Id == UserProfile.uniqueId);
+                if (userIndex != -1)
+                {
+                    int userScore = lstTournamentPlayersDetails[userIndex].Score;
+                    UserRank = lstTournamentPlayersDetails.FindIndex(f => f.Score == userScore) + 1;
+                    if (OnTournamentRankUpdate != null)
+                        OnTournamentRankUpdate();
+                }
             }
 
             if (isTournamentCompleted)
@@ -590,6 +604,8 @@ public class StarTournamentController : Singleton<StarTournamentController>
             if (isTournamentStarted)
             {
                 TournamentTotalScore += (score * ScoreMultiplier);
+                if (OnTournamentScoreUpdate != null)
+                    OnTournamentScoreUpdate();
                 CallUpdateTournamentScore();
             }
         }

@@ -6,6 +6,10 @@ namespace Prime31
 {
 	public static class FlurryAnalytics
 	{
+		public static void setUserId(string userId)
+		{
+		}
+
 		public static void startSession(string apiKey, bool enableCrashReporting)
 		{
 		}
