@@ -137,8 +137,9 @@ namespace Example
             stack.prespawedScreens.Add(new PrespawedScreen(mainMenu, true));
 
             // The player's data and the server.
-            GameObject userProfile = NewRoot("UserProfile", roots);
-            AddScript(userProfile, "UserProfile");
+            UserProfile userProfile = NewRoot("UserProfile", roots).AddComponent<UserProfile>();
+            userProfile.levelSequenceScriptable = DefaultLevelSequences();
+            userProfile.rewardimageslist = RewardImages();
 
             GameObject dataBase = NewRoot("DataBaseManager", roots);
             DataBaseManager dataBaseManager = dataBase.AddComponent<DataBaseManager>();
@@ -155,8 +156,8 @@ namespace Example
         }
 
         /// <summary>
-        /// The level editor's scene: the editor on its own object, its camera, and the object
-        /// that shows the ids.
+        /// The level editor's scene: its camera, the object that shows the ids, and the editor
+        /// with the containers of the board it builds and its two palettes.
         /// </summary>
         private static void LayGameEditorScene()
         {
@@ -168,9 +169,51 @@ namespace Example
 
             NewRoot("Ids", roots);
 
-            AddScript(NewRoot("GameEditor", roots), "GameEditor");
+            GameObject editorObject = NewRoot("GameEditor", roots);
+            Transform board = editorObject.transform;
+            global::GameEditor editor = editorObject.AddComponent<global::GameEditor>();
+            editor.BlockContainer = NewChild("BlockContainer", board);
+            editor.InnerGridContainer = NewChild("InnerGridContainer", board);
+            editor.InnerGridID = NewChild("InnerGridID", board);
+            editor.CandyContainer = NewChild("CandyContainer", board);
+            editor.ExtraContainer = NewChild("ExtraContainer", board);
+            editor.objectRoot1 = NewChild("ObjectRoot1", board);
+            editor.objectRoot11 = NewChild("ObjectRoot11", board);
+            editor.objectRoot2 = NewChild("ObjectRoot2", board);
+            editor.blockScroll = NewChild("BlockScroll", board);
+            editor.candyScroll = NewChild("CandyScroll", board);
+            editor.SelectedObjectText1 = NewChild("SelectedObjectText1", board).AddComponent<TextMesh>();
+            editor.SelectedObjectText2 = NewChild("SelectedObjectText2", board).AddComponent<TextMesh>();
 
             Wake(roots);
+        }
+
+        /// <summary>
+        /// The level-sequence asset the player's profile holds: the sequence the profile starts
+        /// every player on (id 1), which keeps the default unlock and tutorial levels.
+        /// </summary>
+        private static LevelSequenceManager DefaultLevelSequences()
+        {
+            LevelSequenceManager sequences = ScriptableObject.CreateInstance<LevelSequenceManager>();
+            sequences.lst_LevelSequenceDetails.Add(new LevelSequenceDetails { sequenceId = 1 });
+            return sequences;
+        }
+
+        /// <summary>
+        /// The reward-image asset: one image per reward kind (placeholders: art is not laid).
+        /// </summary>
+        private static RewardImagesScriptable RewardImages()
+        {
+            RewardImagesScriptable images = ScriptableObject.CreateInstance<RewardImagesScriptable>();
+            foreach (GameRewardType rewardType in Enum.GetValues(typeof(GameRewardType)))
+            {
+                images.rewardImages.Add(new RewardImagesScriptable.RewardImageDetails
+                {
+                    rewardType = rewardType,
+                    rewardImage = Resources.Load<Sprite>("RewardImages/" + rewardType)
+                });
+            }
+            return images;
         }
 
         private static GameObject NewRoot(string name, List<GameObject> roots)
@@ -201,7 +244,7 @@ namespace Example
         /// </summary>
         private static Component AddScript(GameObject go, string scriptName)
         {
-            Type type = typeof(Constants).Assembly.GetType(scriptName);
+            Type type = Array.Find(typeof(Constants).Assembly.GetTypes(), t => t.Name == scriptName);
             if (type == null || !typeof(MonoBehaviour).IsAssignableFrom(type))
             {
                 Debug.LogWarning("The referenced script (" + scriptName + ") on '" + go.name + "' is missing!");

@@ -53,6 +53,18 @@ public class Constants : MonoBehaviour {
 	/// </summary>
 	public static string packageName = "T2G2Kc+pUNxP64u4bZnPOKv46iamc0EXKjVmZTiBM9SI8X3LQPaBCutDVDZNcPmQ";
 
+	/// <summary>
+	/// The in-game power ids (the UserData Power slots 1 to 4) as the board's power hint names
+	/// them: the hammer, the horizontal stripe, the shuffle and the vertical stripe.
+	/// </summary>
+	public enum PowerType
+	{
+		ColorChanger = 1,
+		FressCookie = 2,
+		WindMill = 3,
+		Stick = 4
+	}
+
 	public static bool LevelTournamentWithRepeatMode=true;
 	public static int LT_RepeatModeStartSeconds=9000;
 	public static int LT_EndSecondsbeforEndTime=7200;

@@ -12,6 +12,11 @@ public class CopyLevels : MonoBehaviour
 	int TotalLevels = 1000;
 
 	bool doLoadRemoteLevels=true;
+	/// <summary>
+	/// The base URL of the level server, ending in "/". The LEVELS_SERVER_URL setting (an
+	/// environment variable), when set, takes its place, so that levels can be served from this
+	/// machine.
+	/// </summary>
 	string remoteLocation = "http://203.0.113.10/and-apk/Unity/CountMatch3/";
 	string folderName = "RemoteLevels";
 
@@ -75,6 +80,10 @@ public class CopyLevels : MonoBehaviour
 		text="REPLACING...";
 		yield return new WaitForSeconds (0.0f);
 		isrunning = true;
+		string levelServer = System.Environment.GetEnvironmentVariable ("LEVELS_SERVER_URL");
+		if (!string.IsNullOrEmpty (levelServer)) {
+			remoteLocation = levelServer;
+		}
 		for (int level=1;level <= TotalLevels;level++) {
 			string path = null;
 			if (folderName == "RemoteLevels") {

@@ -61,6 +61,10 @@ public partial class GameEditor : MonoBehaviour
     public bool pr = false;
     public bool o = false;
     public bool res = false;
+    public bool dorrotec = false;
+    public bool obtavan = false;
+    public bool brirator = false;
+    public bool lormedor = false;
 
     bool time = false;
     bool scoreTarget = false;

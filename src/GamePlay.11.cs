@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 using TMPro;
@@ -1792,4 +1793,260 @@ public partial class GamePlay : MonoBehaviour {
             }
         }
     }
+
+    #region Layer break effects
+    /// <summary>
+    /// A particle of that name over the block, in front of its pieces.
+    /// </summary>
+    void SpawnLayerParticle(BlockManager Block, string particleName)
+    {
+        Transform particle = ParticleSpawner.ParticlePool.Spawn(particleName);
+        particle.position = new Vector3(Block._Block.position.x, Block._Block.position.y, Block._Block.position.z - 1.5f);
+    }
+
+    /// <summary>
+    /// The six-layer piece shows the layer it is down to (layerTag counts the hits taken); the hit
+    /// is scored with the others of the move in afterMove.
+    /// </summary>
+    void sixLayerHitAnim(BlockManager Block, int layerTag)
+    {
+        sixLayerDowngraded.Add(Block);
+        SpawnLayerParticle(Block, "six_layer_hit");
+        if (Block._BlockOuterSprite != null && layerTag < 6)
+        {
+            Block._BlockOuterSprite.SetSprite("SixLayer_" + (6 - layerTag));
+        }
+        StartCoroutine(PlayClip(GamePlaySounds.instance.jawbreaker_power_breaker));
+    }
+
+    /// <summary>
+    /// A stick takes one hit of a blast: it cracks, or breaks and is listed in
+    /// listOfDownGradedSticks, whose sticks the caller then takes off their cells. A stick is hit
+    /// once per pass, unless it is in multiplePassActiveSticks.
+    /// </summary>
+    void downgradStick(StickManager stk, List<StickManager> listOfDownGradedSticks, List<StickManager> multiplePassActiveSticks = null)
+    {
+        // A stick that a diagonal blast passes more than once takes a hit on each pass.
+        if ((downgradedSticks.Contains(stk) && (multiplePassActiveSticks == null || !multiplePassActiveSticks.Contains(stk))) || !stk._Breakable || stk._BreakCount < 1)
+        {
+            return;
+        }
+        downgradedSticks.Add(stk);
+        downgradedSticksList.Add(stk._FirstBlock);
+        downgradedSticksList.Add(stk._SecondBlock);
+        stk._BreakCount--;
+        Transform StickBreakParticle = ParticleSpawner.ParticlePool.Spawn(stk._BreakCount < 1 ? "5_layer_stick_sticks" : "5_layer_stick_sticks-2");
+        StickBreakParticle.transform.position = new Vector3(stk._Stick.transform.position.x, stk._Stick.transform.position.y, stk._Stick.transform.position.z - 0.52f);
+        StickBreakParticle.transform.rotation = Quaternion.Euler(new Vector3(0, 0, stk._Direction == 0 ? 90 : 0));
+        if (stk._BreakCount < 1)
+        {
+            StartCoroutine(PlayClip(GamePlaySounds.instance.MultiColorStickBreak));
+            Destroy(stk._Stick);
+            if (!listOfDownGradedSticks.Contains(stk))
+            {
+                listOfDownGradedSticks.Add(stk);
+            }
+        }
+        else if (stk._BreakCount == 1)
+        {
+            stk._Stick.GetComponent<tk2dSprite>().SetSprite("stickBreakable1");
+        }
+    }
+
+    /// <summary>
+    /// A walnut layer breaks (the last one: isLastLayer); one sound of each kind per move.
+    /// </summary>
+    IEnumerator WallNutDestroyCall(BlockManager Block, bool isLastLayer)
+    {
+        SpawnLayerParticle(Block, isLastLayer ? "wallnut_break_full" : "wallnut_break_half");
+        if (isLastLayer && !wallnutBreakFullDone)
+        {
+            wallnutBreakFullDone = true;
+            StartCoroutine(PlayClip(GamePlaySounds.instance.bigJawBreakerDestroy));
+        }
+        else if (!isLastLayer && !wallnutBreakHalfDone)
+        {
+            wallnutBreakHalfDone = true;
+            StartCoroutine(PlayClip(GamePlaySounds.instance.bigJawBreakerLayerDown));
+        }
+        yield return new WaitForSeconds(0.2f);
+        if (isLastLayer)
+        {
+            Block._BlockOuterSprite.gameObject.SetActive(false);
+        }
+        else
+        {
+            Block._BlockOuterSprite.SetSprite("WallNutHalf");
+        }
+    }
+
+    /// <summary>
+    /// A layer of the mega blast fruit breaks.
+    /// </summary>
+    void MegaBlastDestroyCall(BlockManager Block, bool isLastLayer)
+    {
+        SpawnLayerParticle(Block, isLastLayer ? "mega_blast_break_full" : "mega_blast_break");
+        StartCoroutine(PlayClip(isLastLayer ? GamePlaySounds.instance.bigJawBreakerDestroy : GamePlaySounds.instance.bigJawBreakerLayerDown));
+    }
+
+    /// <summary>
+    /// A jelly layer under a piece breaks (layer 2 of a double jelly, or the single one); one sound
+    /// of each per move, and the sound is softer when the hit did not come from a swap.
+    /// </summary>
+    void JellyLayerDestroy(BlockManager Block, int layer, bool fromSwap)
+    {
+        SpawnLayerParticle(Block, layer == 2 ? "jelly_break_double" : "jelly_break");
+        if (layer == 2 && !jellyHighDone)
+        {
+            jellyHighDone = true;
+            StartCoroutine(PlayClip(GamePlaySounds.instance.collectableJellyObject, fromSwap ? 0f : 0.1f));
+        }
+        else if (layer == 1 && !jellyLowDone)
+        {
+            jellyLowDone = true;
+            StartCoroutine(PlayClip(GamePlaySounds.instance.collectableJellyObject, fromSwap ? 0f : 0.1f));
+        }
+    }
+
+    /// <summary>
+    /// A coconut (stone) layer breaks; at the last layer the shell goes.
+    /// </summary>
+    void CoconutDestroyCall(BlockManager Block, bool isLastLayer)
+    {
+        SpawnLayerParticle(Block, isLastLayer ? "coconut_break_full" : "coconut_break_half");
+        if (isLastLayer)
+        {
+            Block._BlockOuterSprite.gameObject.SetActive(false);
+            if (!coconutFull)
+            {
+                coconutFull = true;
+                StartCoroutine(PlayClip(GamePlaySounds.instance.jawbreaker_power_breaker));
+            }
+        }
+        else
+        {
+            Block._BlockOuterSprite.SetSprite("StoneBlockHalf");
+            if (!coconutHalf)
+            {
+                coconutHalf = true;
+                StartCoroutine(PlayClip(GamePlaySounds.instance.smallHit1));
+            }
+        }
+    }
+
+    /// <summary>
+    /// The type a cell takes when its last cover is gone, from the jelly left under it: double
+    /// jelly 42, jelly 43, none 46.
+    /// </summary>
+    void SetBlockType(BlockManager Block)
+    {
+        if (Block._BlockInnerSprite != null && Block._BlockInnerSprite.gameObject.activeSelf && Block._BlockInnerSprite.CurrentSprite != null)
+        {
+            string inner = Block._BlockInnerSprite.CurrentSprite.name;
+            if (inner == "DoubleJelly")
+            {
+                Block._BlockType = 42;
+                return;
+            }
+            if (inner == "Jelly")
+            {
+                Block._BlockType = 43;
+                return;
+            }
+        }
+        Block._BlockType = 46;
+    }
+
+    /// <summary>
+    /// The spread jam on the cell is cleared.
+    /// </summary>
+    void spreadJamDestroy(BlockManager Block)
+    {
+        spreadJamReduced++;
+        SpawnLayerParticle(Block, "spread_jam_break");
+    }
+
+    /// <summary>
+    /// A cage layer breaks (the last: isOpen); one break sound per move.
+    /// </summary>
+    void cageBreakCall(bool isOpen, bool fromSwap, BlockManager Block)
+    {
+        SpawnLayerParticle(Block, isOpen ? "cage_break_full" : "cage_break");
+        if (!cageBreakDone)
+        {
+            cageBreakDone = true;
+            StartCoroutine(PlayClip(GamePlaySounds.instance.wireCandyBreak, fromSwap ? 0f : 0.1f));
+        }
+    }
+
+    /// <summary>
+    /// A layer of the boss box breaks (the last: isLastLayer).
+    /// </summary>
+    void BossBoxDestroyCall(BlockManager Block, bool isLastLayer)
+    {
+        SpawnLayerParticle(Block, isLastLayer ? "boss_box_break_full" : "boss_box_break");
+        if (isLastLayer)
+        {
+            Block._BlockOuterSprite.gameObject.SetActive(false);
+        }
+        StartCoroutine(PlayClip(GamePlaySounds.instance.BirdPlasticBoxBreak));
+    }
+
+    /// <summary>
+    /// A cell of a bird (princess) cover is hit; the bird flies off when its last cell is free
+    /// (checkForPrincessObjectiveCompletion). randomHit marks a hit chosen by a boss attack.
+    /// </summary>
+    void BirdHit(BlockManager b, bool randomHit)
+    {
+        BirdCount++;
+        Transform princess = b._Block.Find("princess");
+        if (princess != null)
+        {
+            Animator animator = princess.GetComponentInChildren<Animator>();
+            if (animator != null)
+            {
+                animator.SetTrigger("hit");
+            }
+        }
+        if (!birdFlyDone && !randomHit)
+        {
+            StartCoroutine(PlayClip(GamePlaySounds.instance.BirdPlasticBoxBreak));
+        }
+    }
+
+    /// <summary>
+    /// A slice of the fruit pizza goes: the pizza shows the slices left (newHealth) and the plate
+    /// breaks where the slice was.
+    /// </summary>
+    void FruitPizzaSliceBlast(Transform pizza, int newHealth, string fruitPizzaId)
+    {
+        StartCoroutine(PlayClip(GamePlaySounds.instance.Pizza_Dis_Break));
+        Transform plate = ParticleSpawner.ParticlePool.Spawn("pizza_plate_break_" + fruitPizzaId);
+        plate.position = new Vector3(pizza.position.x, pizza.position.y, pizza.position.z - 1.5f);
+        for (int i = 0; i < pizza.childCount; i++)
+        {
+            pizza.GetChild(i).gameObject.SetActive(i < newHealth);
+        }
+    }
+
+    /// <summary>
+    /// The object held under a three-layer jelly is free once the last layer goes: it counts for
+    /// its order (53) and leaves the cell.
+    /// </summary>
+    void CollectObjectUnderThreeLayer(BlockManager Block)
+    {
+        Transform underObject = Block._Block.Find("underThreeLayer");
+        OrderManager order = OrderDetails.Find(o => o.OrderNo == 53);
+        if (order != null)
+        {
+            order.CompletedCount++;
+            order.TotalCompletedCount = order.CompletedCount;
+            updateTxt_New(order);
+        }
+        if (underObject != null)
+        {
+            Destroy(underObject.gameObject);
+        }
+    }
+    #endregion
 }

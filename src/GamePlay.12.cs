@@ -447,6 +447,29 @@ public partial class GamePlay : MonoBehaviour
         soundPlayed = false;
     }
 
+    /// <summary>
+    /// Lists blocks for the next UpdateMatchBlocks (each once; the list holds until the board is
+    /// checked again). With downgrade, each cell's layer is hit now, while its piece is still on it
+    /// (a cell without a piece keeps its layer); checkForAdjacent also hits the blockers beside it,
+    /// as a match does. hitKind: 1 a player's match, 0 a match or blast of the board, 2 a power
+    /// combination.
+    /// </summary>
+    void addToMatchedBlock(List<BlockManager> blocks, bool checkForAdjacent, int hitKind, bool downgrade = true)
+    {
+        foreach (BlockManager b in blocks)
+        {
+            if (b == null || matchedBlock.Contains(b))
+            {
+                continue;
+            }
+            matchedBlock.Add(b);
+            if (downgrade)
+            {
+                DowngradeBlockEnergy(b, checkForAdjacent, hitKind == 1, hitKind == 1);
+            }
+        }
+    }
+
     public IEnumerator UpdateMatchBlocks(int specialCase = 0, bool delayForDestroy = true)
     {
         // More than 15 matched blocks switches DestroyThisCandy into its large-clear mode.

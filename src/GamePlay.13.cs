@@ -663,4 +663,115 @@ public partial class GamePlay : MonoBehaviour
         }
     }
     #endregion
+
+    #region Objective marks
+    /// <summary>
+    /// The tick over a met objective pops in.
+    /// </summary>
+    IEnumerator rightMarkAnim(GameObject status)
+    {
+        status.SetActive(true);
+        status.transform.localScale = Vector3.zero;
+        status.transform.DOScale(Vector3.one, 0.4f).SetEase(Ease.OutBack);
+        StartCoroutine(PlayClip(GamePlaySounds.instance.ObjectiveCollect));
+        yield return new WaitForSeconds(0.4f);
+    }
+
+    /// <summary>
+    /// Puts back the size and turn of an objective icon after its punch.
+    /// </summary>
+    void resetTransforms(GameObject obj)
+    {
+        obj.transform.localScale = Vector3.one;
+        obj.transform.localEulerAngles = Vector3.zero;
+    }
+
+    /// <summary>
+    /// The orders whose candies have all arrived are met: their count shows a tick, and their
+    /// numbers go into orderToRemove for the caller to drop.
+    /// </summary>
+    void UpdateOrderStatus_New(List<int> orderToRemove)
+    {
+        foreach (OrderManager order in OrderDetails)
+        {
+            if (order.CompletedCount >= order.totalCount && !orderToRemove.Contains(order.OrderNo))
+            {
+                orderToRemove.Add(order.OrderNo);
+                if (order.OrderText != null)
+                {
+                    order.OrderText.text = "0";
+                    order.OrderText.enabled = false;
+                    Transform status = order.OrderText.transform.parent.Find("img-objective/img-status");
+                    if (status != null)
+                    {
+                        StartCoroutine(rightMarkAnim(status.gameObject));
+                    }
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// A candy bag from the bottom row has reached its order icon.
+    /// </summary>
+    void destroyCollectCandyBag(collectCandyComplete ccc)
+    {
+        StartCoroutine(PlayClip(GetObjHitSound()));
+        if (ccc.targetObj != null && ccc.targetObj.GetComponent<Animator>() != null)
+        {
+            ccc.targetObj.GetComponent<Animator>().SetTrigger("ObjAnim");
+        }
+        OrderManager order = OrderDetails.Find(o => o.OrderNo == 15);
+        if (order != null)
+        {
+            order.CompletedCount++;
+            updateTxt_New(order, true);
+        }
+        Destroy(ccc.candySmall);
+    }
+
+    /// <summary>
+    /// A bird is free once every cell of its cover has been hit: it flies to its objective, and
+    /// the princess objective is met when none is left.
+    /// </summary>
+    IEnumerator checkForPrincessObjectiveCompletion()
+    {
+        List<List<BlockManager>> freed = princessBlocks.FindAll(cells => cells.TrueForAll(o => chkforbirdBlock.Contains(o)));
+        foreach (List<BlockManager> cells in freed)
+        {
+            princessBlocks.Remove(cells);
+            princessCounter--;
+            AddScore(2500, true);
+            Transform princess = cells[0]._Block.Find("princess");
+            if (princess != null)
+            {
+                Destroy(princess.gameObject);
+            }
+            if (!birdFlyDone)
+            {
+                birdFlyDone = true;
+                StartCoroutine(PlayClip(GamePlaySounds.instance.Last_Grapse_free_sound));
+            }
+        }
+        if (freed.Count > 0)
+        {
+            successfullMove = true;
+            if (princessTxt != null)
+            {
+                princessTxt.text = Mathf.Max(princessCounter, 0).ToString();
+            }
+            yield return new WaitForSeconds(0.5f);
+        }
+        if (objectives.Length > 4 && objectives[4] && princessCounter <= 0)
+        {
+            objectives[4] = false;
+            if (princessTxt != null)
+            {
+                princessTxt.text = "0";
+                princessTxt.enabled = false;
+                StartCoroutine(rightMarkAnim(princessTxt.transform.parent.Find("img-objective/img-status").gameObject));
+            }
+        }
+    }
+    #endregion
 }

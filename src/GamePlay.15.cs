@@ -595,4 +595,212 @@ public partial class GamePlay : MonoBehaviour
         }
     }
     #endregion
+
+    #region Special pieces hit by a match, a power or a match beside them
+    /// <summary>
+    /// Takes a piece off the board: it goes back to the pool, its cell is emptied and its column is
+    /// refilled.
+    /// </summary>
+    void ClearPieceFromCell(BlockManager b, GameObject _Candy)
+    {
+        if (b._Candy == _Candy)
+        {
+            b._Candy = null;
+        }
+        if (b._BlockType == 42)
+            b._BlockType = 44;
+        else if (b._BlockType == 43)
+            b._BlockType = 45;
+        else if (b._BlockType == 46)
+            b._BlockType = 47;
+        if (_Candy != null)
+        {
+            // Power names carry a ",suffix"; the pool gets the plain name back.
+            if (_Candy.name.IndexOf(',') > 0)
+            {
+                _Candy.name = _Candy.name.Remove(_Candy.name.IndexOf(','));
+            }
+            StartCoroutine(RecycleThisCandy(_Candy));
+        }
+        if (!affectedColumns.Contains(b._ColumnID))
+        {
+            affectedColumns.Add(b._ColumnID);
+        }
+    }
+
+    /// <summary>
+    /// One hit on a piece that takes several: its "health" (or "counter") text goes down by one.
+    /// True when the piece is used up; a piece without a count is used up by one hit.
+    /// </summary>
+    bool HitPieceHealth(GameObject _Candy)
+    {
+        Transform health = _Candy.transform.Find("health");
+        if (health == null)
+        {
+            health = _Candy.transform.Find("counter");
+        }
+        TextMesh text = health != null ? health.GetComponent<TextMesh>() : null;
+        if (text == null)
+        {
+            return true;
+        }
+        int left = text.text.TryParseInt(1) - 1;
+        text.text = Mathf.Max(left, 0).ToString();
+        Animator animator = _Candy.GetComponentInChildren<Animator>();
+        if (animator != null)
+        {
+            animator.SetTrigger("hit");
+        }
+        return left <= 0;
+    }
+
+    /// <summary>
+    /// The common hit of the pieces below: a small hit sound and a splash, score, and the piece is
+    /// cleared when it has taken its last hit. The pieces made by the level's generators leave their
+    /// lists with it.
+    /// </summary>
+    void HitSpecialPiece(BlockManager b, GameObject _Candy, string particleName, int score, bool fromAdjecent)
+    {
+        hitCount++;
+        if (hitCount <= 5)
+        {
+            StartCoroutine(PlayClip(hitCount == 1 ? GamePlaySounds.instance.smallHit1 : hitCount == 2 ? GamePlaySounds.instance.smallHit2 : hitCount == 3 ? GamePlaySounds.instance.smallHit3 : hitCount == 4 ? GamePlaySounds.instance.smallHit4 : GamePlaySounds.instance.smallHit5));
+        }
+        Transform splash = ParticleSpawner.ParticlePool.Spawn(particleName);
+        splash.position = new Vector3(b._Block.position.x, b._Block.position.y, b._Block.position.z - 2f);
+        successfullMove = true;
+        if (HitPieceHealth(_Candy))
+        {
+            AddScore(fromAdjecent ? score / 2 : score, true, new Vector3());
+            colorChangerList.Remove(_Candy);
+            powerBlastObj.Remove(_Candy);
+            OpenCloseObjList.Remove(_Candy);
+            EMoveOpenCloseObjList.Remove(_Candy);
+            wormEggObjList.Remove(_Candy);
+            bubbleFishObjList.Remove(_Candy);
+            giftContainer.Remove(_Candy);
+            LockContainer.Remove(_Candy);
+            ClearPieceFromCell(b, _Candy);
+        }
+    }
+
+    // Tag 8: the object box, broken by one hit.
+    void case8(BlockManager b, GameObject _Candy)
+    {
+        HitSpecialPiece(b, _Candy, "box_break", 500, false);
+        StartCoroutine(PlayClip(GamePlaySounds.instance.BirdPlasticBoxBreak));
+    }
+
+    // Tag 40: the colour shell, which opens after its hits.
+    IEnumerator case40(BlockManager b, GameObject _Candy, string adjecentMatchNo = "0")
+    {
+        HitSpecialPiece(b, _Candy, "shell_break", 500, adjecentMatchNo != "0");
+        yield return new WaitForSeconds(0.1f);
+    }
+
+    // Tag 47: the gum ball machine.
+    IEnumerator case47(BlockManager b, GameObject _Candy, bool fromDestroyAdjecent = false)
+    {
+        HitSpecialPiece(b, _Candy, "gumball_break", 500, fromDestroyAdjecent);
+        yield return null;
+    }
+
+    // Tag 49: the jar that makes a power.
+    IEnumerator case49(BlockManager b, GameObject _Candy, bool fromDestroyAdjecent = false)
+    {
+        HitSpecialPiece(b, _Candy, "jar_break", 500, fromDestroyAdjecent);
+        StartCoroutine(PlayClip(GamePlaySounds.instance.jarGeneratePower));
+        yield return null;
+    }
+
+    // Tag 51: the worm egg.
+    void case51(BlockManager b, GameObject _Candy, bool fromDestroyAdjecent = false)
+    {
+        HitSpecialPiece(b, _Candy, "worm_egg_break", 500, fromDestroyAdjecent);
+    }
+
+    // Tag 52: the bubble.
+    void case52(BlockManager b, GameObject _Candy, bool fromDestroyAdjecent = false)
+    {
+        HitSpecialPiece(b, _Candy, "bubble_break", 300, fromDestroyAdjecent);
+        StartCoroutine(PlayClip(GamePlaySounds.instance.bubbleHurdle));
+    }
+
+    // Tag 53: the bug.
+    void case53(BlockManager b, GameObject _Candy)
+    {
+        HitSpecialPiece(b, _Candy, "bug_kill", 500, false);
+    }
+
+    // Tag 54: the popcorn chocolate.
+    void case54(BlockManager b, GameObject _Candy, bool fromDestroyAdjecent = false)
+    {
+        PopCornChocolateCount++;
+        HitSpecialPiece(b, _Candy, "popcorn_break", 500, fromDestroyAdjecent);
+    }
+
+    // Tag 55: the open and close oven.
+    IEnumerator case55(BlockManager b, bool fromDestroyAdjecent = false)
+    {
+        collectedOpenCloseCounter++;
+        HitSpecialPiece(b, b._Candy, "oven_break", 500, fromDestroyAdjecent);
+        yield return null;
+    }
+
+    // Tag 56: the cake box.
+    void case56(BlockManager b, GameObject _Candy, bool fromDestroyAdjecent = false)
+    {
+        cakeBoxCnt++;
+        HitSpecialPiece(b, _Candy, "cake_box_break", 500, fromDestroyAdjecent);
+    }
+
+    // Tag 57: the wooden top; a hammer breaks it at once.
+    void case57(BlockManager b, GameObject _Candy, bool fromDestroyAdjecent = false, bool isFromhammer = false)
+    {
+        WoodenTopCount++;
+        if (isFromhammer)
+        {
+            Transform health = _Candy.transform.Find("health");
+            if (health != null && health.GetComponent<TextMesh>() != null)
+            {
+                health.GetComponent<TextMesh>().text = "1";
+            }
+        }
+        HitSpecialPiece(b, _Candy, "wooden_break", 500, fromDestroyAdjecent);
+    }
+
+    // Tag 58: the mine piece.
+    void case58(BlockManager b, GameObject _Candy, bool fromDestroyAdjecent = false)
+    {
+        HitSpecialPiece(b, _Candy, "mine_piece_cut", 300, fromDestroyAdjecent);
+    }
+
+    // Tag 59: the cage.
+    void case59(BlockManager b, GameObject _Candy, bool fromDestroyAdjecent = false)
+    {
+        CageBreakSound++;
+        HitSpecialPiece(b, _Candy, "cage_break", 500, fromDestroyAdjecent);
+    }
+
+    // Tag 60: the walnut.
+    void case60(BlockManager b, GameObject _Candy)
+    {
+        HitSpecialPiece(b, _Candy, "wallnut_break", 500, false);
+    }
+
+    // Tag 61: the parachute.
+    void case61(BlockManager b, GameObject _Candy)
+    {
+        ParachuteCollectSound++;
+        HitSpecialPiece(b, _Candy, "parachute_collect", 500, false);
+    }
+
+    // Tag 63: the frozen fruit.
+    IEnumerator case63(BlockManager b, GameObject _Candy, bool fromDestroyAdjecent = false, string adjecentMatchNo = "0")
+    {
+        StartCoroutine(PlayClip(GamePlaySounds.instance.FrozenFruitBreak));
+        HitSpecialPiece(b, _Candy, "frozen_fruit_break", 500, fromDestroyAdjecent);
+        yield return null;
+    }
+    #endregion
 }

@@ -932,4 +932,228 @@ public partial class GamePlay : MonoBehaviour
 
         return false;
     }
+
+    #region Cells hit by blasts
+    /// <summary>
+    /// Adds b to list when it is a cell on the board that is not listed yet, and lists it as hit
+    /// by this blast (AllElementList). hitMode 1 also takes its layer off now.
+    /// </summary>
+    void AddToListIfValid(BlockManager b, List<BlockManager> list, int hitMode = 1)
+    {
+        if (b == null || b._Block == null || b._BlockType <= 2 || list.Contains(b))
+        {
+            return;
+        }
+        list.Add(b);
+        if (!AllElementList.Contains(b))
+        {
+            AllElementList.Add(b);
+        }
+        if (hitMode == 1)
+        {
+            DowngradeBlockEnergy(b, false, false);
+        }
+    }
+
+    /// <summary>
+    /// True when b holds a piece named like candyName ("Candy_N"). hitMode 1 also takes its layer
+    /// off.
+    /// </summary>
+    bool AddToListIfValidAndMatch(BlockManager b, string candyName, int hitMode)
+    {
+        if (b == null || b._Block == null || b._BlockType <= 2 || b._Candy == null || !b._Candy.name.StartsWith(candyName))
+        {
+            return false;
+        }
+        if (!AllElementList.Contains(b))
+        {
+            AllElementList.Add(b);
+        }
+        if (hitMode == 1)
+        {
+            DowngradeBlockEnergy(b, false, false);
+        }
+        return true;
+    }
+
+    /// <summary>
+    /// The cells of b's column, b and out from it both ways. Each cell passes through
+    /// checkForPrincess, which hits birds and sticks on the way and lists the cell. The rocket's
+    /// speed (cells a second) does not change which cells are hit.
+    /// </summary>
+    void getVerticalLine(BlockManager b, List<BlockManager> returnList, float speed)
+    {
+        checkForPrincess(b, returnList, "V", 0);
+        for (int row = b._RowID - 1; row >= 0; row--)
+        {
+            checkForPrincess(_BlockList[row][b._ColumnID], returnList, "V", 0);
+        }
+        for (int row = b._RowID + 1; row < TotalRowCount; row++)
+        {
+            checkForPrincess(_BlockList[row][b._ColumnID], returnList, "V", 1);
+        }
+    }
+
+    /// <summary>
+    /// The cells of b's row, b and out from it both ways; see getVerticalLine.
+    /// </summary>
+    void getHorizontalLine(BlockManager b, List<BlockManager> returnList, float speed)
+    {
+        checkForPrincess(b, returnList, "H", 0);
+        for (int col = b._ColumnID - 1; col >= 0; col--)
+        {
+            checkForPrincess(_BlockList[b._RowID][col], returnList, "H", 0);
+        }
+        for (int col = b._ColumnID + 1; col < TotalColumnCount; col++)
+        {
+            checkForPrincess(_BlockList[b._RowID][col], returnList, "H", 1);
+        }
+    }
+
+    /// <summary>
+    /// The cells of the size x size square centred on b (3: the bomb, 7: two bombs). includeSelf
+    /// keeps b in it; downgrade takes the layers off the cells now.
+    /// </summary>
+    List<BlockManager> GetSquareMatrix(BlockManager b, int size, bool includeSelf, bool downgrade = false)
+    {
+        List<BlockManager> returnList = new List<BlockManager>();
+        AllElementList.Clear();
+        int reach = size / 2;
+        for (int row = b._RowID - reach; row <= b._RowID + reach; row++)
+        {
+            for (int col = b._ColumnID - reach; col <= b._ColumnID + reach; col++)
+            {
+                if (row < 0 || row >= TotalRowCount || col < 0 || col >= TotalColumnCount)
+                {
+                    continue;
+                }
+                BlockManager cell = _BlockList[row][col];
+                if (cell == b && !includeSelf)
+                {
+                    continue;
+                }
+                AddToListIfValid(cell, returnList, downgrade ? 1 : 0);
+            }
+        }
+        return returnList;
+    }
+
+    /// <summary>
+    /// The plain candies of b's colour on the board, b left out (the rainbow's targets).
+    /// </summary>
+    List<BlockManager> GetAllSameTypedObject(BlockManager b)
+    {
+        List<BlockManager> returnList = new List<BlockManager>();
+        string candyName = b._Candy.name.Substring(0, 7);
+        foreach (BlockManager cell in totalUsebleBlockList)
+        {
+            if (cell != b && cell._BlockType > 41 && cell._BlockType < 52 && cell._Candy != null && cell._Candy.tag == "0" && cell._Candy.name.StartsWith(candyName))
+            {
+                returnList.Add(cell);
+            }
+        }
+        return returnList;
+    }
+
+    /// <summary>
+    /// True when b is under a bird cover (checkAll: any cover laid on the board, not only those
+    /// still closed).
+    /// </summary>
+    bool isPrincessBlock(BlockManager b, bool checkAll = false)
+    {
+        return princessBlocks.Exists(o => o.Contains(b)) || (checkAll && princessBlocksList.Exists(o => o.Contains(b)));
+    }
+
+    bool isRingggBlock(BlockManager b)
+    {
+        return ringggBlocksList.Exists(o => o.Contains(b));
+    }
+
+    bool isIceCreamBlock(BlockManager b)
+    {
+        return iceCreamBlocksList.Exists(o => o.Contains(b));
+    }
+
+    /// <summary>
+    /// The mines joined to block side by side (block included): a mine going off sets off the ones
+    /// touching it.
+    /// </summary>
+    List<BlockManager> getConnectedMines(BlockManager block)
+    {
+        List<BlockManager> connected = new List<BlockManager>();
+        if (block._Candy == null)
+        {
+            return connected;
+        }
+        string mineTag = block._Candy.tag;
+        Queue<BlockManager> open = new Queue<BlockManager>();
+        connected.Add(block);
+        open.Enqueue(block);
+        while (open.Count > 0)
+        {
+            BlockManager current = open.Dequeue();
+            foreach (BlockManager next in current._AdjacentBlocks)
+            {
+                if (next != null && !connected.Contains(next) && next._Candy != null && next._Candy.tag == mineTag && !MatchIndicator.instance.StickInbetween(current, next))
+                {
+                    connected.Add(next);
+                    open.Enqueue(next);
+                }
+            }
+        }
+        return connected;
+    }
+
+    /// <summary>
+    /// One step of the two-rainbow wave: after delay, the columns distance cells left and right of
+    /// center are cleared (destroy: their pieces go too).
+    /// </summary>
+    IEnumerator columnWaveEffect(BlockManager center, int distance, float delay, bool destroy)
+    {
+        yield return new WaitForSeconds(delay);
+        foreach (int col in new int[] { center._ColumnID - distance, center._ColumnID + distance })
+        {
+            if (col < 0 || col >= TotalColumnCount)
+            {
+                continue;
+            }
+            for (int row = 0; row < TotalRowCount; row++)
+            {
+                WaveHit(_BlockList[row][col], destroy);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The rows distance cells above and below center, as columnWaveEffect.
+    /// </summary>
+    IEnumerator rowWaveEffect(BlockManager center, int distance, float delay, bool destroy)
+    {
+        yield return new WaitForSeconds(delay);
+        foreach (int row in new int[] { center._RowID - distance, center._RowID + distance })
+        {
+            if (row < 0 || row >= TotalRowCount)
+            {
+                continue;
+            }
+            for (int col = 0; col < TotalColumnCount; col++)
+            {
+                WaveHit(_BlockList[row][col], destroy);
+            }
+        }
+    }
+
+    void WaveHit(BlockManager b, bool destroy)
+    {
+        if (b._Block == null || b._BlockType <= 2)
+        {
+            return;
+        }
+        DowngradeBlockEnergy(b, false, false);
+        if (destroy && b._Candy != null && b._Candy.tag != "16" && b._Candy.tag != "62")
+        {
+            StartCoroutine(DestroyThisCandy(b, true, true, false, true));
+        }
+    }
+    #endregion
 }

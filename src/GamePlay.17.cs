@@ -1003,5 +1003,294 @@ public partial class GamePlay : MonoBehaviour
             }
         }
     }
+
+    #region Special pieces made from a candy
+    /// <summary>
+    /// Makes Candy a special piece: it takes the tag, keeps its colour ("Candy_N") with the kind in
+    /// its name after a comma, and gets the piece's look from Resources/GamePlay/prefabName as a
+    /// child. counter, when not "-1" or empty, goes on the piece's counter text.
+    /// </summary>
+    GameObject MakeSpecialPiece(GameObject Candy, string tag, string kind, string prefabName, string counter = "-1")
+    {
+        string candyName = Candy.name.Length >= 7 ? Candy.name.Substring(0, 7) : Candy.name;
+        Candy.name = candyName + "," + kind;
+        Candy.tag = tag;
+        Transform badge = Candy.transform.Find("CandyBadge");
+        if (badge != null)
+        {
+            badge.gameObject.SetActive(false);
+        }
+        GameObject look = (GameObject)Instantiate(Resources.Load("GamePlay/" + prefabName));
+        look.name = prefabName;
+        look.transform.SetParent(Candy.transform);
+        look.transform.localPosition = Vector3.zero;
+        look.transform.localScale = Vector3.one;
+        if (!string.IsNullOrEmpty(counter) && counter != "-1")
+        {
+            foreach (TextMesh text in Candy.GetComponentsInChildren<TextMesh>(true))
+            {
+                text.text = counter;
+            }
+        }
+        return look;
+    }
+
+    /// <summary>
+    /// A candy of colour candyNo (one of a bunch that falls together).
+    /// </summary>
+    void GenerateBunchOfCandys(GameObject Candy, int candyNo)
+    {
+        changeCandyColor(Candy, candyNo);
+    }
+
+    /// <summary>
+    /// The box (kind 1 to 6 is its pattern, big the large one), broken by a match beside it.
+    /// </summary>
+    void GenerateObjectBreak(GameObject Candy, int kind, bool big)
+    {
+        MakeSpecialPiece(Candy, "8", big ? "BigBox" : "Box" + kind, big ? "objectBreakBig" : "objectBreak");
+    }
+
+    /// <summary>
+    /// The bomb with a countdown: each move takes one off, and at zero the level is lost.
+    /// </summary>
+    void GenerateCounter(GameObject Candy, bool fromTop, string counter)
+    {
+        GameObject look = MakeSpecialPiece(Candy, "5", "Counter", "bombCounter", string.IsNullOrEmpty(counter) || counter == "-1" ? BombCounterStart.ToString() : counter);
+        look.transform.SetSiblingIndex(0);
+        TextMesh text = look.GetComponent<TextMesh>();
+        if (text != null)
+        {
+            if (text.text == string.Empty)
+            {
+                text.text = BombCounterStart.ToString();
+            }
+            allBombCounter.Add(look);
+        }
+    }
+
+    /// <summary>
+    /// The jawbreaker that takes a power's hit.
+    /// </summary>
+    void GeneratePowerBlastObj(GameObject Candy, bool big, List<GameObject> group)
+    {
+        MakeSpecialPiece(Candy, "10", "PowerBlast", big ? "powerBlastBig" : "powerBlast");
+        powerBlastObj.Add(Candy);
+        if (group != null)
+        {
+            group.Add(Candy);
+        }
+    }
+
+    /// <summary>
+    /// The candy that adds moves (the count shown on it) when matched.
+    /// </summary>
+    void GenerateMovesAddCandy(GameObject Candy, string moves)
+    {
+        MakeSpecialPiece(Candy, "7", "Moves", "movesAdd", string.IsNullOrEmpty(moves) ? MoveAddValue.ToString() : moves);
+        tk2dSprite sprite = Candy.GetComponent<tk2dSprite>();
+        if (sprite != null)
+        {
+            sprite.SetSprite(Candy.name.Substring(0, 7) + "_Fish_Moves");
+        }
+    }
+
+    /// <summary>
+    /// The honey jar of colour candyNo: candies of its colour fill it (its "hide" count), then it
+    /// blasts.
+    /// </summary>
+    void GenerateColorBlastCandy(GameObject Candy, int candyNo, bool fromTop, string counter, bool animate)
+    {
+        changeCandyColor(Candy, candyNo);
+        MakeSpecialPiece(Candy, "13", "colorBlast", "colorBlast_" + candyNo, counter == "-1" ? ColorBlastCount.ToString() : counter);
+        colorBlastContainer.Add(Candy);
+        if (animate)
+        {
+            Candy.transform.localScale = Vector3.zero;
+            Candy.transform.DOScale(Vector3.one, 0.3f).SetEase(Ease.OutBack);
+        }
+    }
+
+    /// <summary>
+    /// The gift of colour candyNo: matches beside it open it (its "main" count), and it gives a
+    /// power.
+    /// </summary>
+    void GenerateGiftCandy(GameObject Candy, int candyNo, bool fromTop, string counter)
+    {
+        changeCandyColor(Candy, candyNo);
+        MakeSpecialPiece(Candy, "12", "gift", "giftBox_" + candyNo, counter == "-1" ? GiftBlastCount.ToString() : counter);
+        giftContainer.Add(Candy);
+    }
+
+    /// <summary>
+    /// The jar that turns into a power when hit.
+    /// </summary>
+    void GeneratePowerGenerator(GameObject Candy, bool fromTop)
+    {
+        MakeSpecialPiece(Candy, "49", "PowerGenerator", "powerGenerator");
+    }
+
+    /// <summary>
+    /// An ingredient (ingNo is its kind), collected when it reaches an exit cell.
+    /// </summary>
+    void GenerateIng(GameObject Candy, int ingNo, bool filled)
+    {
+        GameObject look = MakeSpecialPiece(Candy, "33", "ingredient", "ingredient");
+        look.name = "ingredient";
+        look.tag = ingNo.ToString();
+        ingList.Add(Candy);
+        ingEmptyList.Remove(Candy);
+    }
+
+    /// <summary>
+    /// An empty glass that the juice machine fills into an ingredient.
+    /// </summary>
+    void GenerateIngEmpty(GameObject Candy)
+    {
+        GameObject look = MakeSpecialPiece(Candy, "35", "ingredientEmpty", "ingredientEmpty");
+        look.name = "ingredient";
+        look.tag = "0";
+        ingEmptyList.Add(Candy);
+    }
+
+    /// <summary>
+    /// A candy bag of colour candyNo with health layers; it leaves the board at the bottom row.
+    /// </summary>
+    void GenerateCandyBag(GameObject Candy, int candyNo, bool fromTop, int health)
+    {
+        changeCandyColor(Candy, candyNo);
+        GameObject look = MakeSpecialPiece(Candy, "50", "candyBag", "CandyBag", health.ToString());
+        look.name = "CandyBag";
+        candyBagList.Add(Candy);
+    }
+
+    /// <summary>
+    /// The colour changer of colour candyNo: a candy that takes another colour every move.
+    /// </summary>
+    void GenerateColorChanger(GameObject Candy, int candyNo)
+    {
+        changeCandyColor(Candy, candyNo);
+        Candy.tag = "51";
+        colorChangerList.Add(Candy);
+    }
+
+    /// <summary>
+    /// The oven that opens and closes every move (eMove: the kind that moves; variant: its second
+    /// look).
+    /// </summary>
+    void GenerateOpenClose(GameObject Candy, bool eMove, bool variant)
+    {
+        MakeSpecialPiece(Candy, "55", "openClose", variant ? "openClose_2" : "openClose");
+        if (eMove)
+        {
+            EMoveOpenCloseObjList.Add(Candy);
+        }
+        else
+        {
+            OpenCloseObjList.Add(Candy);
+        }
+    }
+
+    /// <summary>
+    /// The worm egg, which hatches a worm when broken.
+    /// </summary>
+    void GenerateWormEgg(GameObject Candy, bool fromTop)
+    {
+        MakeSpecialPiece(Candy, "63", "wormEgg", "wormEgg");
+        wormEggObjList.Add(Candy);
+    }
+
+    /// <summary>
+    /// The special piece a level file puts on cell b at the start (its candy id, as the level
+    /// editor names it), made from the candy already there: 9 box, 16 extra time, 17 lock, 18
+    /// extra moves, 20 bomb countdown, 21-27 honey jar, 28-34 colour generator, 35-41 candy bag,
+    /// 42-48 colour changer, 55-61 gift, 63 worm egg, 91 worm. Other ids stay plain candies.
+    /// </summary>
+    public void PlaceLevelPiece(BlockManager b, int candyId)
+    {
+        GameObject Candy = b._Candy;
+        if (candyId == 9)
+        {
+            GenerateObjectBreak(Candy, 0, false);
+        }
+        else if (candyId == 16)
+        {
+            MakeSpecialPiece(Candy, "6", "Time", "timeAdd");
+            tk2dSprite sprite = Candy.GetComponent<tk2dSprite>();
+            if (sprite != null)
+            {
+                sprite.SetSprite(Candy.name.Substring(0, 7) + "_Fish_Time");
+            }
+        }
+        else if (candyId == 17)
+        {
+            MakeSpecialPiece(Candy, "14", "lock", "lock", ColorBlastCount.ToString());
+            LockContainer.Add(Candy);
+        }
+        else if (candyId == 18)
+        {
+            GenerateMovesAddCandy(Candy, string.Empty);
+        }
+        else if (candyId == 20)
+        {
+            GenerateCounter(Candy, false, "-1");
+        }
+        else if (candyId >= 21 && candyId <= 27)
+        {
+            GenerateColorBlastCandy(Candy, candyId - 20, false, "-1", false);
+        }
+        else if (candyId >= 28 && candyId <= 34)
+        {
+            changeCandyColor(Candy, candyId - 27);
+            MakeSpecialPiece(Candy, "44", "colorGenerator", "colorGenerator");
+        }
+        else if (candyId >= 35 && candyId <= 41)
+        {
+            GenerateCandyBag(Candy, candyId - 34, false, 3);
+        }
+        else if (candyId >= 42 && candyId <= 48)
+        {
+            GenerateColorChanger(Candy, candyId - 41);
+        }
+        else if (candyId >= 55 && candyId <= 61)
+        {
+            GenerateGiftCandy(Candy, candyId - 54, false, "-1");
+        }
+        else if (candyId == 63)
+        {
+            GenerateWormEgg(Candy, false);
+        }
+        else if (candyId == 91)
+        {
+            MakeSpecialPiece(Candy, "43", "worm", "worm", "2");
+            wormOnBoard = true;
+        }
+    }
+
+    /// <summary>
+    /// A candy that comes in through a teleporter: it shows at each teleporter it passes and lands
+    /// on b1.
+    /// </summary>
+    void AddCandyToPositionThroughTeleport(GameObject Candy, BlockManager b1, int teleportListIndex, List<BlockManager> passedEntries, float time)
+    {
+        foreach (BlockManager entry in passedEntries)
+        {
+            Transform flash = entry._Block.Find("teleportFlash");
+            if (flash != null)
+            {
+                StartCoroutine(teleportFlash(flash));
+            }
+        }
+        MoveObjectToPosition(Candy, b1, true, true);
+        if (b1._Candy == null)
+        {
+            b1._Candy = Candy;
+        }
+        if (!affectedBlock.Contains(b1))
+        {
+            affectedBlock.Add(b1);
+        }
+    }
+    #endregion
     #endregion
 }

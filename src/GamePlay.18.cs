@@ -770,4 +770,102 @@ public partial class GamePlay : MonoBehaviour
         }
         return false;
     }
+
+    #region Spiders and worms
+    /// <summary>
+    /// A spider drops in over the top of the board onto target.
+    /// </summary>
+    IEnumerator spiderFromOutSide(BlockManager target)
+    {
+        GameObject spider = (GameObject)Instantiate(Resources.Load("GamePlay/spider_drop"));
+        spider.transform.SetParent(transform);
+        Vector3 end = new Vector3(target._Block.position.x, target._Block.position.y, target._Block.position.z - 2f);
+        spider.transform.position = new Vector3(end.x, _BlockList[0][target._ColumnID]._Block.position.y + 2f, end.z);
+        spider.transform.DOMove(end, 0.5f).SetEase(Ease.OutBounce);
+        yield return new WaitForSeconds(0.5f);
+        Destroy(spider);
+    }
+
+    /// <summary>
+    /// Turns the candy into a spider: it moves every spiderInterval moves and takes two hits.
+    /// </summary>
+    void GenerateSpider(GameObject Candy)
+    {
+        MakeSpecialPiece(Candy, "18", "spider", "spider");
+        SetPieceText(Candy, "type", "2");
+        SetPieceText(Candy, "counter", "0");
+        SetPieceText(Candy, "damage", "0");
+        bugContainer.Add(Candy);
+        spiderContainer.Add(Candy);
+    }
+
+    void SetPieceText(GameObject piece, string childName, string text)
+    {
+        Transform child = piece.transform.Find(childName);
+        if (child == null)
+        {
+            foreach (Transform t in piece.GetComponentsInChildren<Transform>(true))
+            {
+                if (t.name == childName)
+                {
+                    child = t;
+                    break;
+                }
+            }
+        }
+        if (child != null && child.GetComponent<TextMesh>() != null)
+        {
+            child.GetComponent<TextMesh>().text = text;
+        }
+    }
+
+    /// <summary>
+    /// A bug that was hit once and not killed heals (type 2 is the spider).
+    /// </summary>
+    IEnumerator resetBugHealth(int type, GameObject bug)
+    {
+        yield return new WaitForSeconds(0.3f);
+        if (bug != null)
+        {
+            Transform body = bug.transform.Find(type == 2 ? "SpiderObject" : "BugObject");
+            if (body != null && body.GetComponent<Animator>() != null)
+            {
+                body.GetComponent<Animator>().SetTrigger("heal");
+            }
+        }
+    }
+
+    /// <summary>
+    /// Every worm crawls one cell: it trades places with a plain candy beside it.
+    /// </summary>
+    IEnumerator MoveWorm()
+    {
+        bool moved = false;
+        List<BlockManager> worms = totalUsebleBlockList.FindAll(o => o._Candy != null && o._Candy.tag == "43");
+        foreach (BlockManager worm in worms)
+        {
+            List<BlockManager> targets = worm._AdjacentBlocks.FindAll(o => o != null && o._Candy != null && o._Candy.tag == "0" && o._BlockType > 41 && o._BlockType < 52 && !MatchIndicator.instance.StickInbetween(worm, o));
+            if (targets.Count == 0)
+            {
+                continue;
+            }
+            BlockManager target = targets[UnityEngine.Random.Range(0, targets.Count)];
+            GameObject wormPiece = worm._Candy;
+            GameObject candy = target._Candy;
+            SetObjectInBlock(wormPiece, target, 0.4f);
+            SetObjectInBlock(candy, worm, 0.4f);
+            worm._Candy = candy;
+            target._Candy = wormPiece;
+            if (!affectedBlockTemp.Contains(worm))
+            {
+                affectedBlockTemp.Add(worm);
+            }
+            moved = true;
+        }
+        if (moved)
+        {
+            yield return new WaitForSeconds(0.45f);
+        }
+    }
+    #endregion
 }

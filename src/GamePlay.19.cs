@@ -738,6 +738,41 @@ public partial class GamePlay : MonoBehaviour
         // Each row sits 0.1 further along local z. For example, row 7 gives 0.7.
         return rowId * 0.1f;
     }
+
+    #region Moving objects entering the board
+    /// <summary>
+    /// A moving object comes in over the top (or from under the bottom) of the board onto target.
+    /// </summary>
+    IEnumerator robotFromOutSide(BlockManager target, int objectId, bool fromBottom)
+    {
+        GameObject robot = (GameObject)Instantiate(Resources.Load("GamePlay/MovingObject_" + objectId));
+        robot.transform.SetParent(transform);
+        Vector3 end = new Vector3(target._Block.position.x, target._Block.position.y, target._Block.position.z - 2f);
+        float edge = fromBottom ? _BlockList[TotalRowCount - 1][target._ColumnID]._Block.position.y - 2f : _BlockList[0][target._ColumnID]._Block.position.y + 2f;
+        robot.transform.position = new Vector3(end.x, edge, end.z);
+        robot.transform.DOMove(end, 0.5f);
+        yield return new WaitForSeconds(0.5f);
+        Destroy(robot);
+    }
+
+    /// <summary>
+    /// Turns the candy into moving object objectId, which moves down (moveDown) or up the board
+    /// each move and leaves it at the far edge.
+    /// </summary>
+    void GenerateMovingObj(GameObject Candy, int objectId, bool fromOutside, bool moveDown)
+    {
+        GameObject look = MakeSpecialPiece(Candy, "45", "movingObj" + objectId, "MovingObject_" + objectId);
+        look.name = "MovingObject";
+        if (moveDown)
+        {
+            movingDownObjectList.Add(Candy);
+        }
+        else
+        {
+            movingUpObjectList.Add(Candy);
+        }
+    }
+    #endregion
 }
 public class collectCandyComplete
 {
@@ -779,4 +814,5 @@ public class GetHighrLowerBoundry
     public int LowerBoundry { get { return _LowerBoundry; } set { _LowerBoundry = value; } }
     private int _HigherBoundry;
     public int HigherBoundry { get { return _HigherBoundry; } set { _HigherBoundry = value; } }
+
 }

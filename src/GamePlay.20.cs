@@ -662,6 +662,39 @@ public partial class GamePlay : MonoBehaviour
 	}
 	#endregion
 
+	#region Board frame
+	/// <summary>
+	/// Lays the frame line under the lowest cell of each column, where the board ends.
+	/// </summary>
+	public void setBottomBoarder()
+	{
+		Transform blockRoot = GameProcess.instance.blockRoot;
+		foreach (Transform child in blockRoot)
+		{
+			if (child.name == "BottomBorder")
+			{
+				Destroy(child.gameObject);
+			}
+		}
+		float cellHeight = CellHeight();
+		for (int col = 0; col < TotalColumnCount; col++)
+		{
+			for (int row = TotalRowCount - 1; row >= 0; row--)
+			{
+				BlockManager b = _BlockList[row][col];
+				if (b._BlockType > 2 && b._Block != null)
+				{
+					GameObject border = (GameObject)Instantiate(GamePlayUI.instance.PrefabBorderLine);
+					border.name = "BottomBorder";
+					border.transform.SetParent(blockRoot, false);
+					border.transform.localPosition = new Vector3(b._Block.localPosition.x, b._Block.localPosition.y - cellHeight / 2f, b._Block.localPosition.z);
+					break;
+				}
+			}
+		}
+	}
+	#endregion
+
 	#region Possible moves
 	/// <summary>
 	/// A move the player can make now: the two cells of a swap that makes a match or moves a power,

@@ -330,7 +330,7 @@ public partial class GamePlay : MonoBehaviour
            }
      }
 
-    void SetObjectInBlock(GameObject _Object, BlockManager targetBlock, float moveTime, float Delay)
+    void SetObjectInBlock(GameObject _Object, BlockManager targetBlock, float moveTime, float Delay = 0f)
     {
         if (_Object != null)
         {
@@ -413,4 +413,179 @@ public partial class GamePlay : MonoBehaviour
             }
         }
     }
+
+    #region Per-move checks of the board objects
+    /// <summary>
+    /// Every colour changer on the board takes another colour.
+    /// </summary>
+    void checkForColorChanger()
+    {
+        foreach (GameObject changer in colorChangerList)
+        {
+            if (changer == null || GameProcess.instance.ColorComb.Count < 2)
+            {
+                continue;
+            }
+            int current = changer.name.Substring(6, 1).TryParseInt(0);
+            int next = current;
+            while (next == current)
+            {
+                next = getCandyAsPerProb();
+            }
+            changeCandyColor(changer, next);
+        }
+    }
+
+    /// <summary>
+    /// The ovens open or close: each shows the other of its "open" and "close" looks.
+    /// </summary>
+    void checkForOpenClose()
+    {
+        List<GameObject> ovens = new List<GameObject>(OpenCloseObjList);
+        ovens.AddRange(EMoveOpenCloseObjList);
+        foreach (GameObject oven in ovens)
+        {
+            if (oven == null)
+            {
+                continue;
+            }
+            Transform open = oven.transform.Find("open");
+            Transform close = oven.transform.Find("close");
+            if (open != null && close != null)
+            {
+                bool isOpen = open.gameObject.activeSelf;
+                open.gameObject.SetActive(!isOpen);
+                close.gameObject.SetActive(isOpen);
+            }
+            if (!OvenOpenClose)
+            {
+                OvenOpenClose = true;
+                StartCoroutine(PlayClip(GamePlaySounds.instance.Fruit_Basket_Bounce));
+            }
+        }
+    }
+
+    /// <summary>
+    /// A move that collected several fruits at once scores a bonus for each fruit after the first.
+    /// </summary>
+    void checkForMultiCountScore()
+    {
+        if (collectionCnt > 1)
+        {
+            AddScore((collectionCnt - 1) * 100, true, new Vector3(), "-1");
+        }
+    }
+
+    /// <summary>
+    /// Spread jam grows: when no jam was cleared by the move, one plain cell beside a jam cell is
+    /// covered by jam.
+    /// </summary>
+    IEnumerator checkForSpreadJam()
+    {
+        if (spreadJamUsed)
+        {
+            if (spreadJamReduced == 0)
+            {
+                List<BlockManager> targets = new List<BlockManager>();
+                foreach (BlockManager b in totalUsebleBlockList)
+                {
+                    if (b._BlockType != 5 && b._BlockType != 6)
+                    {
+                        continue;
+                    }
+                    foreach (BlockManager next in b._AdjacentBlocks)
+                    {
+                        if (next != null && (next._BlockType == 46 || next._BlockType == 43) && next._Candy != null && next._Candy.tag == "0" && !targets.Contains(next) && !MatchIndicator.instance.StickInbetween(b, next))
+                        {
+                            targets.Add(next);
+                        }
+                    }
+                }
+                if (targets.Count > 0)
+                {
+                    BlockManager target = targets[UnityEngine.Random.Range(0, targets.Count)];
+                    target._BlockType = target._BlockType == 43 ? 6 : 5;
+                    target._BlockOuterSprite.gameObject.SetActive(true);
+                    target._BlockOuterSprite.SetSprite("SpreadJam");
+                    target._BlockOuterSprite.transform.localScale = Vector3.zero;
+                    target._BlockOuterSprite.transform.DOScale(Vector3.one, 0.3f).SetEase(Ease.OutBack);
+                    yield return new WaitForSeconds(0.3f);
+                }
+            }
+            spreadJamReduced = 0;
+        }
+    }
+
+    /// <summary>
+    /// The TNTs count down one move; one at zero goes off and clears the 3 x 3 square round it.
+    /// </summary>
+    IEnumerator checkForTNT()
+    {
+        List<GameObject> tnts = new List<GameObject>(TNTContainer);
+        foreach (GameObject tnt in tnts)
+        {
+            if (tnt == null)
+            {
+                continue;
+            }
+            Transform counterObj = tnt.transform.Find("counter");
+            TextMesh counter = counterObj != null ? counterObj.GetComponent<TextMesh>() : null;
+            int left = counter != null ? counter.text.TryParseInt(1) - 1 : 0;
+            if (counter != null)
+            {
+                counter.text = Mathf.Max(left, 0).ToString();
+            }
+            if (left > 0)
+            {
+                continue;
+            }
+            BlockManager b = GetBlockFromCandy(tnt);
+            if (b == null)
+            {
+                continue;
+            }
+            StartCoroutine(PlayClip(GamePlaySounds.instance.minesBlast));
+            Transform blast = ParticleSpawner.ParticlePool.Spawn("bomb_blast");
+            blast.position = new Vector3(b._Block.position.x, b._Block.position.y, -5f);
+            List<BlockManager> toDestroy = GetSquareMatrix(b, 3, true, true);
+            matchedBlock.Clear();
+            addToMatchedBlock(toDestroy, false, 0, false);
+            yield return StartCoroutine(UpdateMatchBlocks(0, true));
+            if (affectedColumns.Count > 0)
+            {
+                yield return StartCoroutine(CheckAllAffectedColumns(false));
+            }
+        }
+    }
+
+    /// <summary>
+    /// The colour generators hit this pass give their colour to candies round the board.
+    /// </summary>
+    IEnumerator checkForColorGenerator()
+    {
+        if (affectedColorGenerator.Count > 0)
+        {
+            List<BlockManager> candies = GetNormalCandyBlock();
+            ShuffleGenericList(candies);
+            int index = 0;
+            foreach (BlockManager generator in affectedColorGenerator)
+            {
+                if (generator._Candy == null || generator._Candy.name.Length < 7)
+                {
+                    continue;
+                }
+                int colour = generator._Candy.name.Substring(6, 1).TryParseInt(1);
+                for (int i = 0; i < colorGeneratorCount && index < candies.Count; i++, index++)
+                {
+                    changeCandyColor(candies[index]._Candy, colour);
+                    Transform splash = ParticleSpawner.ParticlePool.Spawn("Splash_" + colour);
+                    splash.position = new Vector3(candies[index]._Block.position.x, candies[index]._Block.position.y, -2f);
+                }
+            }
+            affectedColorGenerator.Clear();
+            yield return new WaitForSeconds(0.3f);
+            StartCoroutine(MatchIndicator.instance.SetBadgeOnCandy());
+        }
+    }
+    #endregion
 }

@@ -377,4 +377,44 @@ public partial class GamePlay : MonoBehaviour
 			list [n] = value;
 		}
 	}
+
+    #region Bees and surprises
+    /// <summary>
+    /// A bee freed from its jar flies to target and makes its candy a honey jar of the bee's colour
+    /// (the bee's tag) that takes onHoneyCount candies; with no target it just flies off.
+    /// </summary>
+    IEnumerator BeeAnim(GameObject bee, BlockManager target, int index, string onHoneyCount)
+    {
+        yield return new WaitForSeconds(0.1f * index);
+        if (target != null && target._Candy != null)
+        {
+            bee.transform.DOMove(new Vector3(target._Block.position.x, target._Block.position.y, bee.transform.position.z), 0.7f);
+            yield return new WaitForSeconds(0.7f);
+            if (target._Candy != null && target._Candy.tag == "0")
+            {
+                GenerateColorBlastCandy(target._Candy, bee.tag.TryParseInt(1), false, onHoneyCount, true);
+            }
+        }
+        else
+        {
+            bee.transform.DOMoveY(bee.transform.position.y + 8f, 1f);
+            yield return new WaitForSeconds(1f);
+        }
+        Destroy(bee);
+    }
+
+    /// <summary>
+    /// The board darkens for a moment while a surprise gift opens.
+    /// </summary>
+    IEnumerator BlackBgAnimForSurprise()
+    {
+        GameObject blackBg = GamePlayUI.instance.BlackBG;
+        if (blackBg != null)
+        {
+            blackBg.FadeInAlpha(0.2f, 0.6f);
+            yield return new WaitForSeconds(0.8f);
+            blackBg.FadeOutAlpha(0.2f, 0f);
+        }
+    }
+    #endregion
 }

@@ -49,7 +49,8 @@ powerLevelVStripeHelpCount, honeyCombHelpCount, PowerBreakHelpCount, WireCandyHe
 PizzaHelpCount, ColoredTinHelpCount, SixLayerHelpCount, TeleporterHelpCount, MovableWormHelpCount, ColoredFruitBasketHelpCount, CakeHelpCount, LicorizeMachineHelpCount,
 MoldHelpCount, ColorChangerHelpCount, CageOpenCloseHelpCount, TinGeneratorHelpCount, WormEggHelpCount, helpMatchPowerCombStage
 , LargePizzaHelpCount, HoneyBeeHelpCount, BigJawBreakerHelpCount, BubbleMachineHelpCount, OpenCloseHelpCount
-, BigWormWithMoreHealthHelpCount, SurpriseBombHelpCount, JuicerMachineHelpCount, FruitTartHelpCount;
+, BigWormWithMoreHealthHelpCount, SurpriseBombHelpCount, JuicerMachineHelpCount, FruitTartHelpCount,
+ShapedHCHelpCount, TwoLayerJawbreakerHelpCount;
 
     private int hitCount;
 	[HideInInspector]
@@ -191,7 +192,8 @@ MoldHelpCount, ColorChangerHelpCount, CageOpenCloseHelpCount, TinGeneratorHelpCo
 	public List<int> starTarget = new List<int>() { 0, 0, 0 };
 	[HideInInspector]
 	public List<OrderManager> OrderDetails = new List<OrderManager>();
-	List<int> OrderNoToTrack = new List<int>();
+	[HideInInspector]
+	public List<int> OrderNoToTrack = new List<int>();
 	List<string> lst_Ordertype = new List<string>();
 	// Colour numbers the boss shows (XML ColorToDisplayForBoss/ColorNoForBoss).
 	[HideInInspector]
@@ -208,18 +210,25 @@ MoldHelpCount, ColorChangerHelpCount, CageOpenCloseHelpCount, TinGeneratorHelpCo
 	// ("3" or a '/' schedule "3/5/2"), the columns ("2/5", or -1 for any) and the counter values.
 	[HideInInspector]
 	public List<int> topNo = new List<int>();
-	List<int> topCounts = new List<int>();
-	List<string> topInterval = new List<string>();
-	List<string> topColumnId = new List<string>();
-	List<string> topCounter = new List<string>();
-	List<int> topCounterId = new List<int>();
+	[HideInInspector]
+	public List<int> topCounts = new List<int>();
+	[HideInInspector]
+	public List<string> topInterval = new List<string>();
+	[HideInInspector]
+	public List<string> topColumnId = new List<string>();
+	[HideInInspector]
+	public List<string> topCounter = new List<string>();
+	[HideInInspector]
+	public List<int> topCounterId = new List<int>();
 	List<int> fromTopIdToFall = new List<int>();
 	List<int> doneFromTopForMove = new List<int>();
 	List<int> generateBunchCandyNo = new List<int>();
 	List<int> generateBunchCandyColumnId = new List<int>();
 	List<int> candyBagToBringForceFully = new List<int>();
-	List<int> ingEntryColumns = new List<int>(), CandybagEntryColumns = new List<int>();
-	List<BlockManager> ingExit = new List<BlockManager>();
+	[HideInInspector]
+	public List<int> ingEntryColumns = new List<int>(), CandybagEntryColumns = new List<int>();
+	[HideInInspector]
+	public List<BlockManager> ingExit = new List<BlockManager>();
 	int candyNoForRandomBunch;
 	bool boardGenerateMove;
 	#endregion
@@ -240,7 +249,8 @@ MoldHelpCount, ColorChangerHelpCount, CageOpenCloseHelpCount, TinGeneratorHelpCo
 	List<BlockManager> readyJuiceMachines = new List<BlockManager>(), readyTinMachine = new List<BlockManager>();
 	List<BlockManager> readyBubbleFish = new List<BlockManager>(), readyForHoneyBee = new List<BlockManager>();
 	List<GameObject> destroyedObject = new List<GameObject>();
-	List<StickManager> groupOfStick = new List<StickManager>(), downgradedSticks = new List<StickManager>(), afterRemoveGroupOfStick = new List<StickManager>();
+	[HideInInspector]
+	public List<StickManager> groupOfStick = new List<StickManager>(), downgradedSticks = new List<StickManager>(), afterRemoveGroupOfStick = new List<StickManager>();
 	List<GameObject> LeftWithRays = new List<GameObject>(), RightWithRays = new List<GameObject>();
 	Dictionary<string, List<Vector3>> CandyCollectPosition = new Dictionary<string, List<Vector3>>();
 	List<Vector3> CandyFallingPositionList = new List<Vector3>();
@@ -268,8 +278,10 @@ MoldHelpCount, ColorChangerHelpCount, CageOpenCloseHelpCount, TinGeneratorHelpCo
 	List<GameObject> movingUpObjectList = new List<GameObject>(), movingDownObjectList = new List<GameObject>();
 	List<GameObject> bugContainer = new List<GameObject>(), bugsNotToReset = new List<GameObject>(), spiderContainer = new List<GameObject>();
 	List<shapedHCManager> shapedHCList = new List<shapedHCManager>(), doneShapedHC = new List<shapedHCManager>();
-	List<List<BlockManager>> teleportObjectsList = new List<List<BlockManager>>(), teleportColumns = new List<List<BlockManager>>();
-	List<List<BlockManager>> positiveAreas = new List<List<BlockManager>>();
+	[HideInInspector]
+	public List<List<BlockManager>> teleportObjectsList = new List<List<BlockManager>>(), teleportColumns = new List<List<BlockManager>>();
+	[HideInInspector]
+	public List<List<BlockManager>> positiveAreas = new List<List<BlockManager>>();
 	List<List<BlockManager>> princessBlocks = new List<List<BlockManager>>(), princessBlocksList = new List<List<BlockManager>>();
 	List<List<BlockManager>> ringggBlocksList = new List<List<BlockManager>>(), iceCreamBlocksList = new List<List<BlockManager>>(), fruitPizzaBlocksList = new List<List<BlockManager>>();
 	List<int> doneRingggs = new List<int>(), completedRinggg = new List<int>(), donePrincess = new List<int>();
@@ -281,15 +293,30 @@ MoldHelpCount, ColorChangerHelpCount, CageOpenCloseHelpCount, TinGeneratorHelpCo
 	#endregion
 
 	#region Level settings read from the XML
-	List<int> posAreaPowersList = new List<int>(), GiftSurprisePowersList = new List<int>(), spiderSurprise = new List<int>();
-	List<float> posAreaPowersProb = new List<float>(), GiftSurprisePowersProb = new List<float>(), spiderSurpriseProb = new List<float>();
-	List<int> bossAttacksList = new List<int>(), dirForMegaBlast = new List<int>(), bossAttackBlockType = new List<int>();
-	List<float> bossAttacksListProb = new List<float>(), dirForMegaBlastProb = new List<float>();
+	[HideInInspector]
+	public List<int> posAreaPowersList = new List<int>(), GiftSurprisePowersList = new List<int>(), spiderSurprise = new List<int>();
+	[HideInInspector]
+	public List<float> posAreaPowersProb = new List<float>(), GiftSurprisePowersProb = new List<float>(), spiderSurpriseProb = new List<float>();
+	[HideInInspector]
+	public List<int> bossAttacksList = new List<int>(), dirForMegaBlast = new List<int>(), bossAttackBlockType = new List<int>();
+	[HideInInspector]
+	public List<float> bossAttacksListProb = new List<float>(), dirForMegaBlastProb = new List<float>();
 	// Moving objects entering from the top or the bottom: parallel lists per object id.
-	List<int> topMovingObjId = new List<int>(), topMovingObjCount = new List<int>(), topMovingObjAddMove = new List<int>(), topMovingObjAddCounter = new List<int>();
-	List<int> bottomMovingObjId = new List<int>(), bottomMovingObjCount = new List<int>(), bottomMovingObjAddMove = new List<int>(), bottomMovingObjAddCounter = new List<int>();
-	List<string> topMovingObjInterval = new List<string>(), bottomMovingObjInterval = new List<string>();
-	List<string> topMovingObjEntryColumn = new List<string>(), bottomMovingObjEntryColumn = new List<string>();
-	int topSpiderInterval = 1;
+	[HideInInspector]
+	public List<int> topMovingObjId = new List<int>(), topMovingObjCount = new List<int>(), topMovingObjAddMove = new List<int>(), topMovingObjAddCounter = new List<int>();
+	[HideInInspector]
+	public List<int> bottomMovingObjId = new List<int>(), bottomMovingObjCount = new List<int>(), bottomMovingObjAddMove = new List<int>(), bottomMovingObjAddCounter = new List<int>();
+	[HideInInspector]
+	public List<string> topMovingObjInterval = new List<string>(), bottomMovingObjInterval = new List<string>();
+	[HideInInspector]
+	public List<string> topMovingObjEntryColumn = new List<string>(), bottomMovingObjEntryColumn = new List<string>();
+	[HideInInspector]
+	public int topSpiderInterval = 1;
+	// Counts the special pieces start with when the level gives none: a bomb's countdown (XML
+	// BombCounter), the moves a moves candy adds (MoveAddValue), the candies a honey jar takes
+	// (ColorBlast), the hits a gift takes (GiftBlast); and how many candies a colour generator
+	// recolours (colorGeneratorCount).
+	[HideInInspector]
+	public int BombCounterStart = 10, MoveAddValue = 5, ColorBlastCount = 10, GiftBlastCount = 3, colorGeneratorCount = 3;
 	#endregion
 }

@@ -389,4 +389,36 @@ public partial class GamePlay : MonoBehaviour
         // Writes the user XML to persist the stock and level changes made above.
         XMLParser.SaveXML(UserProfile.instance.xdoc_userData, UserProfile.instance.userData_XML_Name);
     }
+
+    /// <summary>
+    /// The power won by watching a video before the level (UserProfile.watchedVideoRewardID: 6
+    /// three more moves, 7 a rainbow, 8 a bomb, 11 a rocket) goes on a random candy. With too few
+    /// candies on the board it waits for a later move (shouldCallVideoRewardPowers).
+    /// </summary>
+    private IEnumerator callWatchVideoRewardAnim()
+    {
+        int rewardId = UserProfile.instance.watchedVideoRewardID;
+        if (rewardId <= 0)
+        {
+            shouldCallVideoRewardPowers = false;
+            yield break;
+        }
+        List<BlockManager> NormalBlocks = GetNormalCandyBlock();
+        if (NormalBlocks.Count < 5)
+        {
+            shouldCallVideoRewardPowers = true;
+            yield break;
+        }
+        shouldCallVideoRewardPowers = false;
+        UserProfile.instance.watchedVideoRewardID = 0;
+        if (rewardId == 6)
+        {
+            yield return StartCoroutine(MoveIncreaseByTrophy(true));
+            yield break;
+        }
+        int powerType = rewardId == 7 ? 4 : rewardId == 8 ? 3 : UnityEngine.Random.Range(1, 3);
+        BlockManager target = NormalBlocks[UnityEngine.Random.Range(0, NormalBlocks.Count)];
+        StartCoroutine(PlayClip(GamePlaySounds.instance.Boost_Power_generate));
+        yield return StartCoroutine(AddPowerEffectToCandy(target, powerType, false, false, false, false, 0, Booster.RIGHT, false, false, true));
+    }
 }

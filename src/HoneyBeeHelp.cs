@@ -106,7 +106,7 @@ public class HoneyBeeHelp : MonoBehaviour
        helpDialog.transform.GetComponent<RectTransform>().anchoredPosition = BlackBgHelp.instance.PortraitPosition;
         }
         yield return new WaitForSeconds(0.2f);
-        StartCoroutine(BlackBgHelp.instance.StartHandAnimation(blockViewlist));
+        StartCoroutine(BlackBgHelp.instance.StartHandAnimation(blockViewlist, 0));
         yield return new WaitForSeconds(0.5f);
         LannoLin.Controllers.InputController.Instance.EnableInput();
     }

@@ -3,14 +3,14 @@ using System.Xml.Linq;
 using UnityEngine;
 
 /// <summary>
-/// Build and plug-in settings, read once from the settings file Resources/KeyManager.xml:
+/// Build and plug-in settings, read once from the settings file Resources/Settings/KeyManager.xml:
 /// &lt;Field name="..." value="..."/&gt; for feature switches and versions, and
 /// &lt;PlugIn name="..."&gt;&lt;Key name="..." value="..."/&gt;&lt;/PlugIn&gt; for SDK keys.
 /// A setting that is absent gives the caller's default.
 /// </summary>
 public class KeyManager : Singleton<KeyManager>
 {
-    private const string SettingsResource = "KeyManager";
+    private const string SettingsResource = "Settings/KeyManager";
 
     private Dictionary<string, string> fields;
     private Dictionary<string, string> plugInKeys;

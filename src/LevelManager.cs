@@ -18,8 +18,9 @@ public class LevelManager : MonoBehaviour
     public Dropdown selectionList;
 
     /// <summary>
-    /// The base URL of the level folders. The name of the selected dropdown option is appended to
-    /// it as a subfolder.
+    /// The base URL of the level folders, ending in "/". The name of the selected dropdown option
+    /// is appended to it as a subfolder. The LEVELS_SERVER_URL setting (an environment variable),
+    /// when set, takes its place, so that levels can be served from this machine.
     /// </summary>
     string LevelLocation = "http://203.0.113.242/Test-Levels/TapBlast/";
     int valueFrom = 1, valueTo = 3000;
@@ -49,6 +50,10 @@ public class LevelManager : MonoBehaviour
         txtReplacedLevel.text = "Replaced : ";
         txtMessage.text = "REPLACING...";
         yield return new WaitForSeconds(0.0f);
+
+        string levelServer = Environment.GetEnvironmentVariable("LEVELS_SERVER_URL");
+        if(!string.IsNullOrEmpty(levelServer))
+            LevelLocation = levelServer;
 
         for(int level = valueFrom; level <= valueTo; level++)
         {

@@ -190,8 +190,11 @@ public class TrophyTournamentManager : Singleton<TrophyTournamentManager>
             PlayerPrefs.SetInt("TrophyTournamentCompleted", 1);
             Singleton<DataBaseManager>.Instance.UpdateTrophyTournamentCompleteUser(PlayerPrefs.GetString("TrophyTournamentId", "0"), false);
         }
+        // The same flow as the trophy screen's OK button; the flags are read first because the
+        // screen clears them when it closes.
         bool fromEpisodeScreen = isfromEpisodeScreen;
         bool openBoostScreen = isOpenBoostScreen;
+        bool fromTrophyButton = EpisodeScreen.instance != null && EpisodeScreen.instance.isTrophyBtnPressed;
         GameObject topScreen = StackManager.Instance.PeekScreen();
         if (topScreen != null && topScreen.name == "TrophyTournament")
         {
@@ -206,6 +209,11 @@ public class TrophyTournamentManager : Singleton<TrophyTournamentManager>
                 {
                     EpisodeScreenManager.instance.CallOtherPopupCodeFromTrophy();
                 }
+            }
+            if (EpisodeScreenManager.instance != null && fromTrophyButton)
+            {
+                UserProfile.SetCurrentLevel(UserProfile.LastUnlokedLevel);
+                EpisodeScreenManager.instance.OnCallBoostEnable();
             }
         }
     }

@@ -134,14 +134,14 @@ public class UIAudioController : Singleton<UIAudioController>
 
 
 
-    public void OnButtonTap(Button clickedbutton, ButtonTypes buttonType, bool PlayTapSound = true)
+    public void OnButtonTap(Button clickedbutton, ButtonTypes buttonType = ButtonTypes.None, bool PlayTapSound = true)
     {
         if (PlayTapSound && AudioManager.isSoundEnabled)
             gameObject.audio_playOneShot(ButtonTapSound);
     }
 
 
-    public void OnButtonTap(Transform clickedbutton, ButtonTypes buttonType, bool PlayTapSound = true)
+    public void OnButtonTap(Transform clickedbutton, ButtonTypes buttonType = ButtonTypes.None, bool PlayTapSound = true)
     {
         if (PlayTapSound && AudioManager.isSoundEnabled)
             gameObject.audio_playOneShot(ButtonTapSound);

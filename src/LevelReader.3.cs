@@ -1,0 +1,693 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class LevelReader : MonoBehaviour
+{
+    /// <summary>
+    /// The distance between two cells of the board, in world units.
+    /// </summary>
+    public const float BlockDistance = 0.7f;
+
+    #region Read level
+    /// <summary>
+    /// Reads the current level's file (the variant GetLevelXdoc picks for the player) and lays the
+    /// level out: board, pieces, moves or time, stars and objectives.
+    /// </summary>
+    public void LoadLevel()
+    {
+        string theme = UserProfile.instance.GetCurrentRunningSpecialTheme();
+        LevelData data = UserProfile.instance.GetLevelData(UserProfile.CurrentLevel, theme);
+        XDocument xDoc = GetLevelXdoc(UserProfile.CurrentLevel, data);
+        if (xDoc == null)
+        {
+            Debug.LogError("No level file for level " + UserProfile.CurrentLevel);
+            return;
+        }
+        startTime = System.DateTime.Now.ToString();
+        ReadLevel(xDoc);
+    }
+
+    /// <summary>
+    /// Lays out a level from its XML, as the level editor writes it (GameEditor.SaveThisLevel).
+    /// </summary>
+    public void ReadLevel(XDocument xDoc)
+    {
+        GamePlay gamePlay = GamePlay.instance;
+        XElement root = xDoc.Root;
+
+        List<XElement> blockRows = root.Element("Block").Elements("BlockTag").ToList();
+        List<XElement> candyRows = root.Element("Candy").Elements("CandyTag").ToList();
+
+        ReadObjectives(root, gamePlay);
+        ReadMovesOrTime(root);
+        ReadStars(root, gamePlay);
+        ReadFromTop(root, gamePlay);
+        // The colours come after the orders and the pieces from the top, whose colours they take.
+        ReadColors(root, gamePlay, candyRows);
+        ReadLevelSettings(root, gamePlay);
+
+        BuildBoard(blockRows, candyRows, gamePlay);
+        ReadSticks(root, gamePlay);
+        CountBoardObjectives(root, gamePlay);
+        ShowObjectives(gamePlay);
+
+        if (LevelNoText == null)
+        {
+            Transform levelNo = GamePlayUI.instance.TopPanel.transform.Find("txt-LevelNo");
+            if (levelNo != null)
+            {
+                LevelNoText = levelNo.GetComponent<Text>();
+            }
+        }
+        if (LevelNoText != null)
+        {
+            LevelNoText.text = UserProfile.CurrentLevel.ToString();
+        }
+    }
+
+    /// <summary>
+    /// The objective flags, in the order score, jelly, order, stone, princess, ingredient, flower,
+    /// special, boss, bears, quest; a shorter list leaves the rest off.
+    /// </summary>
+    void ReadObjectives(XElement root, GamePlay gamePlay)
+    {
+        bool[] flags = root.Element("Objectives").Value.Split(',').Select(bool.Parse).ToArray();
+        gamePlay.objectives = new bool[Mathf.Max(11, flags.Length)];
+        flags.CopyTo(gamePlay.objectives, 0);
+        gamePlay.targetScore = ReadInt(root, "TargetScore", 0);
+
+        gamePlay.OrderDetails.Clear();
+        gamePlay.OrderNoToTrack.Clear();
+        if (gamePlay.objectives[2] && root.Element("Orders") != null)
+        {
+            List<int> orderNo = ReadIntList(root.Element("Orders").Element("No"));
+            List<int> orderCounts = ReadIntList(root.Element("Orders").Element("Counts"));
+            for (int i = 0; i < orderNo.Count; i++)
+            {
+                gamePlay.OrderDetails.Add(new OrderManager(orderNo[i], i < orderCounts.Count ? orderCounts[i] : 0));
+                gamePlay.OrderNoToTrack.Add(orderNo[i]);
+            }
+        }
+        if (gamePlay.OrderDetails.Count == 0)
+        {
+            gamePlay.objectives[2] = false;
+        }
+        TotalObjectiveCount = gamePlay.objectives.Count(o => o);
+
+        int boss = root.Element("boss1HealthCount") != null ? 1 : root.Element("boss2HealthCount") != null ? 2 : root.Element("boss3HealthCount") != null ? 3 : 0;
+        GamePlayUI.instance.SetObjectiveMode((ObjectiveMode)boss);
+        gamePlay.bossNo = boss;
+        if (boss != 0)
+        {
+            gamePlay.bossHealthCount = ReadInt(root, "boss" + boss + "HealthCount", 0);
+            gamePlay.totalBoss = 1;
+        }
+        gamePlay.bossAttackInterval = ReadInt(root, "BossAttackInterval", 0);
+    }
+
+    /// <summary>
+    /// Moves level: NoOfMoves moves. Time level: TotalTime seconds on the clock, and no moves
+    /// (totalMoves -1).
+    /// </summary>
+    void ReadMovesOrTime(XElement root)
+    {
+        GamePlayUI ui = GamePlayUI.instance;
+        if (root.Element("Mode").Value == "Time")
+        {
+            GameProcess.instance.isTimeLevel = true;
+            GameProcess.instance.timeLeft = ReadInt(root, "TotalTime", 60);
+            ui.totalMoves = -1;
+            ui.moveCount = -1;
+            ui.updateMovesCountText((int)GameProcess.instance.timeLeft);
+        }
+        else
+        {
+            GameProcess.instance.isTimeLevel = false;
+            ui.totalMoves = ReadInt(root, "NoOfMoves", 25);
+            ui.moveCount = ui.totalMoves;
+            ui.updateMovesCountText(ui.moveCount);
+        }
+    }
+
+    /// <summary>
+    /// The scores of the three stars; the star bar fills up to the third.
+    /// </summary>
+    void ReadStars(XElement root, GamePlay gamePlay)
+    {
+        List<int> stars = root.Element("Star").Value.Split(',').Select(s => s.TryParseInt()).ToList();
+        while (stars.Count < 3)
+        {
+            stars.Add(stars.Count > 0 ? stars[stars.Count - 1] : 0);
+        }
+        gamePlay.starTarget = stars.Take(3).ToList();
+        gamePlay.totalStartTarget = gamePlay.starTarget[2] > 0 ? gamePlay.starTarget[2] : 1;
+        if (gamePlay.targetScore <= 0)
+        {
+            // A score objective without its own target asks for the first star.
+            gamePlay.targetScore = gamePlay.starTarget[0];
+        }
+    }
+
+    /// <summary>
+    /// The level's candy colours: the colours its orders, boss and pieces need, then the others in
+    /// turn, NoOfColors in all. ColorToDisplay gives their odds, in stages that change after the
+    /// numbers of moves listed in ProbCount.
+    /// </summary>
+    void ReadColors(XElement root, GamePlay gamePlay, List<XElement> candyRows)
+    {
+        gamePlay.ColorToDisplayForBoss.Clear();
+        XElement bossColors = root.Element("ColorToDisplayForBoss");
+        if (bossColors != null && bossColors.Element("ColorNoForBoss") != null)
+        {
+            gamePlay.ColorToDisplayForBoss.AddRange(ReadIntList(bossColors.Element("ColorNoForBoss")));
+        }
+
+        TotalColors = Mathf.Clamp(ReadInt(root, "NoOfColors", 6), 1, ColorsNoList.Count);
+        GetOtherColorsForProbability(candyRows);
+        List<int> colors = new List<int>(GetOtherColors.Take(TotalColors));
+        foreach (int color in ColorsNoList)
+        {
+            if (colors.Count >= TotalColors)
+            {
+                break;
+            }
+            if (!colors.Contains(color))
+            {
+                colors.Add(color);
+            }
+        }
+        colors.Sort();
+        GameProcess.instance.ColorComb = colors;
+        GameProcess.instance.ColorCombProb = new List<float>();
+
+        ProbabilityByMove = false;
+        MoveIntervals.Clear();
+        ColorToDisplayProbByMove.Clear();
+        XElement colorToDisplay = root.Element("ColorToDisplay");
+        if (colorToDisplay != null)
+        {
+            MoveIntervals.AddRange(ReadIntList(colorToDisplay.Element("ProbCount")));
+            foreach (XElement stage in colorToDisplay.Elements("Probability"))
+            {
+                ColorToDisplayProbByMove.Add(ReadIntList(stage));
+            }
+            if (ColorToDisplayProbByMove.Count > 0)
+            {
+                SetColorProb(ColorToDisplayProbByMove[0]);
+            }
+            ProbabilityByMove = ColorToDisplayProbByMove.Count > 1 && MoveIntervals.Count > 0;
+            MoveInterval = MoveIntervals.Count > 0 ? MoveIntervals[0] : 0;
+        }
+    }
+
+    /// <summary>
+    /// The candy odds of one stage: one value per colour 1 to 7, of which the level's colours are
+    /// taken.
+    /// </summary>
+    void SetColorProb(List<int> probByColor)
+    {
+        List<float> prob = new List<float>();
+        foreach (int color in GameProcess.instance.ColorComb)
+        {
+            prob.Add(color - 1 < probByColor.Count ? probByColor[color - 1] : 0);
+        }
+        GameProcess.instance.ColorCombProb = prob.Sum() > 0 ? prob : new List<float>();
+    }
+
+    /// <summary>
+    /// The candy odds move on to the stage after stage: called by GamePlay once MoveInterval moves
+    /// are used. The next change comes the next stage's interval later.
+    /// </summary>
+    public void UpdateColorProbByMove(int stage)
+    {
+        if (stage + 1 < ColorToDisplayProbByMove.Count)
+        {
+            SetColorProb(ColorToDisplayProbByMove[stage + 1]);
+        }
+        if (stage + 1 < MoveIntervals.Count)
+        {
+            MoveInterval += MoveIntervals[stage + 1];
+        }
+    }
+
+    /// <summary>
+    /// The pieces that come in from the top during the level (FromTop): parallel lists of ids,
+    /// counts, move intervals, columns and counters.
+    /// </summary>
+    void ReadFromTop(XElement root, GamePlay gamePlay)
+    {
+        gamePlay.topNo.Clear();
+        gamePlay.topCounts.Clear();
+        gamePlay.topInterval.Clear();
+        gamePlay.topColumnId.Clear();
+        gamePlay.topCounter.Clear();
+        gamePlay.topCounterId.Clear();
+        XElement fromTop = root.Element("FromTop");
+        if (fromTop == null)
+        {
+            return;
+        }
+        gamePlay.topNo.AddRange(ReadIntList(fromTop.Element("No")));
+        gamePlay.topCounts.AddRange(ReadIntList(fromTop.Element("Counts")));
+        gamePlay.topInterval.AddRange(ReadStringList(fromTop.Element("Interval")));
+        gamePlay.topColumnId.AddRange(ReadStringList(fromTop.Element("Column")));
+        List<string> counters = ReadStringList(fromTop.Element("Counter"));
+        for (int i = 0; i < counters.Count && i < gamePlay.topNo.Count; i++)
+        {
+            if (counters[i] != string.Empty && counters[i] != "-1")
+            {
+                gamePlay.topCounter.Add(counters[i]);
+                gamePlay.topCounterId.Add(gamePlay.topNo[i]);
+            }
+        }
+        while (gamePlay.topCounts.Count < gamePlay.topNo.Count)
+        {
+            gamePlay.topCounts.Add(0);
+        }
+        while (gamePlay.topInterval.Count < gamePlay.topNo.Count)
+        {
+            gamePlay.topInterval.Add("1");
+        }
+    }
+
+    /// <summary>
+    /// The level's other settings that the board uses as it is played.
+    /// </summary>
+    void ReadLevelSettings(XElement root, GamePlay gamePlay)
+    {
+        gamePlay.ingEntryColumns.Clear();
+        gamePlay.ingEntryColumns.AddRange(ReadIntList(root.Element("IngredientEntryCol")));
+        gamePlay.CandybagEntryColumns.Clear();
+        gamePlay.CandybagEntryColumns.AddRange(ReadIntList(root.Element("CandybagEntryCol")));
+        gamePlay.totalIng = ReadInt(root, "Ingredient", 0);
+        gamePlay.ingCounter = gamePlay.totalIng;
+
+        gamePlay.MoveAddValue = ReadInt(root, "MoveAddValue", gamePlay.MoveAddValue);
+        gamePlay.BombCounterStart = ReadInt(root, "BombCounter", gamePlay.BombCounterStart);
+        gamePlay.ColorBlastCount = ReadInt(root, "ColorBlast", gamePlay.ColorBlastCount);
+        gamePlay.GiftBlastCount = ReadInt(root, "GiftBlast", gamePlay.GiftBlastCount);
+        gamePlay.colorGeneratorCount = ReadInt(root, "colorGeneratorCount", gamePlay.colorGeneratorCount);
+        gamePlay.changeInSequence = root.Element("changeInSequence") != null && root.Element("changeInSequence").Value.ToLower() == "true";
+
+        gamePlay.topSpiderCounter = ReadInt(root, "topSpiderCounter", 0);
+        gamePlay.topSpiderInterval = Mathf.Max(1, ReadInt(root, "topSpiderInterval", 1));
+        gamePlay.topSpiderAddMove = ReadInt(root, "topSpiderAddMove", 0);
+        gamePlay.spiderInterval = ReadInt(root, "spiderBugMove", 0);
+
+        gamePlay.posAreaPowersList = ReadIntList(root.Element("PosAreaPowerList"));
+        gamePlay.posAreaPowersProb = ReadFloatList(root.Element("PosAreaPowerProb"));
+        gamePlay.GiftSurprisePowersList = ReadIntList(root.Element("GiftSurprisePowerList"));
+        gamePlay.GiftSurprisePowersProb = ReadFloatList(root.Element("GiftSurprisePowerProb"));
+        gamePlay.spiderSurprise = ReadIntList(root.Element("spiderSurprise"));
+        gamePlay.spiderSurpriseProb = ReadFloatList(root.Element("spiderSurpriseProb"));
+        gamePlay.bossAttacksList = ReadIntList(root.Element("bossAttacksList"));
+        gamePlay.bossAttacksListProb = ReadFloatList(root.Element("bossAttacksListProb"));
+        gamePlay.dirForMegaBlast = ReadIntList(root.Element("dirForMegaBlast"));
+        gamePlay.dirForMegaBlastProb = ReadFloatList(root.Element("dirForMegaBlastProb"));
+
+        ReadMovingObjects(root, "top", gamePlay.topMovingObjId, gamePlay.topMovingObjCount, gamePlay.topMovingObjInterval, gamePlay.topMovingObjAddMove, gamePlay.topMovingObjAddCounter, gamePlay.topMovingObjEntryColumn);
+        ReadMovingObjects(root, "bottom", gamePlay.bottomMovingObjId, gamePlay.bottomMovingObjCount, gamePlay.bottomMovingObjInterval, gamePlay.bottomMovingObjAddMove, gamePlay.bottomMovingObjAddCounter, gamePlay.bottomMovingObjEntryColumn);
+    }
+
+    /// <summary>
+    /// The moving objects that enter from one edge ("top" or "bottom"): the ids ("…MovingObj"),
+    /// how many, after how many moves, the move count of an extra one, and the entry columns.
+    /// </summary>
+    void ReadMovingObjects(XElement root, string edge, List<int> ids, List<int> counts, List<string> intervals, List<int> addMoves, List<int> addCounters, List<string> entryColumns)
+    {
+        ids.Clear();
+        counts.Clear();
+        intervals.Clear();
+        addMoves.Clear();
+        addCounters.Clear();
+        entryColumns.Clear();
+        ids.AddRange(ReadIntList(root.Element(edge + "MovingObj")));
+        counts.AddRange(ReadIntList(root.Element(edge + "MovingObjCounter")));
+        intervals.AddRange(ReadStringList(root.Element(edge + "MovingObjInterval")));
+        addMoves.AddRange(ReadIntList(root.Element(edge + "MovingObjAddMove")));
+        string entryName = "movingObj" + char.ToUpper(edge[0]) + edge.Substring(1) + "EntryCol";
+        entryColumns.AddRange(ReadStringList(root.Element(entryName)));
+        for (int i = 0; i < ids.Count; i++)
+        {
+            if (counts.Count <= i)
+            {
+                counts.Add(1);
+            }
+            if (intervals.Count <= i)
+            {
+                intervals.Add("1");
+            }
+            if (addMoves.Count <= i)
+            {
+                addMoves.Add(0);
+            }
+            addCounters.Add(addMoves[i]);
+        }
+    }
+    #endregion
+
+    #region Board
+    /// <summary>
+    /// One cell for each entry of the BlockTag rows (row 0 at the top), with its piece from the
+    /// CandyTag rows: the cell's type is the block id (0 no cell, 42 double jelly, 43 jelly, 46
+    /// plain ...); candy 0 is a candy of a random colour that makes no match with the ones placed
+    /// before it, 1 to 7 a candy of that colour, other ids the level's special pieces.
+    /// </summary>
+    void BuildBoard(List<XElement> blockRows, List<XElement> candyRows, GamePlay gamePlay)
+    {
+        Transform blockRoot = GameProcess.instance.blockRoot;
+        int rows = blockRows.Count;
+        int cols = blockRows.Max(o => o.Value.Split(',').Length);
+        gamePlay.TotalRowCount = rows;
+        gamePlay.TotalColumnCount = cols;
+        gamePlay._BlockList.Clear();
+        gamePlay.totalBlockList.Clear();
+        gamePlay.totalUsebleBlockList.Clear();
+
+        int[,] placedColors = new int[rows, cols];
+        for (int row = 0; row < rows; row++)
+        {
+            string[] blockIds = blockRows[row].Value.Split(',');
+            string[] candyIds = row < candyRows.Count ? candyRows[row].Value.Split(',') : new string[0];
+            List<BlockManager> rowBlocks = new List<BlockManager>();
+            for (int col = 0; col < cols; col++)
+            {
+                int blockType = col < blockIds.Length ? blockIds[col].Trim().TryParseInt(0) : 0;
+                int candyId = col < candyIds.Length ? candyIds[col].Trim().TryParseInt(0) : 0;
+                Vector3 position = new Vector3((col - (cols - 1) / 2f) * BlockDistance, ((rows - 1) / 2f - row) * BlockDistance, 0f);
+
+                BlockManager b;
+                if (blockType > 2)
+                {
+                    GameObject block = (GameObject)Instantiate(GamePlayUI.instance.PrefabBlock);
+                    block.name = row + "_" + col;
+                    block.tag = blockType.ToString();
+                    block.transform.SetParent(blockRoot, false);
+                    block.transform.localPosition = position;
+                    if (GamePlayUI.instance.PrefabBgBox != null)
+                    {
+                        GameObject bgBox = (GameObject)Instantiate(GamePlayUI.instance.PrefabBgBox);
+                        bgBox.name = "BgBox(Clone)";
+                        bgBox.transform.SetParent(block.transform, false);
+                        bgBox.transform.localPosition = new Vector3(0f, 0f, 0.5f);
+                    }
+                    Transform jellyRoot = block.transform.Find("root");
+                    tk2dSprite inner = jellyRoot.Find("Jelly_Inner").GetComponent<tk2dSprite>();
+                    tk2dSprite outer = jellyRoot.Find("Jelly_Outer").GetComponent<tk2dSprite>();
+                    // The cell takes the outer sprite for its cover and the inner one for its
+                    // jelly (BlockManager's constructor crosses its two sprite arguments).
+                    b = new BlockManager(block.transform, null, row, col, inner, outer, blockType);
+                    SetCellLook(b);
+                }
+                else
+                {
+                    GameObject hole = new GameObject(row + "_" + col);
+                    hole.transform.SetParent(blockRoot, false);
+                    hole.transform.localPosition = position;
+                    b = new BlockManager();
+                    b._Block = hole.transform;
+                    b._RowID = row;
+                    b._ColumnID = col;
+                    b._BlockType = blockType;
+                }
+                rowBlocks.Add(b);
+                gamePlay.totalBlockList.Add(b);
+                if (blockType > 2)
+                {
+                    gamePlay.totalUsebleBlockList.Add(b);
+                }
+
+                if (blockType > 2 && ((blockType > 41 && blockType < 52) || blockType > 90))
+                {
+                    PlaceCandy(b, candyId, placedColors, gamePlay);
+                }
+            }
+            gamePlay._BlockList.Add(rowBlocks);
+        }
+
+        // Each cell knows its neighbours (holes included); row 0 is the top row.
+        for (int row = 0; row < rows; row++)
+        {
+            for (int col = 0; col < cols; col++)
+            {
+                BlockManager b = gamePlay._BlockList[row][col];
+                if (row > 0)
+                {
+                    b.initUpAdjacentBlock(gamePlay._BlockList[row - 1][col]);
+                }
+                if (row < rows - 1)
+                {
+                    b.initDownAdjacentBlock(gamePlay._BlockList[row + 1][col]);
+                }
+                if (col > 0)
+                {
+                    b.initLeftAdjacentBlock(gamePlay._BlockList[row][col - 1]);
+                }
+                if (col < cols - 1)
+                {
+                    b.initRightAdjacentBlock(gamePlay._BlockList[row][col + 1]);
+                }
+                b._LeftUpperAdjacentBlock = row > 0 && col > 0 ? gamePlay._BlockList[row - 1][col - 1] : null;
+                b._RightUpperAdjacentBlock = row > 0 && col < cols - 1 ? gamePlay._BlockList[row - 1][col + 1] : null;
+                b._LeftDownAdjacentBlock = row < rows - 1 && col > 0 ? gamePlay._BlockList[row + 1][col - 1] : null;
+                b._RightDownAdjacentBlock = row < rows - 1 && col < cols - 1 ? gamePlay._BlockList[row + 1][col + 1] : null;
+            }
+        }
+        gamePlay.setBottomBoarder();
+    }
+
+    /// <summary>
+    /// Shows the cell's jelly: two layers (42, 44), one (43, 45) or none; the cover sprite shows
+    /// only on the cells that have one.
+    /// </summary>
+    void SetCellLook(BlockManager b)
+    {
+        switch (b._BlockType)
+        {
+            case 42:
+            case 44:
+                b._BlockInnerSprite.gameObject.SetActive(true);
+                b._BlockInnerSprite.SetSprite("DoubleJelly");
+                break;
+            case 43:
+            case 45:
+                b._BlockInnerSprite.gameObject.SetActive(true);
+                b._BlockInnerSprite.SetSprite("Jelly");
+                break;
+            default:
+                b._BlockInnerSprite.gameObject.SetActive(false);
+                break;
+        }
+        bool covered = b._BlockType < 42 || (b._BlockType > 47 && b._BlockType != 46);
+        b._BlockOuterSprite.gameObject.SetActive(covered);
+        if (covered)
+        {
+            b._BlockOuterSprite.SetSprite("Block_" + b._BlockType);
+        }
+    }
+
+    /// <summary>
+    /// The piece at the start of the level on cell b: a plain candy (candy id 0 a random colour, 1
+    /// to 7 that colour) or a special piece.
+    /// </summary>
+    void PlaceCandy(BlockManager b, int candyId, int[,] placedColors, GamePlay gamePlay)
+    {
+        int color;
+        if (candyId >= 1 && candyId <= 7)
+        {
+            color = candyId;
+        }
+        else
+        {
+            color = gamePlay.getCandyAsPerProb();
+            // Up to ten draws for a colour that does not make three in a row with the two candies
+            // placed left of it or above it.
+            for (int attempt = 0; attempt < 10 && MakesLine(placedColors, b._RowID, b._ColumnID, color); attempt++)
+            {
+                color = GameProcess.instance.ColorComb[Random.Range(0, GameProcess.instance.ColorComb.Count)];
+            }
+        }
+        GameObject candy = CandyGenerator.instance.GetNewCandy(color);
+        candy.transform.localPosition = new Vector3(b._Block.localPosition.x, b._Block.localPosition.y, gamePlay.getCandyLocalPosByRow(b._RowID));
+        b._Candy = candy;
+        placedColors[b._RowID, b._ColumnID] = color;
+        if (candyId > 7)
+        {
+            gamePlay.PlaceLevelPiece(b, candyId);
+            placedColors[b._RowID, b._ColumnID] = 0;
+        }
+    }
+
+    static bool MakesLine(int[,] placedColors, int row, int col, int color)
+    {
+        bool left = col >= 2 && placedColors[row, col - 1] == color && placedColors[row, col - 2] == color;
+        bool up = row >= 2 && placedColors[row - 1, col] == color && placedColors[row - 2, col] == color;
+        return left || up;
+    }
+
+    /// <summary>
+    /// The sticks between side by side cells (Stick elements: the two cells, whether it breaks and
+    /// how many hits it takes).
+    /// </summary>
+    void ReadSticks(XElement root, GamePlay gamePlay)
+    {
+        gamePlay.groupOfStick.Clear();
+        foreach (XElement stick in root.Elements("Stick"))
+        {
+            int row1 = ReadInt(stick, "Block1Row", -1);
+            int col1 = ReadInt(stick, "Block1Col", -1);
+            int row2 = ReadInt(stick, "Block2Row", -1);
+            int col2 = ReadInt(stick, "Block2Col", -1);
+            if (row1 < 0 || col1 < 0 || row2 < 0 || col2 < 0 || row1 >= gamePlay.TotalRowCount || row2 >= gamePlay.TotalRowCount
+                || col1 >= gamePlay.TotalColumnCount || col2 >= gamePlay.TotalColumnCount || Mathf.Abs(row1 - row2) + Mathf.Abs(col1 - col2) != 1)
+            {
+                continue;
+            }
+            bool breakable = stick.Element("IsBreakable") != null && stick.Element("IsBreakable").Value.ToLower() == "true";
+            BlockManager first = gamePlay._BlockList[row1][col1];
+            BlockManager second = gamePlay._BlockList[row2][col2];
+            StickManager stickManager = new StickManager(first, second, breakable, GameProcess.instance.blockRoot, breakable ? ReadInt(stick, "Count", 1) : 1);
+            // The stick lies on the edge between the two cells: upright between a row's cells
+            // (direction 0), flat between a column's.
+            Vector3 middle = (first._Block.localPosition + second._Block.localPosition) / 2f;
+            stickManager._Stick.transform.localPosition = new Vector3(middle.x, middle.y, stickManager._Stick.transform.localPosition.z);
+            stickManager.setDirection(row1 == row2 ? 0 : 1);
+            if (row1 != row2)
+            {
+                stickManager._Stick.transform.localEulerAngles = new Vector3(0f, 0f, 90f);
+            }
+            gamePlay.groupOfStick.Add(stickManager);
+            gamePlay.isStickUsed = true;
+        }
+    }
+
+    /// <summary>
+    /// The objective counts: the jelly layers to clear (LockObjectiveCount, or every layer on the
+    /// board), the stones, the orders whose count is 0 (as many as the board holds).
+    /// </summary>
+    void CountBoardObjectives(XElement root, GamePlay gamePlay)
+    {
+        int jellyLayers = 0;
+        foreach (BlockManager b in gamePlay.totalUsebleBlockList)
+        {
+            if (b._BlockType == 42 || b._BlockType == 44)
+            {
+                jellyLayers += 2;
+            }
+            else if (b._BlockType == 43 || b._BlockType == 45)
+            {
+                jellyLayers += 1;
+            }
+        }
+        totalJelly = jellyLayers;
+        gamePlay.onBoardJelly = jellyLayers;
+        XElement jellyCount = root.Element("JellyObjectiveCount") ?? root.Element("LockObjectiveCount");
+        gamePlay.jellyCounter = jellyCount != null ? jellyCount.Value.TryParseInt(jellyLayers) : jellyLayers;
+        if (gamePlay.objectives[1] && gamePlay.jellyCounter <= 0)
+        {
+            gamePlay.jellyCounter = jellyLayers;
+        }
+        gamePlay.stoneCounter = ReadInt(root, "StoneObjectiveCount", 0);
+        gamePlay.totalStone = gamePlay.stoneCounter;
+        foreach (OrderManager order in gamePlay.OrderDetails)
+        {
+            if (order.totalCount == 0 && order.OrderNo < 7)
+            {
+                order.totalCount = gamePlay.totalUsebleBlockList.Count(o => o._Candy != null && o._Candy.name.StartsWith("Candy_" + (order.OrderNo + 1)));
+            }
+        }
+    }
+
+    /// <summary>
+    /// Puts the objectives in the slots of the objective bar (objective-1 to objective-4), named as
+    /// the board looks for them: ObjScore, ObjJelly, ObjStone, img-gameobjective-N for order N,
+    /// ObjIng; each with its count.
+    /// </summary>
+    void ShowObjectives(GamePlay gamePlay)
+    {
+        Transform objectiveRoot = GamePlayUI.instance.ObjectiveRoot;
+        if (objectiveRoot == null)
+        {
+            return;
+        }
+        bool[] objectives = gamePlay.objectives;
+        if (objectives[1])
+        {
+            SetObjectiveSlot(objectiveRoot, "ObjJelly", "objLayer", gamePlay.jellyCounter);
+        }
+        if (objectives[3])
+        {
+            SetObjectiveSlot(objectiveRoot, "ObjStone", "objWalnut", gamePlay.stoneCounter);
+        }
+        if (objectives[2])
+        {
+            foreach (OrderManager order in gamePlay.OrderDetails)
+            {
+                SetObjectiveSlot(objectiveRoot, "img-gameobjective-" + order.OrderNo, order.OrderNo < 7 ? "Candy_" + (order.OrderNo + 1) : "obj_" + order.OrderNo, order.totalCount);
+            }
+        }
+        if (objectives[5])
+        {
+            SetObjectiveSlot(objectiveRoot, "ObjIng", "objFish", gamePlay.ingCounter);
+        }
+        if (objectives[0] && !objectives[1] && !objectives[2] && !objectives[3] && !objectives[5])
+        {
+            SetObjectiveSlot(objectiveRoot, "ObjScore", "objScore", gamePlay.targetScore);
+        }
+    }
+
+    void SetObjectiveSlot(Transform objectiveRoot, string slotName, string spriteName, int count)
+    {
+        for (int i = 1; i <= 4; i++)
+        {
+            Transform item = objectiveRoot.Find("objective-" + i);
+            if (item != null && !item.gameObject.activeSelf)
+            {
+                item.gameObject.SetActive(true);
+                item.name = slotName;
+                Transform image = item.Find("img-objective");
+                if (image != null && image.GetComponent<Image>() != null)
+                {
+                    image.GetComponent<Image>().sprite = SpriteLoader.GetSpriteFromSheet("Game-Objectives", spriteName);
+                }
+                Transform countText = item.Find("txt-Count");
+                if (countText != null && countText.GetComponent<Text>() != null)
+                {
+                    countText.GetComponent<Text>().text = count.ToString();
+                }
+                return;
+            }
+        }
+    }
+    #endregion
+
+    #region Values
+    static int ReadInt(XElement parent, string name, int defaultValue)
+    {
+        XElement element = parent.Element(name);
+        return element != null ? element.Value.Trim().TryParseInt(defaultValue) : defaultValue;
+    }
+
+    static List<string> ReadStringList(XElement element)
+    {
+        if (element == null || element.Value.Trim() == string.Empty)
+        {
+            return new List<string>();
+        }
+        return element.Value.Split(',').Select(s => s.Trim()).ToList();
+    }
+
+    static List<int> ReadIntList(XElement element)
+    {
+        return ReadStringList(element).Select(s => s.TryParseInt()).ToList();
+    }
+
+    static List<float> ReadFloatList(XElement element)
+    {
+        return ReadStringList(element).Select(s => s.TryParseFloat()).ToList();
+    }
+    #endregion
+}
