@@ -7,6 +7,19 @@ using UnityEngine;
 
 public partial class GamePlay : MonoBehaviour
 {
+	void Awake()
+	{
+		instance = this;
+	}
+
+	void OnDestroy()
+	{
+		if (instance == this)
+		{
+			instance = null;
+		}
+	}
+
 	#region Board moves
 	// Seconds a swap (and a swap back) takes.
 	const float SwapTime = 0.2f;

@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Follows the screen's orientation and tells the screens when it turns. While a tutorial holds
 /// the lock, turns are not reported, so the positions it chose for the current orientation stay
-/// valid; the change is reported once the lock is released.
+/// valid; a turn made meanwhile is reported once the lock is released.
 /// </summary>
 public class OrientationDetector : Singleton<OrientationDetector>
 {
@@ -13,8 +13,6 @@ public class OrientationDetector : Singleton<OrientationDetector>
     public static event Action<ScreenOrientation> OnOrientationChanged;
 
     private bool isOrientationLocked = false;
-    private bool isScreenPinned = false;
-    private ScreenOrientation orientationBeforePin = ScreenOrientation.Portrait;
 
     protected override void Awake()
     {
@@ -36,27 +34,16 @@ public class OrientationDetector : Singleton<OrientationDetector>
     }
 
     /// <summary>
-    /// Holds the reported orientation. With lockScroll the screen itself is also kept in its
-    /// current orientation until UnlockOrientation.
+    /// Holds the reported orientation until UnlockOrientation. The tutorials pass lockScroll;
+    /// the lock is the same either way.
     /// </summary>
     public void LockOrientation(bool lockScroll = false)
     {
         isOrientationLocked = true;
-        if (lockScroll && !isScreenPinned)
-        {
-            orientationBeforePin = Screen.orientation;
-            Screen.orientation = currentOrientation;
-            isScreenPinned = true;
-        }
     }
 
     public void UnlockOrientation(bool lockScroll = false)
     {
-        if (lockScroll && isScreenPinned)
-        {
-            Screen.orientation = orientationBeforePin;
-            isScreenPinned = false;
-        }
         isOrientationLocked = false;
     }
 
