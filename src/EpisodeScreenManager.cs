@@ -1180,7 +1180,7 @@ public class EpisodeScreenManager : MonoBehaviour
                 _container_episodeLevel = _container_episodeContent.Find("EpisodeContainer").Find("LevelContainer");
                 _movingObject = _container_episodeLevel.Find("MovingObject").GetComponent<EpisodeScreenFrameMove>();
                 int EpisodeNumberForContent = _container_episodeContent.transform.name.Split('-')[2].TryParseInt();
-                CurrentScrollContent.GetComponent<RectTransform>().transform.anchoredPosition = new Vector2(0f, CurrentScrollContent.GetComponent<RectTransform>().transform.anchoredPosition.y);
+                CurrentScrollContent.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, CurrentScrollContent.GetComponent<RectTransform>().anchoredPosition.y);
 
                 if (currentScrollrect != null)
                 {

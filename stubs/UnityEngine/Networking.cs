@@ -1,12 +1,19 @@
-// Stand-in for Unity's legacy WWW and WWWForm. There is no network here: every request ends, on a
-// later frame, with an error and no text. A coroutine waits on it with `yield return www`.
+// Stand-in for Unity's legacy WWW and WWWForm. Only this machine can be reached: a URL whose host is 127.0.0.1,
+// ::1 or localhost gets a real HTTP GET (a POST of the form's fields, URL-encoded, when a form is given), run in
+// the background; the WWW is done on a later frame once the answer is in (or the 10 s timeout has passed). Then
+// error is null for a 2xx answer, else the status ("404 Not Found") or the connection error, and text is the
+// body. A URL with any other host ends, on the next frame, with an error and no text: there is no other network.
+// A coroutine waits on it with `yield return www`.
+using System;
 using System.Collections.Generic;
+using System.Net.Http;
+using System.Threading.Tasks;
 
 namespace UnityEngine
 {
 	public class WWWForm
 	{
-		private readonly Dictionary<string, string> fields = new Dictionary<string, string>();
+		internal readonly Dictionary<string, string> fields = new Dictionary<string, string>();
 
 		public void AddField(string fieldName, string value)
 		{
@@ -21,24 +28,49 @@ namespace UnityEngine
 
 	public class WWW : CustomYieldInstruction
 	{
+		private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+
 		private readonly int startFrame;
+		// The error and the body; null when the host is not this machine.
+		private readonly Task<string[]> request;
 
 		public string url { get; private set; }
 
 		public WWW(string url)
+			: this(url, null)
 		{
-			this.url = url;
-			startFrame = Time.frameCount;
 		}
 
 		public WWW(string url, WWWForm form)
-			: this(url)
 		{
+			this.url = url;
+			startFrame = Time.frameCount;
+			if (Uri.TryCreate(url, UriKind.Absolute, out Uri uri) && (uri.Host == "127.0.0.1" || uri.Host == "[::1]" || uri.Host == "localhost"))
+			{
+				request = Task.Run(() => Fetch(uri, form));
+			}
+		}
+
+		private static async Task<string[]> Fetch(Uri uri, WWWForm form)
+		{
+			try
+			{
+				using (HttpResponseMessage response = form == null ? await client.GetAsync(uri) : await client.PostAsync(uri, new FormUrlEncodedContent(form.fields)))
+				{
+					string body = await response.Content.ReadAsStringAsync();
+					string error = response.IsSuccessStatusCode ? null : (int)response.StatusCode + " " + response.ReasonPhrase;
+					return new[] { error, body };
+				}
+			}
+			catch (Exception e)
+			{
+				return new[] { e.Message, "" };
+			}
 		}
 
 		public bool isDone
 		{
-			get { return Time.frameCount > startFrame; }
+			get { return Time.frameCount > startFrame && (request == null || request.IsCompleted); }
 		}
 
 		public override bool keepWaiting
@@ -49,12 +81,17 @@ namespace UnityEngine
 		// Null while the request runs, as in Unity.
 		public string error
 		{
-			get { return isDone ? "Cannot connect to destination host: there is no network" : null; }
+			get
+			{
+				if (!isDone)
+					return null;
+				return request == null ? "Cannot connect to destination host: there is no network" : request.Result[0];
+			}
 		}
 
 		public string text
 		{
-			get { return ""; }
+			get { return isDone && request != null ? request.Result[1] : ""; }
 		}
 	}
 }

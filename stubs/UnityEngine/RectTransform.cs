@@ -13,9 +13,6 @@ namespace UnityEngine
 
 		RectTransform() { }
 
-		/// <summary>The script code reads a RectTransform's own transform as a RectTransform (rt.transform.anchoredPosition).</summary>
-		public new RectTransform transform => this;
-
 		internal void CopyRect(RectTransform other)
 		{
 			m_AnchorMin = other.m_AnchorMin;
