@@ -185,7 +185,41 @@ namespace Example
             editor.SelectedObjectText1 = NewChild("SelectedObjectText1", board).AddComponent<TextMesh>();
             editor.SelectedObjectText2 = NewChild("SelectedObjectText2", board).AddComponent<TextMesh>();
 
+            EngineLoop.SetResource("Prefabs/Block_Editor", BlockEditorPrefab());
+            EngineLoop.SetResource("Prefabs/Candy_Editor", CandyEditorPrefab());
+
             Wake(roots);
+        }
+
+        /// <summary>
+        /// The editor's cell prefab: its sprite, the two sticks, the goal-path mark, the edge with
+        /// its number and the path count.
+        /// </summary>
+        private static GameObject BlockEditorPrefab()
+        {
+            GameObject block = new GameObject("Block_Editor");
+            block.AddComponent<tk2dSprite>();
+            NewChild("stickH", block.transform).AddComponent<tk2dSprite>();
+            NewChild("stickV", block.transform).AddComponent<tk2dSprite>();
+            NewChild("goalPath", block.transform);
+            GameObject edge = NewChild("Edge", block.transform);
+            edge.AddComponent<MeshRenderer>();
+            GameObject edgeText = NewChild("txt_Edge", edge.transform);
+            edgeText.AddComponent<MeshRenderer>();
+            edgeText.AddComponent<TextMesh>();
+            NewChild("txt_path", block.transform).AddComponent<TextMesh>();
+            return block;
+        }
+
+        /// <summary>
+        /// The editor's candy prefab: its sprite and the big blast mark.
+        /// </summary>
+        private static GameObject CandyEditorPrefab()
+        {
+            GameObject candy = new GameObject("Candy_Editor");
+            candy.AddComponent<tk2dSprite>();
+            NewChild("PowerBlastObjBig", candy.transform);
+            return candy;
         }
 
         /// <summary>

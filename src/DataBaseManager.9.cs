@@ -85,7 +85,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
                 {
                     if (obj != IpAddressManager.GameUser.Local)
                     {
-                        InsertFeedbackData(message, callback);
+                        InsertSupportData(email, queryType, message, callback);
                     }
                 }));
             }

@@ -230,7 +230,8 @@ ShapedHCHelpCount, TwoLayerJawbreakerHelpCount;
 	[HideInInspector]
 	public List<BlockManager> ingExit = new List<BlockManager>();
 	int candyNoForRandomBunch;
-	bool boardGenerateMove;
+	// The first settling of the board, when the level starts, is no move of the player's.
+	bool boardGenerateMove = true;
 	#endregion
 
 	#region Move state
@@ -256,7 +257,7 @@ ShapedHCHelpCount, TwoLayerJawbreakerHelpCount;
 	List<Vector3> CandyFallingPositionList = new List<Vector3>();
 	List<Transform> bubbleShineList = new List<Transform>();
 	// Name suffixes (after "Candy_N,") of the pieces made by powers.
-	List<string> powersName = new List<string>() { "V-stripe", "H-stripe", "Bomb", "Rainbow" };
+	List<string> powersName = new List<string>() { "V-stripe", "H-stripe", "Bomb", "Chocolate" };
 	bool WrapBlastSoundCheck = true;
 	bool helpMatchPowerCombFlag;
 	int colorblastSoundCounter = 1, objCollectCnt, fishCollectCombo = 1, hitbyuserCount;

@@ -1,4 +1,5 @@
-// Stand-in for Unity's Application: an Android player with no network; paths on this machine.
+// Stand-in for Unity's Application: an Android player with no network (a test may report the device online,
+// EngineLoop.SetInternetReachability; no network is used either way); paths on this machine.
 using System;
 using System.IO;
 
@@ -37,7 +38,8 @@ namespace UnityEngine
 		public static RuntimePlatform platform => RuntimePlatform.Android;
 		public static bool isEditor => false;
 		public static bool isMobilePlatform => true;
-		public static NetworkReachability internetReachability => NetworkReachability.NotReachable;
+		internal static NetworkReachability s_InternetReachability;
+		public static NetworkReachability internetReachability => s_InternetReachability;
 		public static int targetFrameRate { get; set; } = -1;
 
 		public static void OpenURL(string url)

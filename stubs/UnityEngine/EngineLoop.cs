@@ -67,12 +67,20 @@ namespace UnityEngine
 			Time.Reset();
 			Resources.Forget();
 			PlayerPrefs.Forget();
+			Application.s_InternetReachability = NetworkReachability.NotReachable;
 		}
 
 		/// <summary>Points Application.persistentDataPath (and so the PlayerPrefs file) at the given folder.</summary>
 		public static void SetPersistentDataPath(string dir)
 		{
 			Application.s_PersistentDataPath = dir;
+		}
+
+		/// <summary>Test hook: what Application.internetReachability reports (NotReachable until set, and again after Reset).
+		/// Only the device's state: the services stay stand-ins and no network is used.</summary>
+		public static void SetInternetReachability(NetworkReachability reachability)
+		{
+			Application.s_InternetReachability = reachability;
 		}
 
 		/// <summary>Makes Resources.Load(path) give this asset. A GameObject becomes a prefab template, kept out of the scene.</summary>

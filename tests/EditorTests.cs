@@ -1,0 +1,159 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading.Tasks;
+using System.Xml.Linq;
+using LannoLin.Controllers;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class EditorTests : GameTest
+{
+	[Fact]
+	public void ALevelEditedAndSavedInTheEditorIsWrittenAsXmlAndReadBackWithItsGridMovesAndObjectives()
+	{
+		UserProfile.LevelName = "1";
+		GameEditor editor = LayEditor();
+		EngineLoop.RunFrames(3);
+
+		// What the editor's taps and windows set: playable cells, a lock and a candy, 33 moves,
+		// the stars and the jelly objective.
+		foreach (Transform block in editor.BlockContainer.transform)
+			block.tag = "0";
+		editor.BlockContainer.transform.Find("Block_2_3").tag = "4";
+		editor.CandyContainer.transform.Find("Candy_1_1").tag = "3";
+		Set(editor, "moveORtime", "33");
+		Set(editor, "jelly", true);
+		Set(editor, "star3", "900");
+		Call(editor, "SaveThisLevel");
+
+		XElement level = XDocument.Load(Path.Combine(DataPath, "Level-1.xml")).Root;
+		Assert.Equal("0,0,0,4,0,0,0", level.Element("Block").Elements("BlockTag").ElementAt(2).Value);
+		Assert.Equal("0,3,0,0,0,0,0", level.Element("Candy").Elements("CandyTag").ElementAt(1).Value);
+		Assert.Equal("33", level.Element("NoOfMoves").Value);
+		Assert.Equal("1000,2000,900", level.Element("Star").Value);
+		// Jelly takes the place of the score objective the bundled level had.
+		Assert.Equal("False,True", string.Join(",", level.Element("Objectives").Value.Split(',').Take(2)));
+
+		// The editor scene laid again opens the saved copy, not the bundled level.
+		EngineLoop.Reset();
+		editor = LayEditor();
+		EngineLoop.RunFrames(3);
+		Assert.Equal("4", editor.BlockContainer.transform.Find("Block_2_3").tag);
+		Assert.Equal("3", editor.CandyContainer.transform.Find("Candy_1_1").tag);
+		Assert.Equal("33", Get(editor, "moveORtime"));
+		Assert.Equal("900", Get(editor, "star3"));
+		Assert.Equal(true, Get(editor, "jelly"));
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void LevelManagerFetchesALevelFromTheLevelServerIntoPersistentDataAndSkipsTheMissingVariants()
+	{
+		string served = Path.Combine(DataPath, "served", "Set");
+		Directory.CreateDirectory(served);
+		string levelXml = "<Level><NoOfMoves>12</NoOfMoves></Level>";
+		File.WriteAllText(Path.Combine(served, "Level-1.xml"), levelXml);
+
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		string address = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+		probe.Stop();
+		HttpListener server = new HttpListener();
+		server.Prefixes.Add(address);
+		server.Start();
+		Task.Run(async () =>
+		{
+			while (true)
+			{
+				HttpListenerContext context;
+				try { context = await server.GetContextAsync(); } catch (Exception) { return; }
+				string file = Path.Combine(DataPath, "served", context.Request.Url.AbsolutePath.TrimStart('/'));
+				if (File.Exists(file))
+					context.Response.OutputStream.Write(File.ReadAllBytes(file));
+				else
+					context.Response.StatusCode = 404;
+				context.Response.Close();
+			}
+		});
+		Environment.SetEnvironmentVariable("LEVELS_SERVER_URL", address);
+		try
+		{
+			// The creator's LevelManager screen, over the input and audio services it taps.
+			new GameObject("InputController").AddComponent<InputController>();
+			new GameObject("UIAudioController").AddComponent<UIAudioController>();
+			GameObject screen = new GameObject("LevelManager");
+			screen.SetActive(false);
+			LevelManager manager = screen.AddComponent<LevelManager>();
+			manager.btnReplace = screen.AddComponent<Button>();
+			manager.txtMessage = new GameObject("Message").AddComponent<Text>();
+			manager.txtReplacedLevel = new GameObject("Replaced").AddComponent<Text>();
+			manager.toggleEnableSortPath = screen.AddComponent<Toggle>();
+			manager.inputFrom = new GameObject("From").AddComponent<InputField>();
+			manager.inputTo = new GameObject("To").AddComponent<InputField>();
+			manager.selectionList = screen.AddComponent<Dropdown>();
+			manager.selectionList.options.Add(new Dropdown.OptionData("Set"));
+			screen.SetActive(true);
+
+			manager.inputTo.text = "1";
+			manager.OnReplaceButtonPressed(manager.btnReplace);
+			Stopwatch clock = Stopwatch.StartNew();
+			while (manager.txtMessage.text != "REPLACE DONE" && clock.Elapsed.TotalSeconds < 30)
+				EngineLoop.RunFrames(1);
+
+			Assert.Equal("Replaced : 1", manager.txtReplacedLevel.text);
+			Assert.Equal(levelXml, File.ReadAllText(Path.Combine(DataPath, "Level-1.xml")));
+			Assert.False(File.Exists(Path.Combine(DataPath, "Level-1_MP.xml")));
+			Assert.Empty(Errors);
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("LEVELS_SERVER_URL", null);
+			server.Close();
+		}
+	}
+
+	[Fact]
+	public void NextLevelInTheSelectorDropsTheVariantAndStopsAtTheLastLevel()
+	{
+		// The selector screen over the main menu in the screen stack.
+		StackManager stack = new GameObject("UICanvas").AddComponent<StackManager>();
+		stack.GameWindowStack.Push(new GameObject("MainMenu"));
+		GameObject screen = new GameObject("LevelSelector");
+		stack.GameWindowStack.Push(screen);
+		screen.SetActive(false);
+		LevelSelector selector = screen.AddComponent<LevelSelector>();
+		selector.inputLevelNo = screen.AddComponent<InputField>();
+		selector.dropDown = screen.AddComponent<Dropdown>();
+		UserProfile.LevelName = "2999_H";
+		screen.SetActive(true);
+
+		selector.OnNextButtonPressed();
+		Assert.Equal("3000", UserProfile.LevelName);
+		selector.OnNextButtonPressed();
+		Assert.Equal("3000", selector.inputLevelNo.text);
+		Assert.Equal(3000, UserProfile.CurrentLevel);
+
+		UserProfile.LevelName = "1";
+		UserProfile.SetCurrentLevel(1);
+	}
+
+	static GameEditor LayEditor()
+	{
+		Example.Scenes.Lay("GameEditor");
+		return UnityEngine.Object.FindObjectOfType<GameEditor>();
+	}
+
+	const BindingFlags Member = BindingFlags.Instance | BindingFlags.NonPublic;
+
+	static object Get(GameEditor editor, string field) => typeof(GameEditor).GetField(field, Member).GetValue(editor);
+
+	static void Set(GameEditor editor, string field, object value) => typeof(GameEditor).GetField(field, Member).SetValue(editor, value);
+
+	static void Call(GameEditor editor, string method) => typeof(GameEditor).GetMethod(method, Member).Invoke(editor, null);
+}
