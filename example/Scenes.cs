@@ -192,8 +192,9 @@ namespace Example
         }
 
         /// <summary>
-        /// The editor's cell prefab: its sprite, the two sticks, the goal-path mark, the edge with
-        /// its number and the path count.
+        /// The editor's cell prefab: its sprite, the two sticks and the goal-path mark (hidden
+        /// until the editor shows them), the edge with its number (not drawn until shown) and the
+        /// path count.
         /// </summary>
         private static GameObject BlockEditorPrefab()
         {
@@ -202,23 +203,27 @@ namespace Example
             NewChild("stickH", block.transform).AddComponent<tk2dSprite>();
             NewChild("stickV", block.transform).AddComponent<tk2dSprite>();
             NewChild("goalPath", block.transform);
+            foreach (string hidden in new[] { "stickH", "stickV", "goalPath" })
+            {
+                block.transform.Find(hidden).gameObject.SetActive(false);
+            }
             GameObject edge = NewChild("Edge", block.transform);
-            edge.AddComponent<MeshRenderer>();
+            edge.AddComponent<MeshRenderer>().enabled = false;
             GameObject edgeText = NewChild("txt_Edge", edge.transform);
-            edgeText.AddComponent<MeshRenderer>();
+            edgeText.AddComponent<MeshRenderer>().enabled = false;
             edgeText.AddComponent<TextMesh>();
             NewChild("txt_path", block.transform).AddComponent<TextMesh>();
             return block;
         }
 
         /// <summary>
-        /// The editor's candy prefab: its sprite and the big blast mark.
+        /// The editor's candy prefab: its sprite and the big blast mark (hidden until shown).
         /// </summary>
         private static GameObject CandyEditorPrefab()
         {
             GameObject candy = new GameObject("Candy_Editor");
             candy.AddComponent<tk2dSprite>();
-            NewChild("PowerBlastObjBig", candy.transform);
+            NewChild("PowerBlastObjBig", candy.transform).SetActive(false);
             return candy;
         }
 

@@ -475,6 +475,7 @@ public class GamePlayUI : MonoBehaviour, INavigationController
 				}
 				GameObject gameObject2 = Singleton<StackManager>.Instance.PopScreeen();
 				isPowerInUse = false;
+				UserProfile.instance.UpdateLevelData(LevelTournament10_LevelComplete.levData, true, UserProfile.instance.GetCurrentRunningSpecialTheme());
 				if (UserProfile.CurrentLevel == UserProfile.Theme_LastUnlokedLevel)
 				{
 					Singleton<LevelTournamentManager>.Instance.SetLevelStatus(UserProfile.CurrentLevel, true);
