@@ -10,7 +10,6 @@ using UnityEngine.UI;
  
 public partial class GamePlay : MonoBehaviour
 {
-	public static int dbgCounter; public static System.Collections.Generic.Dictionary<int,string> dbgOpen = new System.Collections.Generic.Dictionary<int,string>();
 	/// <summary>
 	/// Coroutine that clears the candy on block b and applies its effect by tag; power tags start
 	/// further DestroyThisCandy coroutines on the cells they hit, so one call can fan out across
@@ -21,9 +20,6 @@ public partial class GamePlay : MonoBehaviour
 		// ProcessCnt goes up on entry and down at the end, so while any clearing in this chain is
 		// still running it stays above zero. Every path must reach the decrement at the bottom.
 		ProcessCnt++;
-		int dbgId = ++dbgCounter; string dbgDesc = b == null ? "null" : (b._RowID + "_" + b._ColumnID + " " + (b._Candy == null ? "-" : b._Candy.name + "/" + b._Candy.tag));
-		dbgOpen[dbgId] = dbgDesc;
-		try {
 		bool isPowerName = false;
 		// A null block, a block in preDowngradedBlocks, an empty cell, or a candy already in
 		// destroyedObject does nothing beyond the counter, which keeps overlapping blasts from
@@ -1020,7 +1016,6 @@ public partial class GamePlay : MonoBehaviour
 				}
 			}
 		}
-		} finally { dbgOpen.Remove(dbgId); }
 		// Matches the increment at the top; the early-skip path also reaches it.
 		ProcessCnt--;
 	}

@@ -1012,12 +1012,17 @@ public partial class GamePlay : MonoBehaviour
 
     /// <summary>
     /// The cells of the size x size square centred on b (3: the bomb, 7: two bombs). includeSelf
-    /// keeps b in it; downgrade takes the layers off the cells now.
+    /// keeps b in it, its piece made plain (tag "0") so that the blast does not set it off again;
+    /// downgrade takes the layers off the cells now.
     /// </summary>
     List<BlockManager> GetSquareMatrix(BlockManager b, int size, bool includeSelf, bool downgrade = false)
     {
         List<BlockManager> returnList = new List<BlockManager>();
         AllElementList.Clear();
+        if (includeSelf && b._Candy != null)
+        {
+            b._Candy.tag = "0";
+        }
         int reach = size / 2;
         for (int row = b._RowID - reach; row <= b._RowID + reach; row++)
         {
@@ -1039,11 +1044,13 @@ public partial class GamePlay : MonoBehaviour
     }
 
     /// <summary>
-    /// The plain candies of b's colour on the board, b left out (the rainbow's targets).
+    /// The plain candies of b's colour on the board, b left out (the rainbow's targets). b's own
+    /// piece is made plain (tag "0"), so that clearing its cell does not set it off again.
     /// </summary>
     List<BlockManager> GetAllSameTypedObject(BlockManager b)
     {
         List<BlockManager> returnList = new List<BlockManager>();
+        b._Candy.tag = "0";
         string candyName = b._Candy.name.Substring(0, 7);
         foreach (BlockManager cell in totalUsebleBlockList)
         {

@@ -375,6 +375,7 @@ public partial class GamePlay : MonoBehaviour
 	{
 		List<int> columns = new List<int>(affectedColumns);
 		columns.Sort();
+		Debug.Log("DBG CAAC cols " + string.Join(",", columns) + " finish " + finishMove + " affectedBlock " + affectedBlock.Count);
 		affectedColumns.Clear();
 		float longestFall = 0f;
 		foreach (int col in columns)
@@ -421,6 +422,7 @@ public partial class GamePlay : MonoBehaviour
 			AddScore(15 * group.Count, true, new Vector3(), "-1");
 			addToMatchedBlock(group, true, 0);
 		}
+		Debug.Log("DBG groups " + groups.Count + " matched " + matchedBlock.Count + " powers " + powersToMake.Count);
 		affectedBlock.Clear();
 		if (matchedBlock.Count > 0)
 		{

@@ -427,6 +427,7 @@ public class GamePlayUI : MonoBehaviour, INavigationController
 
 	private IEnumerator LevelCompleteAnimation(LevelData levData)
 	{
+		Singleton<TournamentController>.Instance.IncreamentTournamentScore(GamePlay.instance.TournamentBlastCounter);
 		if (UserProfile.instance.GetCurrentRunningSpecialTheme() == string.Empty || (UnityEngine.Object)EpisodeScreenManager.instance != (UnityEngine.Object)null && EpisodeScreenManager.instance.EpisodeData._isSpecialEpisode)
 		{
 			LevelComplete.levData = levData;

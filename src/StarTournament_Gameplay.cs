@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// The star-tournament token made when the level earns a new star: it appears on the star just lit
-/// and flies up off the screen, to the tournament.
+/// and flies up off the screen, to the tournament, where it counts as one star.
 /// </summary>
 public class StarTournament_Gameplay : MonoBehaviour
 {
@@ -22,6 +22,7 @@ public class StarTournament_Gameplay : MonoBehaviour
 		yield return new WaitForSeconds(0.6f);
 		transform.DOMoveY(transform.position.y + 6f, 0.7f).SetEase(Ease.InSine);
 		yield return new WaitForSeconds(0.7f);
+		Singleton<StarTournamentController>.Instance.IncreamentTournamentScore(1);
 		Destroy(gameObject);
 	}
 }

@@ -320,6 +320,42 @@ public class TournamentController : Singleton<TournamentController>
         yield return new WaitForSeconds(0f);
     }
 
+    public void CallUpdateTournamentScore()
+    {
+        if (isTournamentAvailable && UserProfile.instance.isInternetAvailable())
+            StartCoroutine(UpdateTournamentScore());
+    }
+
+    public IEnumerator UpdateTournamentScore()
+    {
+        string url = API_URL + "tournament_scoreudp.php";
+
+        WWWForm form = new WWWForm();
+        form.AddField("uid", UserProfile.uniqueId);
+        form.AddField("tournamentid", TournamentId);
+        form.AddField("slotno", TournamentSlotId);
+        form.AddField("starttime", TournamentStartTime);
+        form.AddField("score", TournamentTotalScore);
+        form.AddField("username", UserName);
+
+        WWW www = new WWW(url, form);
+        yield return www;
+    }
+
+    /// <summary>
+    /// Adds the blasts of a won level to the player's tournament score.
+    /// </summary>
+    public void IncreamentTournamentScore(int score)
+    {
+        if (isTournamentAvailable && isTournamentStarted)
+        {
+            TournamentTotalScore += score;
+            if (OnTournamentScoreUpdate != null)
+                OnTournamentScoreUpdate();
+            CallUpdateTournamentScore();
+        }
+    }
+
     public void GetUsersList(bool isFromButton = false)
     {
         if (isTournamentAvailable && UserProfile.instance.isInternetAvailable())
