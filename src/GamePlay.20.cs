@@ -89,8 +89,8 @@ public partial class GamePlay : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A piece that matches by its colour: a plain candy, a rocket, a bomb or a counter candy. The
-	/// rainbow does not match; it goes off when swapped or tapped.
+	/// A piece that matches by its colour: a plain candy or a candy with a count on it. The powers
+	/// do not match; they go off when swapped or tapped.
 	/// </summary>
 	bool IsMatchable(BlockManager b)
 	{
@@ -99,7 +99,7 @@ public partial class GamePlay : MonoBehaviour
 			return false;
 		}
 		string tag = b._Candy.tag;
-		return tag == "0" || tag == "1" || tag == "2" || tag == "3" || tag == "5" || tag == "6" || tag == "7";
+		return tag == "0" || tag == "5" || tag == "6" || tag == "7";
 	}
 
 	static string ColorOf(BlockManager b)
@@ -368,15 +368,16 @@ public partial class GamePlay : MonoBehaviour
 	/// Refills the columns that lost pieces: in each column the pieces fall down to the lowest free
 	/// cells, and new pieces come in over the top for the cells left. A fixed object stops the fall;
 	/// the cells under it get only what is above them under it. Then the new matches of the fallen
-	/// pieces are played, and CheckMatchingAutoUpdatedBlocks goes on with the move (finishMove: the
+	/// pieces are cleared, and CheckMatchingAutoUpdatedBlocks goes on with the move (finishMove: the
 	/// move ends when the board is still).
 	/// </summary>
 	public IEnumerator CheckAllAffectedColumns(bool finishMove = false)
 	{
 		List<int> columns = new List<int>(affectedColumns);
 		columns.Sort();
-		Debug.Log("DBG CAAC cols " + string.Join(",", columns) + " finish " + finishMove + " affectedBlock " + affectedBlock.Count);
 		affectedColumns.Clear();
+		// The pieces cleared before this refill are gone; the pool may hand them out again.
+		destroyedObject.Clear();
 		float longestFall = 0f;
 		foreach (int col in columns)
 		{
@@ -400,63 +401,22 @@ public partial class GamePlay : MonoBehaviour
 		}
 		columnWithUpdate.Clear();
 
-		// The pieces that fell may have made new matches; they are played like a player's match,
-		// with a power where a big group lands.
+		// The pieces that fell may have made new matches; they are cleared like a player's match
+		// (a power comes only from the player's own move).
 		matchedBlock.Clear();
 		List<List<BlockManager>> groups = FindMatches(new List<BlockManager>(affectedBlock));
-		List<KeyValuePair<BlockManager, int>> powersToMake = new List<KeyValuePair<BlockManager, int>>();
 		foreach (List<BlockManager> group in groups)
 		{
-			int powerType = PowerForGroup(group);
-			if (powerType != 0)
-			{
-				// The power appears on the lowest cell of the group that took a falling piece.
-				BlockManager powerBlock = group.Where(o => affectedBlock.Contains(o) && o._Candy != null && o._Candy.tag == "0")
-					.OrderByDescending(o => o._RowID).FirstOrDefault();
-				if (powerBlock != null)
-				{
-					powersToMake.Add(new KeyValuePair<BlockManager, int>(powerBlock, powerType));
-					group.Remove(powerBlock);
-				}
-			}
 			AddScore(15 * group.Count, true, new Vector3(), "-1");
 			addToMatchedBlock(group, true, 0);
 		}
-		Debug.Log("DBG groups " + groups.Count + " matched " + matchedBlock.Count + " powers " + powersToMake.Count);
 		affectedBlock.Clear();
 		if (matchedBlock.Count > 0)
 		{
-			yield return StartCoroutine(UpdateMatchBlocks(powersToMake.Count > 0 ? 1 : 0, true));
-			foreach (KeyValuePair<BlockManager, int> power in powersToMake)
-			{
-				StartCoroutine(AddPowerEffectToCandy(power.Key, power.Value, true, true, true));
-			}
+			yield return StartCoroutine(UpdateMatchBlocks(0, true));
 			showScore("-1");
 		}
 		yield return StartCoroutine(CheckMatchingAutoUpdatedBlocks(finishMove));
-	}
-
-	/// <summary>
-	/// The power a group of this size makes: a rocket from NoOfMatchStripe pieces (its direction by
-	/// the group's longer side), a bomb from NoOfMatchBomb and a rainbow from NoOfMatchRainbow.
-	/// </summary>
-	int PowerForGroup(List<BlockManager> group)
-	{
-		if (group.Count >= Constants.NoOfMatchRainbow)
-		{
-			return 4;
-		}
-		if (group.Count >= Constants.NoOfMatchBomb)
-		{
-			return 3;
-		}
-		if (group.Count >= Constants.NoOfMatchStripe)
-		{
-			int rows = group.Select(o => o._RowID).Distinct().Count();
-			int cols = group.Select(o => o._ColumnID).Distinct().Count();
-			return cols > rows ? 2 : 1;
-		}
-		return 0;
 	}
 
 	/// <summary>

@@ -1,0 +1,321 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
+using Amazon.DynamoDBv2;
+using Amazon.DynamoDBv2.Model;
+using LannoLin.Controllers;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class TournamentTests : GameTest
+{
+	/// <summary>
+	/// Boots the game online with server sync on (an adult player), as a build with a server would.
+	/// </summary>
+	void Boot(string extraSetting = "")
+	{
+		PlayerPrefs.SetInt("userage", 20);
+		string settings = Resources.Load<TextAsset>("Settings/KeyManager").text;
+		settings = settings.Replace("\"AWSSync\" value=\"false\" />", "\"AWSSync\" value=\"true\" />" + extraSetting);
+		EngineLoop.SetResource("Settings/KeyManager", new TextAsset(settings));
+		EngineLoop.SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
+		Example.Scenes.Lay("LoadingScene");
+		EngineLoop.RunSeconds(5f);
+	}
+
+	static string ServerTime(double hoursFromNow)
+	{
+		return DateTime.UtcNow.AddHours(hoursFromNow).ToString("yyyy-MM-dd HH':'mm':'ss");
+	}
+
+	static void ServerRow(string table, Dictionary<string, AttributeValue> item)
+	{
+		new AmazonDynamoDBClient(null, null).BatchWriteItemAsync(new Dictionary<string, List<WriteRequest>>
+		{
+			{ table, new List<WriteRequest> { new WriteRequest { PutRequest = new PutRequest { Item = item } } } }
+		}, null);
+	}
+
+	static Dictionary<string, AttributeValue> ServerItem(string table, int id)
+	{
+		Dictionary<string, AttributeValue> found = null;
+		new AmazonDynamoDBClient(null, null).ScanAsync(new ScanRequest { TableName = table }, r => found = r.Response.Items.Find(i => i["Id"].N == id.ToString()));
+		EngineLoop.RunFrames(1);
+		return found;
+	}
+
+	/// <summary>
+	/// The server runs a five-level tournament (id 7) that started an hour ago; the game looks it up.
+	/// </summary>
+	void StartLevel5TournamentFromServer(double endsInHours)
+	{
+		AmazonDynamoDBClient.ResetStore();
+		ServerRow("fb_level_tournament", new Dictionary<string, AttributeValue>
+		{
+			{ "Id", new AttributeValue { N = "7" } },
+			{ "EventType", new AttributeValue { S = "Level_5" } },
+			{ "StartDate", new AttributeValue { S = ServerTime(-1) } },
+			{ "EndDate", new AttributeValue { S = ServerTime(endsInHours) } },
+			{ "Rewards", new AttributeValue { S = "Coin_250,Hammer_2" } }
+		});
+		DataBaseManager.Instance.GetLevelTournamentDetails();
+		EngineLoop.RunFrames(3);
+	}
+
+	/// <summary>
+	/// A tournament level won on the board: its record is saved with the score, as the level complete
+	/// path saves it.
+	/// </summary>
+	static void WinTournamentLevel(int levelNo)
+	{
+		string theme = UserProfile.instance.GetCurrentRunningSpecialTheme();
+		LevelData level = UserProfile.instance.GetLevelData(levelNo, theme) ?? new LevelData { LevelNo = levelNo, Theme = theme, EpisodeNumber = 1 };
+		level.LevelScore = 1000;
+		level.LevelStar = 1;
+		UserProfile.instance.UpdateLevelData(level, true, theme);
+	}
+
+	/// <summary>
+	/// The level tournament's complete popup as its prefab holds it: a tile per reward kind, the coin
+	/// counter and the share buttons.
+	/// </summary>
+	static void LayCompletePopup(string name)
+	{
+		GameObject popup = new GameObject(name);
+		popup.SetActive(false);
+		popup.AddComponent<RectTransform>();
+		LevelTournament_Status status = popup.AddComponent<LevelTournament_Status>();
+		status.IsCompletePopup = true;
+		status.rewardsContainer = Child(popup.transform, "Rewards");
+		foreach (string reward in new[] { "Coin", "Hammer" })
+		{
+			Transform tile = Child(status.rewardsContainer, reward);
+			Child(Child(tile, "Image"), "Text").gameObject.AddComponent<Text>();
+			tile.Find("Image").gameObject.AddComponent<Image>();
+			tile.gameObject.SetActive(false);
+			status.PowerContainer.Add(tile.gameObject);
+		}
+		Child(Child(popup.transform, "btn-coins"), "Text-coins").gameObject.AddComponent<Text>();
+		Child(popup.transform.Find("btn-coins"), "Image-coins");
+		Transform buttons = Child(Child(popup.transform, "MainContent"), "Bottom-Panel");
+		Child(buttons, "btn-TW-share");
+		Child(buttons, "btn-share");
+		status.coinPaticle = Child(popup.transform, "CoinParticle");
+		EngineLoop.SetResource(name, popup);
+	}
+
+	static Transform Child(Transform parent, string name)
+	{
+		Transform child = new GameObject(name).transform;
+		child.SetParent(parent, false);
+		return child;
+	}
+
+	[Fact]
+	public void ALevelTournamentFromTheServerCountsItsWonLevelsAndPaysItsRewardsWhenAllAreWon()
+	{
+		Boot();
+		StartLevel5TournamentFromServer(24);
+		Assert.Contains(TournamentTypes.Level_5, TournamentManager.Instance.CurrentActiveTournaments);
+		Assert.Equal("1", ServerItem("fb_level_tournament", 7)["TotalUsers"].N);
+
+		LevelTournamentManager.Instance.StartTournamentLevels();
+		for (int level = 1; level <= 3; level++)
+			WinTournamentLevel(level);
+
+		// The game is closed and opened again: the tournament resumes at its first level not won.
+		EngineLoop.Reset();
+		Boot();
+		Assert.Equal(4, LevelTournamentManager.Instance.CurrentLevelProgress);
+		LevelTournamentManager.Instance.StartTournamentLevels();
+		Assert.Equal(4, UserProfile.CurrentLevel);
+		WinTournamentLevel(4);
+		WinTournamentLevel(5);
+
+		int coins = UserProfile.CoinBalance;
+		int hammers = UserProfile.instance.GetPowerCount(1);
+		// All five are won: the map opens the tournament's complete popup.
+		LayCompletePopup("LevelTournament_5_Complete");
+		StackManager.Instance.SpawnUIScreen("LevelTournament_5_Complete");
+		EngineLoop.RunSeconds(3f);
+
+		Assert.Equal(coins + 250, UserProfile.CoinBalance);
+		Assert.Equal(hammers + 2, UserProfile.instance.GetPowerCount(1));
+		Assert.Equal("1", ServerItem("fb_level_tournament", 7)["Total_Completed"].N);
+		Assert.False(TournamentManager.Instance.IsTournamentLevelRunning);
+		Assert.True(Errors.Count == 0, string.Join("\n", Errors));
+	}
+
+	[Fact]
+	public void ALevel5TournamentLevelLeftUnwonLosesTheTournamentsProgress()
+	{
+		Boot();
+		StartLevel5TournamentFromServer(24);
+		LevelTournamentManager.Instance.StartTournamentLevels();
+		WinTournamentLevel(1);
+		WinTournamentLevel(2);
+		// Level 3 is started from the tournament's booster screen, and the game is closed during it.
+		LevelTournamentManager.Instance.SetLevelStatus(3, false);
+
+		EngineLoop.Reset();
+		Boot();
+
+		Assert.Equal(1, LevelTournamentManager.Instance.CurrentLevelProgress);
+		LevelTournamentManager.Instance.StartTournamentLevels();
+		Assert.Equal(1, UserProfile.CurrentLevel);
+		Assert.DoesNotContain(UserProfile.ThemelevelDetails, level => level.LevelScore > 0);
+		Assert.True(Errors.Count == 0, string.Join("\n", Errors));
+	}
+
+	[Fact]
+	public void ALevelTournamentWhoseEndTimeHasPassedCannotBeEntered()
+	{
+		Boot();
+		StartLevel5TournamentFromServer(0.26);
+		Assert.Contains(TournamentTypes.Level_5, TournamentManager.Instance.CurrentActiveTournaments);
+
+		// The end time passes while the player is on the main map.
+		EngineLoop.RunSeconds(0.26f * 3600 + 5);
+		LevelTournamentManager.Instance.StartTournamentLevels();
+
+		Assert.DoesNotContain(TournamentTypes.Level_5, TournamentManager.Instance.CurrentActiveTournaments);
+		Assert.False(TournamentManager.Instance.IsTournamentLevelRunning);
+		Assert.Equal(string.Empty, UserProfile.instance.GetCurrentRunningSpecialTheme());
+		Assert.True(Errors.Count == 0, string.Join("\n", Errors));
+	}
+
+	[Fact]
+	public void AGiftBoxIsWonWhenTheLevelAfterItsLevelIsUnlocked()
+	{
+		Boot();
+		AmazonDynamoDBClient.ResetStore();
+		ServerRow("fb_gift_tournament_details", new Dictionary<string, AttributeValue>
+		{
+			{ "Id", new AttributeValue { N = "3" } },
+			{ "StartDate", new AttributeValue { S = ServerTime(-1) } },
+			{ "EndDate", new AttributeValue { S = ServerTime(24) } },
+			{ "Level_CapLimit_1", new AttributeValue { S = "2" } },
+			{ "Level_CapLimit_2", new AttributeValue { S = "4" } },
+			{ "Level_CapLimit_3", new AttributeValue { S = "6" } },
+			{ "TotalUsers", new AttributeValue { N = "0" } }
+		});
+		DataBaseManager.Instance.GetEpisodeLevelEventDetails();
+		EngineLoop.RunFrames(3);
+		Assert.True(LevelGiftEventController.Instance.CheckIfGiftLevel(2));
+
+		// Winning level 1 unlocks level 2, the wood box's level: nothing is won yet.
+		UserProfile.SetLastUnlokedLevel(2);
+		EngineLoop.RunFrames(2);
+		Assert.Equal(0, PlayerPrefs.GetInt("CompletedGifts", 0));
+
+		// Winning level 2 unlocks level 3: the wood box is won, the silver and gold ones wait.
+		UserProfile.SetLastUnlokedLevel(3);
+		EngineLoop.RunFrames(2);
+		Assert.Equal(1, PlayerPrefs.GetInt("CompletedGifts", 0));
+		Assert.True(LevelGiftEventController.Instance.doShowRewardScreen);
+		Assert.Equal(LevelGiftEventController.GiftboxType.Silver, LevelGiftEventController.Instance.GetNextGiftBoxType(3));
+		Assert.Equal("1", ServerItem("fb_gift_tournament_details", 3)["TotalUsers"].N);
+		Assert.True(Errors.Count == 0, string.Join("\n", Errors));
+	}
+
+	[Fact]
+	public void ATrophyTournamentFromTheServerKeepsItsTierRewardsAcrossARestartUntilItsEndTime()
+	{
+		Boot();
+		AmazonDynamoDBClient.ResetStore();
+		ServerRow("fb_trophy_tournament", new Dictionary<string, AttributeValue>
+		{
+			{ "Id", new AttributeValue { N = "5" } },
+			{ "StartDate", new AttributeValue { S = ServerTime(-1) } },
+			{ "EndDate", new AttributeValue { S = ServerTime(24) } },
+			{ "Rewards", new AttributeValue { S = "MovesPlus_1|MovesPlus_1,Bomb_1|MovesPlus_1,Bomb_1,Rainbow_1" } }
+		});
+		DataBaseManager.Instance.GetTrophyTournamentDetails();
+		EngineLoop.RunFrames(3);
+
+		EngineLoop.Reset();
+		Boot();
+
+		Assert.Contains(TournamentTypes.TrophyTournament, TournamentManager.Instance.CurrentActiveTournaments);
+		Assert.InRange(Trophy_Timer.Instance.TrophyTime, 23 * 3600, 24 * 3600);
+		List<List<RewardDetails>> tiers = TrophyTournamentManager.Instance.CurrentTournamentDetails.reward;
+		Assert.Equal(new[] { 1, 2, 3 }, tiers.ConvertAll(tier => tier.Count));
+		Assert.Equal(GameRewardType.Rainbow, tiers[2][2].Id);
+		Assert.True(Errors.Count == 0, string.Join("\n", Errors));
+	}
+
+	[Fact]
+	public void AStarTournamentIsNotEnteredAndScoresNothingWhileItsServerCannotBeReached()
+	{
+		Boot();
+		StarTournamentController.Instance.InitTournament();
+		EngineLoop.RunSeconds(1f);
+
+		Assert.False(StarTournamentController.Instance.isTournamentStarted);
+		Assert.Equal(0, StarTournamentTimerController.Instance.TournamentRemainingTime);
+		StarTournamentController.Instance.IncreamentTournamentScore(2);
+		Assert.Equal(0, StarTournamentController.Instance.TournamentTotalScore);
+		Assert.True(Errors.Count == 0, string.Join("\n", Errors));
+	}
+
+	[Fact]
+	public void ABlastTournamentTheServerAdmitsScoresWonBlastsAndIsWonByTheSlotsTopPlayerWhenItsTimeIsOver()
+	{
+		// The tournament server, on this machine: it admits the player for 30 seconds.
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		List<string> posts = new List<string>();
+		using (HttpListener server = new HttpListener())
+		{
+			server.Prefixes.Add("http://127.0.0.1:" + port + "/");
+			server.Start();
+			Task.Run(() =>
+			{
+				while (server.IsListening)
+				{
+					HttpListenerContext call;
+					try { call = server.GetContext(); } catch (HttpListenerException) { return; }
+					string path = call.Request.Url.AbsolutePath;
+					lock (posts) posts.Add(path + "?" + new StreamReader(call.Request.InputStream).ReadToEnd());
+					string answer = path.EndsWith("tournamentchk.php")
+						? "{\"Message\":\"true\",\"CompletionTime\":\"00:00:30\",\"Tournament_Id\":\"9\",\"SlotNo\":\"2\",\"Score\":\"0\",\"isClaim\":\"0\",\"StartTime\":\"" + ServerTime(0) + "\"}"
+						: "{\"data\":[]}";
+					byte[] body = System.Text.Encoding.UTF8.GetBytes(answer);
+					call.Response.OutputStream.Write(body, 0, body.Length);
+					call.Response.Close();
+				}
+			});
+			Boot("<Field name=\"TournamentApiUrl\" value=\"http://127.0.0.1:" + port + "/\" />");
+
+			TournamentController.Instance.InitTournament();
+			for (int i = 0; i < 300 && !TournamentController.Instance.isTournamentStarted; i++)
+			{
+				EngineLoop.RunFrames(1);
+				Thread.Sleep(10);
+			}
+			Assert.True(TournamentController.Instance.isTournamentStarted);
+			TournamentController.Instance.IncreamentTournamentScore(4);
+			Assert.Equal(4, TournamentController.Instance.TournamentTotalScore);
+
+			EngineLoop.RunSeconds(31f);
+			for (int i = 0; i < 300 && !TournamentController.Instance.doShowRewardScreen; i++)
+			{
+				EngineLoop.RunFrames(1);
+				Thread.Sleep(10);
+			}
+			Assert.True(TournamentController.Instance.isTournamentCompleted);
+			Assert.True(TournamentController.Instance.doShowRewardScreen);
+			Assert.Equal(1, TournamentController.Instance.UserRank);
+			lock (posts) Assert.Contains(posts, p => p.StartsWith("/tournament_scoreudp.php") && p.Contains("score=4"));
+			server.Stop();
+		}
+		Assert.True(Errors.Count == 0, string.Join("\n", Errors));
+	}
+}
