@@ -71,10 +71,17 @@ public static class CandySpawner
 		}
 
 		/// <summary>
-		/// Forgets the pooled pieces (they go with the board when a level ends).
+		/// Removes the pooled pieces when a level ends.
 		/// </summary>
 		public static void Clear()
 		{
+			foreach (Transform instance in despawned)
+			{
+				if (instance != null)
+				{
+					Object.Destroy(instance.gameObject);
+				}
+			}
 			despawned.Clear();
 		}
 	}

@@ -214,7 +214,8 @@ public class GameProcess : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Clears the board of the level that ended (its cells and pieces), and the candy pool with it.
+	/// Clears the board of the level that ended (its cells and pieces), the candy pool, and the
+	/// level's reader, so that the next level gets a fresh one.
 	/// </summary>
 	public void RemoveBoardData()
 	{
@@ -224,6 +225,11 @@ public class GameProcess : MonoBehaviour
 			blockRoot = null;
 		}
 		CandySpawner.CandyPool.Clear();
+		LevelReader levelReader = GetComponent<LevelReader>();
+		if (levelReader != null)
+		{
+			Destroy(levelReader);
+		}
 		introDone = false;
 		selectedPower = 0;
 	}

@@ -1,0 +1,80 @@
+using Amazon.DynamoDBv2;
+using LannoLin.Controllers;
+using UnityEngine;
+using Xunit;
+
+public class SocialTests : GameTest
+{
+	/// <summary>
+	/// An adult player online, with a build whose settings switch server sync on, at the main menu
+	/// with the "Facebook-Connection" popup open.
+	/// </summary>
+	private static LoginToFacebook BootAndOpenFacebookConnection()
+	{
+		AmazonDynamoDBClient.ResetStore();
+		PlayerPrefs.SetInt("userage", 20);
+		string settings = Resources.Load<TextAsset>("Settings/KeyManager").text;
+		EngineLoop.SetResource("Settings/KeyManager", new TextAsset(settings.Replace("\"AWSSync\" value=\"false\"", "\"AWSSync\" value=\"true\"")));
+		EngineLoop.SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
+		GameObject popup = new GameObject("Facebook-Connection");
+		popup.SetActive(false);
+		popup.AddComponent<RectTransform>();
+		popup.AddComponent<LoginToFacebook>();
+		EngineLoop.SetResource("Facebook-Connection", popup);
+		Example.Scenes.Lay("LoadingScene");
+		EngineLoop.RunSeconds(6f);
+		return StackManager.Instance.SpawnUIScreen("Facebook-Connection", false, 0.5f, true).GetComponent<LoginToFacebook>();
+	}
+
+	private static LevelData ServerLevel(int levelNo)
+	{
+		LevelData level = null;
+		DataBaseManager.Instance.Context.LoadAsync<LevelData>(UserProfile.uniqueId, levelNo, r => level = r.Result);
+		EngineLoop.RunFrames(2);
+		return level;
+	}
+
+	[Fact]
+	public void AFacebookLoginWithNobodySignedInEndsCancelledAndSyncsNothing()
+	{
+		LoginToFacebook popup = BootAndOpenFacebookConnection();
+		int coins = UserProfile.CoinBalance;
+
+		popup.OnConnectButtonPressed(null);
+		EngineLoop.RunSeconds(2f);
+
+		Assert.False(FacebookManager.Instance.isUserLoggedIn());
+		Assert.Equal(FacebookManager.Instance.DefaultId, FacebookManager.Instance.MeId);
+		Assert.Equal("Facebook-Connection", StackManager.Instance.PeekScreen().name);
+		Assert.True(InputController.canInput);
+		Assert.Equal(coins, UserProfile.CoinBalance);
+		Assert.Equal(0, PlayerPrefs.GetInt("isFacebookLoginSucessfully"));
+		Assert.False(PlayerPrefs.HasKey("BragLevel"));
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void AFirstFacebookLoginSendsTheLocalLevelsToTheServerUnderThatAccount()
+	{
+		LoginToFacebook popup = BootAndOpenFacebookConnection();
+		LevelData level1 = UserProfile.instance.GetLevelData(1);
+		level1.LevelScore = 4200;
+		level1.LevelStar = 2;
+		UserProfile.instance.UpdateLevelData(level1);
+		int coins = UserProfile.CoinBalance;
+
+		Facebook.Unity.FB.TestLogIn("10001");
+		popup.OnConnectButtonPressed(null);
+		EngineLoop.RunSeconds(3f);
+
+		Assert.Equal("MainMenu", StackManager.Instance.PeekScreen().name);
+		Assert.Equal("10001", FacebookManager.Instance.MeId);
+		Assert.Equal(coins + 15, UserProfile.CoinBalance);
+		Assert.Equal(UserProfile.LastUnlokedLevel, PlayerPrefs.GetInt("BragLevel"));
+		LevelData synced = ServerLevel(1);
+		Assert.Equal("10001", synced.FB_Id);
+		Assert.Equal(4200, synced.LevelScore);
+		Assert.Equal(2, synced.LevelStar);
+		Assert.Empty(Errors);
+	}
+}
