@@ -414,8 +414,11 @@ public class BoostScreen : MonoBehaviour
     IEnumerator StartGame(int level)
     {
         isStarting = true;
-        gameObject.OnWindowDepawned();
-        StackManager.Instance.OnBackButtonPressed(true);
+        // The screen closes by its transition, or by the stack when it has none.
+        if (!gameObject.OnWindowDepawned())
+        {
+            StackManager.Instance.OnBackButtonPressed(true);
+        }
         yield return new WaitForSeconds(0.6f);
         InputController.Instance.DisableInputForDelay(0.5f);
         StackManager.Instance.SpawnUIScreen("GamePlay", true);

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using DG.Tweening;
 using LannoLin;
 using LannoLin.Controllers;
 using UnityEngine;
@@ -466,8 +467,19 @@ public class EpisodeScrollManager : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Scrolls to the level as MoveEpisodeToLevel1 does; with doAnimate the content slides there
+	/// in 0.5 s from where it was.
+	/// </summary>
 	public void MoveEpisodeToLevel (int CurrentLevel, bool doAnimate = false)
 	{
+		float fromY = episodeContentRect.anchoredPosition.y;
+		MoveEpisodeToLevel1 (CurrentLevel);
+		if (doAnimate) {
+			float toY = episodeContentRect.anchoredPosition.y;
+			episodeContentRect.anchoredPosition = new Vector2 (0, fromY);
+			episodeContentRect.DOAnchorPosY (toY, 0.5f);
+		}
 	}
 
 

@@ -262,8 +262,7 @@ public partial class GamePlay : MonoBehaviour
     {
         if (go != null)
         {
-            // speedCount is an int, so speedCount / 2 is integer division. With 11, the scale-down
-            // and rotation both last 5 seconds.
+            // With speedCount 11, the scale-down and rotation both last 5.5 seconds.
             go.transform.DOScale(Vector3.one * 0.7f, speedCount / 2).OnComplete(() =>
             {
                 resetScale(go);

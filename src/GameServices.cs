@@ -41,6 +41,7 @@ public class GameServices : Singleton<GameServices>
 
 	private void InitializeGameServices()
 	{
+		AuthenticateGameServicesStart();
 	}
 
 	/// <summary>

@@ -26,7 +26,6 @@ public partial class LevelReader : MonoBehaviour
             Debug.LogError("No level file for level " + UserProfile.CurrentLevel);
             return;
         }
-        startTime = System.DateTime.Now.ToString();
         ReadLevel(xDoc);
     }
 

@@ -503,6 +503,7 @@ public partial class UserProfile : MonoBehaviour
 
 	public void CommitQuestDetailsXML ()
 	{
+		XMLParser.SaveXML (xdoc_QuestDetails, quest_XML_Name, true);
 	}
 
 	#endregion

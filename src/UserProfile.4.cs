@@ -367,10 +367,25 @@ public partial class UserProfile : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// One more step of an active quest: its completed count grows by one, and once it reaches the
+    /// quest's count the quest is finished. Both are saved to the quest file.
+    /// </summary>
     public void questDetails_completed_count(int id, string _name = "")
     {
         if (Constants.showQuest)
         {
+            QuestData _data = _questDetails.Find(o => o.id == id);
+            if (_data != null && _data.status == QuestStatus.Active)
+            {
+                _data.completed_Count++;
+                if (_data.completed_Count >= _data.count)
+                {
+                    _data.status = QuestStatus.Finished;
+                }
+                xdoc_QuestDetails.Root.Descendants("Quest").First(o => o.Attribute("Id").Value.TryParseInt() == id).Attribute("Completed_Count").Value = _data.completed_Count.ToString();
+                UpdateQuestStatus(id, _data.status.ToString());
+            }
         }
     }
 
@@ -483,16 +498,39 @@ public partial class UserProfile : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Writes the counts and rewards that the server's quest table gave the quest list (FillQuestDetails)
+    /// into the quest file.
+    /// </summary>
     public void UpdateQuestDetails()
     {
+        foreach (QuestData _data in _questDetails)
+        {
+            XElement QuestNode = xdoc_QuestDetails.Root.Descendants("Quest").First(o => o.Attribute("Id").Value.TryParseInt() == _data.id);
+            QuestNode.Elements("Reward").Remove();
+            QuestNode.Add(_data.rewardData.Select(r => new XElement("Reward", new XAttribute("rewardtype", r.Id.ToString()), new XAttribute("rewardvalue", r.Value))));
+            UpdateQuestCount(_data.id, _data.count);
+        }
     }
 
     public void UpdateQuestCount(int questId, int count)
     {
+        XElement QuestNode = xdoc_QuestDetails.Root.Descendants("Quest").FirstOrDefault(o => o.Attribute("Id").Value.TryParseInt() == questId);
+        if (QuestNode != null)
+        {
+            QuestNode.Attribute("Count").Value = count.ToString();
+            CommitQuestDetailsXML();
+        }
     }
 
     public void UpdateQuestStatus(int questId, string status)
     {
+        XElement QuestNode = xdoc_QuestDetails.Root.Descendants("Quest").FirstOrDefault(o => o.Attribute("Id").Value.TryParseInt() == questId);
+        if (QuestNode != null)
+        {
+            QuestNode.Attribute("Status").Value = status;
+            CommitQuestDetailsXML();
+        }
     }
     #endregion
 

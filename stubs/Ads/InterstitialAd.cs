@@ -1,7 +1,7 @@
 // Stand-in for the Google Mobile Ads Unity plugin's InterstitialAd (GoogleMobileAds.Api): no ad ever
 // loads. LoadAd raises OnAdFailedToLoad on a later frame; IsLoaded is false, so Show shows nothing.
 using System;
-using GoogleMobileAds.Common;
+using StandIns;
 
 namespace GoogleMobileAds.Api
 {
@@ -17,7 +17,7 @@ namespace GoogleMobileAds.Api
 
 		public void LoadAd(AdRequest request)
 		{
-			MobileAdsEventExecutor.ExecuteInUpdate(() =>
+			SdkCallbacks.Post(() =>
 			{
 				if (OnAdFailedToLoad != null)
 					OnAdFailedToLoad(this, new AdFailedToLoadEventArgs());

@@ -2,7 +2,7 @@
 // ever loads. LoadAd raises OnAdFailedToLoad on a later frame; IsLoaded is false, so Show shows
 // nothing and OnAdRewarded, OnAdLoaded and OnAdClosed are never raised.
 using System;
-using GoogleMobileAds.Common;
+using StandIns;
 
 namespace GoogleMobileAds.Api
 {
@@ -26,7 +26,7 @@ namespace GoogleMobileAds.Api
 
 		public void LoadAd(AdRequest request, string adUnitId)
 		{
-			MobileAdsEventExecutor.ExecuteInUpdate(() =>
+			SdkCallbacks.Post(() =>
 			{
 				if (OnAdFailedToLoad != null)
 					OnAdFailedToLoad(this, new AdFailedToLoadEventArgs());

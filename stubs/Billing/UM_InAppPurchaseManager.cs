@@ -2,6 +2,7 @@
 // connects and lists the products the game registers in InAppProducts, but no purchase is ever paid:
 // every purchase ends with isSuccess false, unless a test has called TestNextPurchaseSucceeds.
 // Results come on a later frame, as the store's did.
+using StandIns;
 using System;
 using System.Collections.Generic;
 
@@ -46,7 +47,7 @@ public class UM_InAppClient
 
 	public void Connect()
 	{
-		UM_BillingCallbacks.Post(() =>
+		SdkCallbacks.Post(() =>
 		{
 			IsConnected = true;
 			if (OnServiceConnected != null)
@@ -62,7 +63,7 @@ public class UM_InAppClient
 			result.isSuccess = true;
 			result.TransactionId = "TEST-" + Guid.NewGuid().ToString("N");
 		}
-		UM_BillingCallbacks.Post(() =>
+		SdkCallbacks.Post(() =>
 		{
 			if (OnPurchaseFinished != null)
 				OnPurchaseFinished(result);

@@ -2,6 +2,7 @@
 // Facebook to reach. Init completes; nobody is logged in, so a login ends cancelled (unless a test
 // has called FB.TestLogIn); Graph, request and share calls answer with an error; app events are
 // accepted and dropped. Callbacks come on a later frame, as the SDK's did.
+using StandIns;
 using System;
 using System.Collections.Generic;
 
@@ -31,7 +32,7 @@ namespace Facebook.Unity
 
 		public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
 		{
-			FacebookCallbacks.Post(() =>
+			SdkCallbacks.Post(() =>
 			{
 				IsInitialized = true;
 				if (onInitComplete != null)
@@ -94,7 +95,7 @@ namespace Facebook.Unity
 		static void Send<T>(FacebookDelegate<T> callback, FacebookResult result) where T : IResult
 		{
 			if (callback != null)
-				FacebookCallbacks.Post(() => callback((T)(IResult)result));
+				SdkCallbacks.Post(() => callback((T)(IResult)result));
 		}
 	}
 }

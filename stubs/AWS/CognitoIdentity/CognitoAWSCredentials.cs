@@ -3,7 +3,7 @@
 // cached it, until Clear forgets it. No network.
 using System;
 using Amazon.Runtime;
-using Amazon.Runtime.Internal;
+using StandIns;
 using UnityEngine;
 
 namespace Amazon.CognitoIdentity
@@ -58,7 +58,7 @@ namespace Amazon.CognitoIdentity
 			}
 			result.Response = id;
 			if (callback != null)
-				UnityMainThreadDispatcher.Post(() => callback(result));
+				SdkCallbacks.Post(() => callback(result));
 		}
 	}
 }

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Amazon.DynamoDBv2.Model;
 using Amazon.Runtime;
-using Amazon.Runtime.Internal;
+using StandIns;
 
 namespace Amazon.DynamoDBv2
 {
@@ -35,7 +35,7 @@ namespace Amazon.DynamoDBv2
 				result.Exception = e;
 			}
 			if (callback != null)
-				UnityMainThreadDispatcher.Post(() => callback(result));
+				SdkCallbacks.Post(() => callback(result));
 		}
 
 		public void UpdateItemAsync(UpdateItemRequest request, AmazonServiceCallback<UpdateItemRequest, UpdateItemResponse> callback, AsyncOptions options = null)

@@ -6,7 +6,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Amazon.Runtime;
-using Amazon.Runtime.Internal;
+using StandIns;
 using Amazon.S3.Model;
 
 namespace Amazon.S3
@@ -44,7 +44,7 @@ namespace Amazon.S3
 				result.Exception = e;
 			}
 			if (callback != null)
-				UnityMainThreadDispatcher.Post(() => callback(result));
+				SdkCallbacks.Post(() => callback(result));
 		}
 
 		public void GetObjectAsync(string bucketName, string key, AmazonServiceCallback<GetObjectRequest, GetObjectResponse> callback, AsyncOptions options = null)

@@ -6,7 +6,7 @@ using System;
 using System.Collections.Generic;
 using Amazon.DynamoDBv2.Model;
 using Amazon.Runtime;
-using Amazon.Runtime.Internal;
+using StandIns;
 
 namespace Amazon.DynamoDBv2.DataModel
 {
@@ -44,7 +44,7 @@ namespace Amazon.DynamoDBv2.DataModel
 				result.Exception = e;
 			}
 			if (callback != null)
-				UnityMainThreadDispatcher.Post(() => callback(result));
+				SdkCallbacks.Post(() => callback(result));
 		}
 
 		public void SaveAsync<T>(T value, AmazonDynamoDBCallback callback = null, AsyncOptions asyncOptions = null)
@@ -70,7 +70,7 @@ namespace Amazon.DynamoDBv2.DataModel
 				result.Exception = e;
 			}
 			if (callback != null)
-				UnityMainThreadDispatcher.Post(() => callback(result));
+				SdkCallbacks.Post(() => callback(result));
 		}
 	}
 }

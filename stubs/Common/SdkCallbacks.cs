@@ -1,24 +1,25 @@
-// Stand-in for the AWS SDK for Unity's main-thread dispatcher: a hidden GameObject whose Update
-// hands every finished request's callback to the game, never on the frame the request was made.
+// Stand-in for the hidden callback objects the SDKs keep in the scene (the AWS main-thread dispatcher,
+// the Facebook, billing and game-services listeners, the Mobile Ads executor): a hidden GameObject
+// whose Update hands each answer to the game, never on the frame the call was made.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace Amazon.Runtime.Internal
+namespace StandIns
 {
-	internal class UnityMainThreadDispatcher : MonoBehaviour
+	internal class SdkCallbacks : MonoBehaviour
 	{
-		static UnityMainThreadDispatcher instance;
+		static SdkCallbacks instance;
 		static readonly List<KeyValuePair<int, Action>> pending = new List<KeyValuePair<int, Action>>();
 
 		internal static void Post(Action callback)
 		{
 			if (instance == null)
 			{
-				GameObject go = new GameObject("AWSMainThreadDispatcher");
+				GameObject go = new GameObject("SdkCallbacks");
 				go.hideFlags = HideFlags.HideAndDontSave;
 				DontDestroyOnLoad(go);
-				instance = go.AddComponent<UnityMainThreadDispatcher>();
+				instance = go.AddComponent<SdkCallbacks>();
 			}
 			pending.Add(new KeyValuePair<int, Action>(Time.frameCount, callback));
 		}
