@@ -409,19 +409,23 @@ public class BoostScreen : MonoBehaviour
 
     /// <summary>
     /// Closes this screen and starts the level: the gameplay screen comes up with its board
-    /// components, the armed boosters go with it, and a life is taken.
+    /// components (it hides this screen), the armed boosters go with it, and a life is taken.
     /// </summary>
     IEnumerator StartGame(int level)
     {
         isStarting = true;
-        // The screen closes by its transition, or by the stack when it has none.
-        if (!gameObject.OnWindowDepawned())
+        gameObject.OnWindowDepawned();
+        OnBackButton();
+        if (EpisodeScreenManager.instance != null && EpisodeScreenManager.instance.gameObject.activeSelf)
         {
-            StackManager.Instance.OnBackButtonPressed(true);
+            yield return new WaitForSeconds(0.8f);
         }
-        yield return new WaitForSeconds(0.6f);
+        else
+        {
+            yield return new WaitForSeconds(0.4f);
+        }
         InputController.Instance.DisableInputForDelay(0.5f);
-        StackManager.Instance.SpawnUIScreen("GamePlay", true);
+        StackManager.Instance.SpawnUIScreen("GamePlay", true, 1.5f, true);
         PlayerPrefs.SetInt("FirstLaunchLevelPlay", 2);
         GameObject GamePlayScreen = GamePlayUI.instance.GamePlayRootPanel;
         GamePlayScreen.AddComponent<GameProcess>();

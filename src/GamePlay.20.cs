@@ -342,7 +342,7 @@ public partial class GamePlay : MonoBehaviour
 		matchedBlock.Clear();
 		affectedColumns.Clear();
 		affectedBlock.Clear();
-		addToMatchedBlock(new List<BlockManager>() { b }, true, 1);
+		addToMatchedBlock(new List<BlockManager>() { b }, false, 2);
 		yield return StartCoroutine(UpdateMatchBlocks(0, true));
 		if (affectedColumns.Count > 0)
 		{
@@ -482,15 +482,14 @@ public partial class GamePlay : MonoBehaviour
 			if (openAtTop)
 			{
 				// New pieces start above the top cell of the stretch, one cell apart, so they come in
-				// one after the other.
+				// one after the other; the lowest free cell takes the one nearest the board.
 				BlockManager top = stretch[stretch.Count - 1];
 				float cellHeight = CellHeight();
-				int newCount = stretch.Count - index;
-				for (int n = 0; index < stretch.Count; index++, n++)
+				for (int n = 1; index < stretch.Count; index++, n++)
 				{
 					BlockManager target = stretch[index];
 					GameObject piece = CandyGenerator.instance.GetNewCandyFromCandySpawner(null);
-					piece.transform.localPosition = new Vector3(top._Block.localPosition.x, top._Block.localPosition.y + cellHeight * (newCount - n), getCandyLocalPosByRow(target._RowID));
+					piece.transform.localPosition = new Vector3(top._Block.localPosition.x, top._Block.localPosition.y + cellHeight * n, getCandyLocalPosByRow(target._RowID));
 					float fall = CandyEffect.FallDuration(piece.transform.localPosition, target._Block.localPosition);
 					longestFall = Mathf.Max(longestFall, fall);
 					AddCandyToPosition(piece, target._RowID, target._ColumnID, true, fall);

@@ -2,8 +2,10 @@ using UnityEngine;
 
 /// <summary>
 /// The gameplay sound bank: the clips the board plays through GamePlay.PlayClip, set on the
-/// gameplay screen, and the background tracks the level picks from by episode.
+/// gameplay screen, and the background tracks the level picks from by episode. The clips play on
+/// its AudioSource.
 /// </summary>
+[RequireComponent(typeof(AudioSource))]
 public class GamePlaySounds : MonoBehaviour
 {
 	private static GamePlaySounds _instance;
