@@ -101,6 +101,8 @@ namespace Example
             Canvas canvas = uiCanvas.AddComponent<Canvas>();
             canvas.worldCamera = uiCamera;
             uiCanvas.AddComponent<GraphicRaycaster>();
+            // The click of the gameplay screen's power buttons plays on it.
+            uiCanvas.AddComponent<AudioSource>();
 
             GameObject mainMenu = NewScreen("MainMenu", uiCanvas.transform);
             mainMenu.AddComponent<MainScene>();

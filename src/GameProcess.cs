@@ -175,7 +175,7 @@ public class GameProcess : MonoBehaviour
 	void LevelLost()
 	{
 		levelResultCalled = true;
-		InputController.Instance.DisableInput();
+		InputController.Instance.DisableInputForDelay(0.7f);
 		MatchIndicator.instance.StopHint();
 		GamePlayUI.instance.isRescueDone = false;
 		if (GamePlayUI.withCreator)

@@ -17,15 +17,7 @@ public class SlerpTest8 : MonoBehaviour
 
 	IEnumerator Fly(Vector3 from, Vector3 to)
 	{
-		float elapsed = 0f;
-		while (elapsed < journeyTime)
-		{
-			elapsed += Time.deltaTime;
-			float t = Mathf.Clamp01(elapsed / journeyTime);
-			transform.position = Vector3.Lerp(from, to, t) + Vector3.up * (Mathf.Sin(t * Mathf.PI) * arcHeight);
-			yield return null;
-		}
-		transform.position = to;
+		yield return ArcFlight.Fly(transform, from, to, journeyTime, arcHeight);
 		ParticleSpawner.ParticlePool.Despawn(transform, 0.5f);
 		Destroy(this);
 	}

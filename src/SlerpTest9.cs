@@ -23,15 +23,7 @@ public class SlerpTest9 : MonoBehaviour
 		{
 			yield return new WaitForSeconds(delay);
 		}
-		float elapsed = 0f;
-		while (elapsed < journeyTime)
-		{
-			elapsed += Time.deltaTime;
-			float t = Mathf.Clamp01(elapsed / journeyTime);
-			transform.position = Vector3.Lerp(from, to, t) + Vector3.up * (Mathf.Sin(t * Mathf.PI) * arcHeight);
-			yield return null;
-		}
-		transform.position = to;
+		yield return ArcFlight.Fly(transform, from, to, journeyTime, arcHeight);
 		// The component goes first: the candy returns to the pool and gets a new one next time.
 		Destroy(this);
 		if (GamePlay.instance != null)

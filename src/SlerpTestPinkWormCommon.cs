@@ -1,4 +1,3 @@
-using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -12,19 +11,6 @@ public class SlerpTestPinkWormCommon : MonoBehaviour
 
 	public void startAnimation(Vector3 from, Vector3 to)
 	{
-		StartCoroutine(Fly(from, to));
-	}
-
-	IEnumerator Fly(Vector3 from, Vector3 to)
-	{
-		float elapsed = 0f;
-		while (elapsed < journeyTime)
-		{
-			elapsed += Time.deltaTime;
-			float t = Mathf.Clamp01(elapsed / journeyTime);
-			transform.position = Vector3.Lerp(from, to, t) + Vector3.up * (Mathf.Sin(t * Mathf.PI) * arcHeight);
-			yield return null;
-		}
-		transform.position = to;
+		StartCoroutine(ArcFlight.Fly(transform, from, to, journeyTime, arcHeight));
 	}
 }

@@ -21,15 +21,7 @@ public class SlerpTournamentStar : MonoBehaviour
 		transform.position = from;
 		transform.DOScale(Vector3.one * targetScale, 0.3f).SetEase(Ease.OutBack);
 		yield return new WaitForSeconds(0.3f + (isFirst ? 0f : delayPerStar * index));
-		float elapsed = 0f;
-		while (elapsed < journeyTime)
-		{
-			elapsed += Time.deltaTime;
-			float t = Mathf.Clamp01(elapsed / journeyTime);
-			transform.position = Vector3.Lerp(from, to, t) + Vector3.up * (Mathf.Sin(t * Mathf.PI) * arcHeight);
-			yield return null;
-		}
-		transform.position = to;
+		yield return ArcFlight.Fly(transform, from, to, journeyTime, arcHeight);
 		if (EpisodeScreenManager.instance != null)
 		{
 			EpisodeScreenManager.instance.StarButtonAnimation();

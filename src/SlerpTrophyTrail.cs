@@ -17,15 +17,7 @@ public class SlerpTrophyTrail : MonoBehaviour
 
 	IEnumerator Fly(Vector3 from, Vector3 to, BlockManager target, int powerKind, int candyNo)
 	{
-		float elapsed = 0f;
-		while (elapsed < journeyTime)
-		{
-			elapsed += Time.deltaTime;
-			float t = Mathf.Clamp01(elapsed / journeyTime);
-			transform.position = Vector3.Lerp(from, to, t) + Vector3.up * (Mathf.Sin(t * Mathf.PI) * arcHeight);
-			yield return null;
-		}
-		transform.position = to;
+		yield return ArcFlight.Fly(transform, from, to, journeyTime, arcHeight);
 		if (GamePlay.instance != null && target != null && target._Candy != null)
 		{
 			GamePlay.instance.StartCoroutine(GamePlay.instance.AddPowerEffectToCandy(target, powerKind, false, false, false, false, candyNo, Booster.RIGHT, false, false, false, true));

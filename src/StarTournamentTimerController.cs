@@ -5,103 +5,17 @@ using UnityEngine;
 /// Counts the star tournament down in whole seconds, subtracting time spent paused or unfocused;
 /// at zero the star tournament is closed.
 /// </summary>
-public class StarTournamentTimerController : Singleton<StarTournamentTimerController>
+public class StarTournamentTimerController : CountdownTimer<StarTournamentTimerController>
 {
-    public double TournamentRemainingTime;
+    public double TournamentRemainingTime { get { return RemainingTime; } set { RemainingTime = value; } }
 
-    private float pauseTime;
-    private float resumeTime;
-
-    public void StartTimer()
+    protected override bool PauseCountsAtZero
     {
-        // Cancelling first keeps a second call from stacking another one-second repeat, which
-        // would make the countdown run twice as fast.
-        if (IsInvoking("CalculateTimer"))
-        {
-            CancelInvoke("CalculateTimer");
-            InvokeRepeating("CalculateTimer", 0, 1);
-        }
-        else
-            InvokeRepeating("CalculateTimer", 0, 1);
+        get { return true; }
     }
 
-
-    //Calculate remaining time for tournament end.
-    void CalculateTimer()
+    protected override void OnTimeUp()
     {
-        // The repeat starts with zero delay, so one second comes off immediately when the timer
-        // starts.
-        TournamentRemainingTime -= 1;
-
-        if (TournamentRemainingTime <= 0)
-        {
-            TournamentRemainingTime = 0;
-            CancelInvoke("CalculateTimer");
-            StarTournamentController.Instance.CallAfterTimerStop();
-        }
-    }
-
-    /// <summary>
-    /// Focus loss and pause can both fire for one background trip; this flag makes each pause and
-    /// each resume count only once.
-    /// </summary>
-    private bool isPauseCalled = false;
-
-    void OnApplicationFocus(bool focus)
-    {
-        if (focus)
-        {
-            if (isPauseCalled)
-            {
-                isPauseCalled = false;
-                CallFromPause(!focus);
-            }
-        }
-        else
-        {
-            if (!isPauseCalled)
-            {
-                isPauseCalled = true;
-                CallFromPause(!focus);
-            }
-        }
-    }
-    void OnApplicationPause(bool ispaused)
-    {
-        if (ispaused)
-        {
-            if (!isPauseCalled)
-            {
-                isPauseCalled = true;
-                CallFromPause(ispaused);
-            }
-        }
-        else
-        {
-            if (isPauseCalled)
-            {
-                isPauseCalled = false;
-                CallFromPause(ispaused);
-            }
-        }
-    }
-
-    /// <summary>
-    /// Only whole seconds are stored, so a 2.7 s pause can remove 2 or 3 seconds depending on where
-    /// the floors fall.
-    /// </summary>
-    void CallFromPause(bool IsPaused)
-    {
-
-        if (!IsPaused)
-        {
-            resumeTime = Mathf.Floor(Time.realtimeSinceStartup);
-            // This can push the time below zero; the next tick clamps it and ends the star tournament.
-            TournamentRemainingTime -= (resumeTime - pauseTime);
-        }
-        else
-        {
-            pauseTime = Mathf.Floor(Time.realtimeSinceStartup);
-        }
+        StarTournamentController.Instance.CallAfterTimerStop();
     }
 }

@@ -6,115 +6,32 @@ using UnityEngine.UI;
 /// Counts a tournament down in whole seconds and pushes an "hh:mm:ss" string to listeners each
 /// tick, subtracting time spent paused or unfocused.
 /// </summary>
-public class TournamentTimerController : Singleton<TournamentTimerController>
+public class TournamentTimerController : CountdownTimer<TournamentTimerController>
 {
     public static event Action<string> OnTournamentTimerUpdateEvent;
 
-    public double TournamentRemainingTime;
+    public double TournamentRemainingTime { get { return RemainingTime; } set { RemainingTime = value; } }
 
-    private float pauseTime;
-    private float resumeTime;
     public Text txtTimer;
 
-    public void StartTimer()
+    protected override bool PauseCountsAtZero
     {
-        // Cancelling first keeps a second call from stacking another one-second repeat, which
-        // would make the countdown run twice as fast.
-        if (IsInvoking("CalculateTimer"))
-        {
-            CancelInvoke("CalculateTimer");
-            InvokeRepeating("CalculateTimer", 0, 1);
-        }
-        else
-            InvokeRepeating("CalculateTimer", 0, 1);
+        get { return true; }
     }
 
-
-    //Calculate remaining time for tournament end.
-    void CalculateTimer()
+    protected override void OnTick()
     {
-        // The repeat starts with zero delay, so one second comes off immediately when the timer
-        // starts.
-        TournamentRemainingTime -= 1;
         UpdateTimer();
-
-        if (TournamentRemainingTime <= 0)
-        {
-            TournamentRemainingTime = 0;
-            CancelInvoke("CalculateTimer");
-            TournamentController.Instance.CallAfterTimerStop();
-        }
     }
 
-    void UpdateTimer()
+    protected override void OnTimeUp()
     {
-        // Formats as hours:minutes:seconds; 3725 seconds gives "01:02:05". Hours are not wrapped
-        // at 24.
+        TournamentController.Instance.CallAfterTimerStop();
+    }
+
+    protected override void UpdateTimer()
+    {
         if (OnTournamentTimerUpdateEvent != null)
-            OnTournamentTimerUpdateEvent((((int)TournamentRemainingTime) / 3600).ToString("00") + ":" + ((((int)TournamentRemainingTime) % 3600) / 60).ToString("00") + ":" + ((((int)TournamentRemainingTime) % 3600) % 60).ToString("00"));
-    }
-
-    /// <summary>
-    /// Focus loss and pause can both fire for one background trip; this flag makes each pause and
-    /// each resume count only once.
-    /// </summary>
-    private bool isPauseCalled = false;
-
-    void OnApplicationFocus(bool focus)
-    {
-        if (focus)
-        {
-            if (isPauseCalled)
-            {
-                isPauseCalled = false;
-                CallFromPause(!focus);
-            }
-        }
-        else
-        {
-            if (!isPauseCalled)
-            {
-                isPauseCalled = true;
-                CallFromPause(!focus);
-            }
-        }
-    }
-    void OnApplicationPause(bool ispaused)
-    {
-        if (ispaused)
-        {
-            if (!isPauseCalled)
-            {
-                isPauseCalled = true;
-                CallFromPause(ispaused);
-            }
-        }
-        else
-        {
-            if (isPauseCalled)
-            {
-                isPauseCalled = false;
-                CallFromPause(ispaused);
-            }
-        }
-    }
-
-    /// <summary>
-    /// Only whole seconds are stored, so a 2.7 s pause can remove 2 or 3 seconds depending on where
-    /// the floors fall.
-    /// </summary>
-    void CallFromPause(bool IsPaused)
-    {
-
-        if (!IsPaused)
-        {
-            resumeTime = Mathf.Floor(Time.realtimeSinceStartup);
-            // This can push the time below zero; the next tick clamps it and ends the tournament.
-            TournamentRemainingTime -= (resumeTime - pauseTime);
-        }
-        else
-        {
-            pauseTime = Mathf.Floor(Time.realtimeSinceStartup);
-        }
+            OnTournamentTimerUpdateEvent(TimeText());
     }
 }
