@@ -21,7 +21,7 @@ public class Constants : MonoBehaviour {
 
 	public static bool isFacebookAvaiable;
 	public const string DefaultServerUserId="1111111";
-	public static string serverPath = string.Empty;
+	public const string serverPath = "http://203.0.113.10/Test-Levels/TapBlast/";
 
 	public const int LevelTournament_MinLevel=30;
 	public const int GiftTournament_MinLevel=15;
@@ -98,7 +98,6 @@ public class Constants : MonoBehaviour {
 		LT_EndSecondsbeforEndTime=KeyManager.Instance.GetFieldValue_int ("LT_EndSecondsbeforEndTime", 7200);
 		LT_MinSeconds=KeyManager.Instance.GetFieldValue_int ("LT_MinSeconds", 900);
 		BundleVersionCode = KeyManager.Instance.GetFieldValue_string ("VersionCode", "38");
-		serverPath = KeyManager.Instance.GetFieldValue_string ("LevelServerPath", string.Empty);
 
 
 		// Applied last so that creator mode always turns sync off, whatever the remote value.
