@@ -607,12 +607,7 @@ public partial class GamePlay : MonoBehaviour
         {
             b._Candy = null;
         }
-        if (b._BlockType == 42)
-            b._BlockType = 44;
-        else if (b._BlockType == 43)
-            b._BlockType = 45;
-        else if (b._BlockType == 46)
-            b._BlockType = 47;
+        EmptyCell(b);
         if (_Candy != null)
         {
             // Power names carry a ",suffix"; the pool gets the plain name back.

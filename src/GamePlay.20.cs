@@ -268,10 +268,7 @@ public partial class GamePlay : MonoBehaviour
 
 		GameObject candy1 = first._Candy;
 		GameObject candy2 = second._Candy;
-		MoveCandyToCell(candy1, second, SwapTime);
-		MoveCandyToCell(candy2, first, SwapTime);
-		first._Candy = candy2;
-		second._Candy = candy1;
+		ExchangePieces(first, second);
 		yield return new WaitForSeconds(SwapTime);
 
 		List<BlockManager> updatedBlocks = null;
@@ -541,6 +538,18 @@ public partial class GamePlay : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Moves the pieces of two cells into each other's cell over SwapTime.
+	/// </summary>
+	void ExchangePieces(BlockManager first, BlockManager second)
+	{
+		GameObject candy1 = first._Candy;
+		MoveCandyToCell(candy1, second, SwapTime);
+		MoveCandyToCell(second._Candy, first, SwapTime);
+		first._Candy = second._Candy;
+		second._Candy = candy1;
+	}
+
+	/// <summary>
 	/// The distance between two rows of the board.
 	/// </summary>
 	float CellHeight()
@@ -617,12 +626,7 @@ public partial class GamePlay : MonoBehaviour
 		MatchIndicator.instance.StopHint();
 		GamePlayUI.instance.isPowerInUse = true;
 		swapPowerUsedInLevel = true;
-		GameObject candy1 = first._Candy;
-		GameObject candy2 = second._Candy;
-		MoveCandyToCell(candy1, second, SwapTime);
-		MoveCandyToCell(candy2, first, SwapTime);
-		first._Candy = candy2;
-		second._Candy = candy1;
+		ExchangePieces(first, second);
 		yield return new WaitForSeconds(SwapTime);
 		finishMoveCalled = false;
 		matchedBlock.Clear();

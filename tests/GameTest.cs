@@ -20,6 +20,8 @@ public abstract class GameTest : IDisposable
 		EngineLoop.Reset();
 		// Statics outlive EngineLoop.Reset in one test process; a new launch starts at level 1.
 		UserProfile.SetCurrentLevel(1);
+		// The same random board and draws on every run.
+		UnityEngine.Random.InitState(1);
 		DataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(DataPath);
 		EngineLoop.SetPersistentDataPath(DataPath);
