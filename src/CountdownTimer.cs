@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The countdown shared by the game's timers (the two tournaments', the level tournament's, its
-/// repeat round's and the level gift event's): counts RemainingTime down in whole seconds,
+/// The countdown shared by the star tournament's, the level tournament's, its repeat round's and
+/// the level gift event's timers: counts RemainingTime down in whole seconds,
 /// subtracting time spent paused or unfocused, and stops at zero. Each timer adds what it does on a
 /// tick and at zero.
 /// </summary>

@@ -1,5 +1,4 @@
 using GameAnalyticsSDK;
-using UnityEngine;
 
 public class GameAnalyticsController : Singleton<GameAnalyticsController>
 {
@@ -78,14 +77,10 @@ public class GameAnalyticsController : Singleton<GameAnalyticsController>
 
     #region "InAPP purchase"
 
-    /// <summary>
-    /// Reports a paid purchase as a business event; basePrice is the USD amount in cents.
-    /// </summary>
     public void InAppTracking(string itemType, string itemId, string cardType, string basePrice, string receipt = null, string signature = null)
     {
         if (Constants.isGameAnalyticsEnable)
         {
-            GameAnalytics.NewBusinessEventGooglePlay("USD", Mathf.RoundToInt(basePrice.TryParseFloat(0f)), itemType, itemId, cardType, receipt, signature);
         }
     }
 

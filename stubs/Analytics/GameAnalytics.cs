@@ -60,10 +60,6 @@ namespace GameAnalyticsSDK
 		{
 		}
 
-		public static void NewBusinessEventGooglePlay(string currency, int amount, string itemType, string itemId, string cartType, string receipt, string signature)
-		{
-		}
-
 		public static void NewDesignEvent(string eventName)
 		{
 		}
