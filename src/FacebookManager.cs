@@ -394,32 +394,4 @@ public class FacebookManager : Singleton<FacebookManager>
 	}
 
 	#endregion
-
-	/// <summary>
-	/// Twitter sign-in and posting. This build has no Twitter client: nobody is signed in to
-	/// Twitter, a login ends unsuccessful and no post is made.
-	/// </summary>
-	public class TwitterManager
-	{
-		public bool isUserLoggin()
-		{
-			return false;
-		}
-
-		public void Login(Action<bool> onDone)
-		{
-			if (onDone != null)
-			{
-				onDone(false);
-			}
-		}
-
-		public void PostDialog(string text, Action<bool> onDone)
-		{
-			if (onDone != null)
-			{
-				onDone(false);
-			}
-		}
-	}
 }

@@ -8,10 +8,6 @@ public static class AppsFlyer
 	{
 	}
 
-	public static void setAppID(string appleAppId)
-	{
-	}
-
 	public static void trackAppLaunch()
 	{
 	}

@@ -56,10 +56,6 @@ namespace GameAnalyticsSDK
 		{
 		}
 
-		public static void NewResourceEvent(GAResourceFlowType flowType, string currency, float amount, string itemType, string itemId)
-		{
-		}
-
 		public static void NewDesignEvent(string eventName)
 		{
 		}

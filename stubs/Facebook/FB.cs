@@ -1,6 +1,6 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity.FB): sign-in and social calls, with no
 // Facebook to reach. Init completes; nobody is logged in, so a login ends cancelled (unless a test
-// has called FB.TestLogIn); Graph, request and share calls answer with an error; app events are
+// has called FB.TestLogIn); Graph and share calls answer with an error; app events are
 // accepted and dropped. Callbacks come on a later frame, as the SDK's did.
 using StandIns;
 using System;
@@ -60,19 +60,7 @@ namespace Facebook.Unity
 			Send(callback, FacebookResult.Fail("Facebook Graph API is not reachable"));
 		}
 
-		public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null, IEnumerable<string> excludeIds = null,
-			int? maxRecipients = null, string data = "", string title = "", FacebookDelegate<IAppRequestResult> callback = null)
-		{
-			Send(callback, FacebookResult.Fail("Facebook app requests are not available"));
-		}
-
 		public static void ShareLink(Uri contentURL = null, string contentTitle = "", string contentDescription = "", Uri photoURL = null, FacebookDelegate<IShareResult> callback = null)
-		{
-			Send(callback, FacebookResult.Fail("Facebook sharing is not available"));
-		}
-
-		public static void FeedShare(string toId = "", Uri link = null, string linkName = "", string linkCaption = "", string linkDescription = "",
-			Uri picture = null, string mediaSource = "", FacebookDelegate<IShareResult> callback = null)
 		{
 			Send(callback, FacebookResult.Fail("Facebook sharing is not available"));
 		}

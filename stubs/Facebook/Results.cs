@@ -1,5 +1,5 @@
 // Stand-in for the Facebook SDK for Unity's result interfaces (IResult, ILoginResult, IGraphResult,
-// IAppRequestResult, IShareResult) and AccessToken. One result class serves every call: a cancelled
+// IShareResult) and AccessToken. One result class serves every call: a cancelled
 // login, an error, or a test's login.
 using System;
 using System.Collections.Generic;
@@ -26,12 +26,6 @@ namespace Facebook.Unity
 		Texture2D Texture { get; }
 	}
 
-	public interface IAppRequestResult : IResult
-	{
-		string RequestID { get; }
-		IEnumerable<string> To { get; }
-	}
-
 	public interface IShareResult : IResult
 	{
 		string PostId { get; }
@@ -55,7 +49,7 @@ namespace Facebook.Unity
 		}
 	}
 
-	internal class FacebookResult : ILoginResult, IGraphResult, IAppRequestResult, IShareResult
+	internal class FacebookResult : ILoginResult, IGraphResult, IShareResult
 	{
 		public string Error { get; private set; }
 		public IDictionary<string, object> ResultDictionary { get; private set; }
@@ -64,8 +58,6 @@ namespace Facebook.Unity
 		public AccessToken AccessToken { get; private set; }
 		public IList<object> ResultList { get { return null; } }
 		public Texture2D Texture { get { return null; } }
-		public string RequestID { get { return null; } }
-		public IEnumerable<string> To { get { return null; } }
 		public string PostId { get { return null; } }
 
 		internal static FacebookResult Cancel()

@@ -29,16 +29,6 @@ public static class IT_Gesture
         onTouchUpE?.Invoke(pos);
     }
 
-    public static void RaiseMouse1Down(Vector2 pos)
-    {
-        onMouse1DownE?.Invoke(pos);
-    }
-
-    public static void RaiseMouse1Up(Vector2 pos)
-    {
-        onMouse1UpE?.Invoke(pos);
-    }
-
     public static void RaiseDragging(DragInfo dragInfo)
     {
         onDraggingE?.Invoke(dragInfo);

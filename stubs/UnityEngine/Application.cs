@@ -36,8 +36,6 @@ namespace UnityEngine
 		public static string identifier => "com.example.standin";
 		public static string version => "1.0";
 		public static RuntimePlatform platform => RuntimePlatform.Android;
-		public static bool isEditor => false;
-		public static bool isMobilePlatform => true;
 		internal static NetworkReachability s_InternetReachability;
 		public static NetworkReachability internetReachability => s_InternetReachability;
 		public static int targetFrameRate { get; set; } = -1;

@@ -20,7 +20,5 @@ namespace UnityEngine
 				}
 			}
 		}
-
-		public bool isActiveAndEnabled => m_Enabled && gameObject.activeInHierarchy;
 	}
 }

@@ -28,7 +28,6 @@ namespace UnityEngine
 		internal static readonly List<InvokeCall> s_Invokes = new List<InvokeCall>();
 		static readonly List<KeyValuePair<Object, float>> s_Destroys = new List<KeyValuePair<Object, float>>();
 		internal static int s_FixedSteps;
-		internal static string s_ActiveScene = "";
 		static bool s_InFrame, s_QuitPending;
 		static string s_PendingScene;
 
@@ -60,7 +59,6 @@ namespace UnityEngine
 			s_Invokes.Clear();
 			s_Destroys.Clear();
 			s_FixedSteps = 0;
-			s_ActiveScene = "";
 			s_PendingScene = null;
 			s_InFrame = s_QuitPending = false;
 			Quit = false;
@@ -97,12 +95,6 @@ namespace UnityEngine
 		public static void SendApplicationPause(bool paused)
 		{
 			Broadcast("OnApplicationPause", paused);
-		}
-
-		/// <summary>Sends OnApplicationFocus(focus) to the scene's scripts.</summary>
-		public static void SendApplicationFocus(bool focus)
-		{
-			Broadcast("OnApplicationFocus", focus);
 		}
 
 		// ---- the frame ----
@@ -484,7 +476,6 @@ namespace UnityEngine
 					DestroyNow(root);
 				}
 			}
-			s_ActiveScene = sceneName;
 			SceneRequested?.Invoke(sceneName);
 		}
 

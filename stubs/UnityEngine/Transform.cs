@@ -156,8 +156,6 @@ namespace UnityEngine
 
 		List<Transform> Siblings => m_Parent != null ? m_Parent.m_Children : EngineLoop.s_Roots.ConvertAll(go => go.transform);
 
-		public int GetSiblingIndex() => Siblings.IndexOf(this);
-
 		public void SetSiblingIndex(int index)
 		{
 			if (m_Parent != null)

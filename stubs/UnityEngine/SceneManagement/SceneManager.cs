@@ -2,13 +2,6 @@
 // DontDestroyOnLoad) at the end of the frame and asks the host (EngineLoop.SceneRequested) to lay the new one.
 namespace UnityEngine.SceneManagement
 {
-	public struct Scene
-	{
-		public string name { get; internal set; }
-		public bool isLoaded => name != null;
-		public bool IsValid() => name != null;
-	}
-
 	public static class SceneManager
 	{
 		public static void LoadScene(string sceneName)
@@ -21,7 +14,5 @@ namespace UnityEngine.SceneManagement
 		{
 			EngineLoop.RequestScene(sceneBuildIndex.ToString());
 		}
-
-		public static Scene GetActiveScene() => new Scene { name = EngineLoop.s_ActiveScene };
 	}
 }
