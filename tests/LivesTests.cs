@@ -1,5 +1,5 @@
 using System;
-using System.Threading;
+using LannoLin.Controllers;
 using UnityEngine;
 using Xunit;
 
@@ -13,19 +13,28 @@ public class LivesTests : GameTest
 	[Fact]
 	public void LosingALevelTakesALifeThatTheRefillTimerGivesBack()
 	{
-		LifeController lives = LayLifeController();
-		lives.lifeRefillTime = TimeSpan.FromSeconds(1);
-		EngineLoop.RunFrames(1);
+		BoardScene.Lay();
+		LifeController lives = LifeController.Instance;
+		Assert.Equal(lives.maxLivesCount, lives.livesCount);
 
 		// A level takes its life when it starts; only a completed level gives it back.
-		lives.ReduceLife(1);
-		EngineLoop.RunSeconds(0.5f);
+		BoardScene.EditLevel(1, "<NoOfMoves>20<", "<NoOfMoves>1<", "<TargetScore>2000<", "<TargetScore>900000<");
+		GamePlay board = BoardScene.Play(1);
+		var move = board.FindPossibleMove();
+		BoardScene.Swipe(move[0], move[1]);
+		StackManager.Instance.OnBackButtonPressed();
+		EngineLoop.RunSeconds(2f);
+		Assert.Equal("LevelFail", StackManager.Instance.PeekScreen().name);
 		Assert.Equal(lives.maxLivesCount - 1, lives.livesCount);
 
-		Thread.Sleep(1000);
-		EngineLoop.RunSeconds(1);
+		UnbiasedTime.TestAdvance(lives.lifeRefillTime - TimeSpan.FromMinutes(1));
+		EngineLoop.RunSeconds(1f);
+		Assert.Equal(lives.maxLivesCount - 1, lives.livesCount);
+		UnbiasedTime.TestAdvance(TimeSpan.FromMinutes(1));
+		EngineLoop.RunSeconds(1f);
 		Assert.Equal(lives.maxLivesCount, lives.livesCount);
 		Assert.Equal(lives.maxLivesCount, PlayerPrefs.GetInt("LivesCount"));
+		Assert.True(Errors.Count == 0, string.Join("\n", Errors));
 	}
 
 	[Fact]

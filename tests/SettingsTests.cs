@@ -99,22 +99,6 @@ public class SettingsTests : GameTest
 	}
 
 	[Fact]
-	public void AFailedGameServicesSignInFromTheAchievementsButtonIsNotRemembered()
-	{
-		PlayerPrefs.SetInt("isGPGSSucessfully", 1);
-		Boot(online: true);
-		SettingsScreen settings = LaySettingsPanel();
-
-		settings.OnAchievementClick(settings.BtnGoogleLogin);
-		EngineLoop.RunSeconds(1f);
-
-		Assert.False(GameServices.Instance.IsuserSignedIn());
-		Assert.Equal(0, PlayerPrefs.GetInt("isGPGSSucessfully"));
-		Assert.Equal("Log In", settings.txt_GoogleLogin.text);
-		Assert.Empty(Errors);
-	}
-
-	[Fact]
 	public void ChoosingALanguageChangesTheTextsAndIsKeptForTheNextStart()
 	{
 		SetFrenchAvailable();

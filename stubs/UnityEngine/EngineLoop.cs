@@ -46,7 +46,7 @@ namespace UnityEngine
 			RunFrames((int)Math.Ceiling(seconds / FrameStep - 0.001f));
 		}
 
-		/// <summary>Destroys every object (OnDisable/OnDestroy are sent), drops coroutines, invokes and loaded resources, and resets time.</summary>
+		/// <summary>Destroys every object (OnDisable/OnDestroy are sent), drops coroutines, invokes and loaded resources, and resets time (and the UnbiasedTime clock's advance).</summary>
 		public static void Reset()
 		{
 			foreach (GameObject root in s_Roots.ToArray())
@@ -63,6 +63,7 @@ namespace UnityEngine
 			s_InFrame = s_QuitPending = false;
 			Quit = false;
 			Time.Reset();
+			UnbiasedTime.s_Advance = TimeSpan.Zero;
 			Resources.Forget();
 			PlayerPrefs.Forget();
 			Application.s_InternetReachability = NetworkReachability.NotReachable;
