@@ -123,6 +123,22 @@ namespace Example
             loadingScreen.AddComponent<Loading>();
             loadingScreen.SetActive(false);
 
+            // The creator's panel: the options tab and the level selector and level manager buttons
+            // it opens; CreatorManager shows it in creator mode.
+            GameObject creatorPanel = NewScreen("CreatorPanel", uiCanvas.transform);
+            CreatorUI creatorUI = creatorPanel.AddComponent<CreatorUI>();
+            creatorUI.btnOpenOptions = NewScreen("btnOpenOptions", creatorPanel.transform).AddComponent<Button>();
+            NewScreen("icon", creatorUI.btnOpenOptions.transform);
+            creatorUI.btnOpenOptions.onClick.AddListener(creatorUI.OnButtonOptionPressed);
+            creatorUI.btnSelectLevel = NewScreen("btnSelectLevel", creatorPanel.transform).AddComponent<Button>();
+            creatorUI.btnSelectLevel.onClick.AddListener(creatorUI.OnBtnLevelSelectorPressed);
+            creatorUI.btnReplaceLevel = NewScreen("btnReplaceLevel", creatorPanel.transform).AddComponent<Button>();
+            creatorUI.btnReplaceLevel.onClick.AddListener(creatorUI.OnBtnOpenEditorPressed);
+            creatorUI.btnSelectLevel.gameObject.SetActive(false);
+            creatorUI.btnReplaceLevel.gameObject.SetActive(false);
+            creatorPanel.SetActive(false);
+            roots.Find(root => root.name == "CreatorManager").GetComponent<CreatorManager>().SpawningScreen = creatorPanel;
+
             // The particle pool's root; it is switched on when the board first needs it.
             GameObject particleSpawner = new GameObject("ParticleSpawner");
             particleSpawner.SetActive(false);

@@ -80,6 +80,7 @@ public class Constants : MonoBehaviour {
 	/// </summary>
 	public void InitializeValeus()
 	{
+		GamePlayUI.withCreator = KeyManager.Instance.GetFieldValue_bool ("withCreator", false);
 		AWSSync = KeyManager.Instance.GetFieldValue_bool ("AWSSync", false);
 		showHelp = KeyManager.Instance.GetFieldValue_bool ("showHelp",true);
 		showQuest = KeyManager.Instance.GetFieldValue_bool ("showQuest", false);

@@ -28,6 +28,7 @@ public partial class GameEditor : MonoBehaviour
         bool lockObjectsUsed = false;
         bool extraTimeUsed = false;
         bool extraMoveUsed = false;
+        bool changeInSequence = false;
         bool negBugObjectsUsed = false;
         bool eggObjectsUsed = false;
         bool colorGenObjectsUsed = false;

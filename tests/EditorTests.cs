@@ -49,16 +49,23 @@ public class EditorTests : GameTest
 		Assert.Equal("33", Get(editor, "moveORtime"));
 		Assert.Equal("900", Get(editor, "star3"));
 		Assert.Equal(true, Get(editor, "jelly"));
+
+		// In creator mode the board plays the saved level when it is picked in the selector.
+		EngineLoop.Reset();
+		GamePlay board = PlayPicked(BootCreator(), 0);
+		Assert.Equal(33, GamePlayUI.instance.moveCount);
+		Assert.True(board.objectives[1]);
 		Assert.Empty(Errors);
 	}
 
 	[Fact]
-	public void LevelManagerFetchesALevelFromTheLevelServerIntoPersistentDataAndSkipsTheMissingVariants()
+	public void LevelManagerFetchesALevelFromTheLevelServerThatTheBoardPlaysWhenPickedWithItsType()
 	{
+		// The server holds only the _MP variant of level 1: level 1 with 12 moves.
 		string served = Path.Combine(DataPath, "served", "Set");
 		Directory.CreateDirectory(served);
-		string levelXml = "<Level><NoOfMoves>12</NoOfMoves></Level>";
-		File.WriteAllText(Path.Combine(served, "Level-1.xml"), levelXml);
+		string levelXml = Resources.Load<TextAsset>("Xmls/Levels/Level-1").text.Replace("<NoOfMoves>20<", "<NoOfMoves>12<");
+		File.WriteAllText(Path.Combine(served, "Level-1_MP.xml"), levelXml);
 
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
@@ -84,9 +91,8 @@ public class EditorTests : GameTest
 		Environment.SetEnvironmentVariable("LEVELS_SERVER_URL", address);
 		try
 		{
-			// The creator's LevelManager screen, over the input and audio services it taps.
-			new GameObject("InputController").AddComponent<InputController>();
-			new GameObject("UIAudioController").AddComponent<UIAudioController>();
+			// The LevelManager screen, opened from the creator's panel.
+			CreatorUI creator = BootCreator();
 			GameObject screen = new GameObject("LevelManager");
 			screen.SetActive(false);
 			LevelManager manager = screen.AddComponent<LevelManager>();
@@ -98,7 +104,10 @@ public class EditorTests : GameTest
 			manager.inputTo = new GameObject("To").AddComponent<InputField>();
 			manager.selectionList = screen.AddComponent<Dropdown>();
 			manager.selectionList.options.Add(new Dropdown.OptionData("Set"));
-			screen.SetActive(true);
+			EngineLoop.SetResource("LevelManager", screen);
+			creator.btnOpenOptions.onClick.Invoke();
+			creator.btnReplaceLevel.onClick.Invoke();
+			manager = StackManager.Instance.PeekScreen().GetComponent<LevelManager>();
 
 			manager.inputTo.text = "1";
 			manager.OnReplaceButtonPressed(manager.btnReplace);
@@ -106,9 +115,14 @@ public class EditorTests : GameTest
 			while (manager.txtMessage.text != "REPLACE DONE" && clock.Elapsed.TotalSeconds < 30)
 				EngineLoop.RunFrames(1);
 
-			Assert.Equal("Replaced : 1", manager.txtReplacedLevel.text);
-			Assert.Equal(levelXml, File.ReadAllText(Path.Combine(DataPath, "Level-1.xml")));
-			Assert.False(File.Exists(Path.Combine(DataPath, "Level-1_MP.xml")));
+			Assert.Equal("Replaced : ,1_MP", manager.txtReplacedLevel.text);
+			Assert.Equal(levelXml, File.ReadAllText(Path.Combine(DataPath, "Level-1_MP.xml")));
+			Assert.False(File.Exists(Path.Combine(DataPath, "Level-1.xml")));
+
+			manager.OnCloseButtonPressed(manager.transform);
+			EngineLoop.RunSeconds(1f);
+			PlayPicked(creator, 3);
+			Assert.Equal(12, GamePlayUI.instance.moveCount);
 			Assert.Empty(Errors);
 		}
 		finally
@@ -141,6 +155,45 @@ public class EditorTests : GameTest
 
 		UserProfile.LevelName = "1";
 		UserProfile.SetCurrentLevel(1);
+	}
+
+	/// <summary>
+	/// The game booted with creator mode switched on in its settings; the creator's panel shows.
+	/// </summary>
+	static CreatorUI BootCreator()
+	{
+		// The player's age is known from an earlier start.
+		PlayerPrefs.SetInt("userage", 20);
+		string settings = Resources.Load<TextAsset>("Settings/KeyManager").text;
+		EngineLoop.SetResource("Settings/KeyManager", new TextAsset(settings.Replace("\"withCreator\" value=\"false\"", "\"withCreator\" value=\"true\"")));
+		BoardScene.Lay();
+		CreatorUI creator = GameObject.Find("UICanvas").transform.Find("CreatorPanel").GetComponent<CreatorUI>();
+		Assert.True(creator.gameObject.activeSelf);
+		return creator;
+	}
+
+	/// <summary>
+	/// Picks level 1 with the dropdown's level type in the selector the creator's panel opens, and
+	/// plays it.
+	/// </summary>
+	static GamePlay PlayPicked(CreatorUI creator, int levelType)
+	{
+		GameObject screen = new GameObject("LevelSelector");
+		screen.SetActive(false);
+		LevelSelector selector = screen.AddComponent<LevelSelector>();
+		selector.inputLevelNo = screen.AddComponent<InputField>();
+		selector.dropDown = screen.AddComponent<Dropdown>();
+		EngineLoop.SetResource("LevelSelector", screen);
+		creator.btnOpenOptions.onClick.Invoke();
+		creator.btnSelectLevel.onClick.Invoke();
+
+		selector = StackManager.Instance.PeekScreen().GetComponent<LevelSelector>();
+		selector.inputLevelNo.text = "1";
+		selector.dropDown.value = levelType;
+		selector.OnDropDownValueChanged(levelType);
+		selector.OnPlayButtonPressed();
+		EngineLoop.RunSeconds(9f);
+		return GamePlay.instance;
 	}
 
 	static GameEditor LayEditor()

@@ -18,8 +18,11 @@ public abstract class GameTest : IDisposable
 	protected GameTest()
 	{
 		EngineLoop.Reset();
-		// Statics outlive EngineLoop.Reset in one test process; a new launch starts at level 1.
+		// Statics outlive EngineLoop.Reset in one test process; a new launch starts at level 1,
+		// creator mode off until the settings are read, and no level type picked.
 		UserProfile.SetCurrentLevel(1);
+		GamePlayUI.withCreator = false;
+		UserProfile.editorLevelType = string.Empty;
 		// The same random board and draws on every run.
 		UnityEngine.Random.InitState(1);
 		DataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));

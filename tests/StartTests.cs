@@ -17,6 +17,8 @@ public class StartTests : GameTest
 		foreach (string file in new[] { "LevelData.xml", "Theme_LevelData.xml", "UserData.xml", "PurchaseDetails.xml", "SessionDetails.xml" })
 			Assert.True(File.Exists(Path.Combine(DataPath, file)), file);
 		Assert.Equal(1, PlayerPrefs.GetInt("GameLaunchCount"));
+		// Creator mode is off in the settings: its panel stays away.
+		Assert.False(GameObject.Find("UICanvas").transform.Find("CreatorPanel").gameObject.activeSelf);
 
 		EngineLoop.Reset();
 		Example.Scenes.Lay("LoadingScene");
