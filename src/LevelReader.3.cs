@@ -11,6 +11,9 @@ public partial class LevelReader : MonoBehaviour
     /// </summary>
     public const float BlockDistance = 0.7f;
 
+    // The flowers to collect (FlowerObjectiveCount), shown in the objective bar.
+    int flowerCount;
+
     #region Read level
     /// <summary>
     /// Reads the current level's file (the variant GetLevelXdoc picks for the player) and lays the
@@ -52,6 +55,8 @@ public partial class LevelReader : MonoBehaviour
 
         BuildBoard(blockRows, candyRows, gamePlay);
         ReadSticks(root, gamePlay);
+        ReadPrincesses(root, gamePlay);
+        ReadPositiveAreas(root, gamePlay);
         CountBoardObjectives(root, gamePlay);
         ShowObjectives(gamePlay);
 
@@ -566,6 +571,71 @@ public partial class LevelReader : MonoBehaviour
     }
 
     /// <summary>
+    /// The birds (princesses), each under a cover of cells: PrincessBlockX/Y its top row and left
+    /// column, PrincessSizeRow its shape as the editor numbers it (1-3 two rows by two columns, 4-6
+    /// 2x3, 7-9 3x2, 10-12 2x4, 13-15 4x2; a custom design has "10" before it). Each cell of a
+    /// cover gets the bird's part ("princess") with its glass over it; the bird is free once every
+    /// cell of its cover has been hit.
+    /// </summary>
+    void ReadPrincesses(XElement root, GamePlay gamePlay)
+    {
+        gamePlay.princessBlocks.Clear();
+        gamePlay.princessBlocksList.Clear();
+        List<int> rowsAt = ReadIntList(root.Element("PrincessBlockX"));
+        List<int> colsAt = ReadIntList(root.Element("PrincessBlockY"));
+        List<string> shapes = ReadStringList(root.Element("PrincessSizeRow"));
+        for (int i = 0; i < rowsAt.Count && i < colsAt.Count && i < shapes.Count; i++)
+        {
+            int shape = (shapes[i].Length > 2 && shapes[i].StartsWith("10") ? shapes[i].Substring(2) : shapes[i]).TryParseInt(0);
+            if (shape < 1 || shape > 15)
+            {
+                continue;
+            }
+            int rows = new[] { 2, 2, 3, 2, 4 }[(shape - 1) / 3];
+            int cols = new[] { 2, 3, 2, 4, 2 }[(shape - 1) / 3];
+            List<BlockManager> cover = new List<BlockManager>();
+            for (int row = rowsAt[i]; row < rowsAt[i] + rows && row < gamePlay.TotalRowCount; row++)
+            {
+                for (int col = colsAt[i]; col < colsAt[i] + cols && col < gamePlay.TotalColumnCount; col++)
+                {
+                    BlockManager b = gamePlay._BlockList[row][col];
+                    GameObject princess = new GameObject("princess");
+                    princess.AddComponent<tk2dSprite>().SetSprite((cover.Count + 1).ToString());
+                    princess.transform.SetParent(b._Block, false);
+                    princess.transform.localPosition = new Vector3(0f, 0f, -0.5f);
+                    GameObject glass = new GameObject("glass");
+                    glass.AddComponent<tk2dSprite>().SetSprite("glass");
+                    glass.transform.SetParent(princess.transform, false);
+                    new GameObject("glassObject").transform.SetParent(glass.transform, false);
+                    cover.Add(b);
+                }
+            }
+            gamePlay.princessBlocks.Add(cover);
+            gamePlay.princessBlocksList.Add(new List<BlockManager>(cover));
+        }
+        gamePlay.totalPrincess = gamePlay.princessBlocks.Count;
+        gamePlay.princessCounter = gamePlay.totalPrincess;
+    }
+
+    /// <summary>
+    /// The positive areas, where a match may make a power at random: posAreaX/Y the top row and
+    /// left column of each, posAreaWidth its columns, posAreaHeight its rows.
+    /// </summary>
+    void ReadPositiveAreas(XElement root, GamePlay gamePlay)
+    {
+        gamePlay.positiveAreas.Clear();
+        List<int> rowsAt = ReadIntList(root.Element("posAreaX"));
+        List<int> colsAt = ReadIntList(root.Element("posAreaY"));
+        List<int> widths = ReadIntList(root.Element("posAreaWidth"));
+        List<int> heights = ReadIntList(root.Element("posAreaHeight"));
+        for (int i = 0; i < rowsAt.Count && i < colsAt.Count && i < widths.Count && i < heights.Count; i++)
+        {
+            gamePlay.positiveAreas.Add(gamePlay.totalUsebleBlockList.FindAll(b => b._RowID >= rowsAt[i] && b._RowID < rowsAt[i] + heights[i]
+                && b._ColumnID >= colsAt[i] && b._ColumnID < colsAt[i] + widths[i]));
+        }
+    }
+
+    /// <summary>
     /// The objective counts: the jelly layers to clear (LockObjectiveCount, or every layer on the
     /// board), the stones, the orders whose count is 0 (as many as the board holds).
     /// </summary>
@@ -593,6 +663,7 @@ public partial class LevelReader : MonoBehaviour
         }
         gamePlay.stoneCounter = ReadInt(root, "StoneObjectiveCount", 0);
         gamePlay.totalStone = gamePlay.stoneCounter;
+        flowerCount = ReadInt(root, "FlowerObjectiveCount", 0);
         foreach (OrderManager order in gamePlay.OrderDetails)
         {
             if (order.totalCount == 0 && order.OrderNo < 7)
@@ -622,6 +693,14 @@ public partial class LevelReader : MonoBehaviour
         if (objectives[3])
         {
             SetObjectiveSlot(objectiveRoot, "ObjStone", "objWalnut", gamePlay.stoneCounter);
+        }
+        if (objectives[6])
+        {
+            SetObjectiveSlot(objectiveRoot, "ObjFlower", "objFlower", flowerCount);
+        }
+        if (objectives[4])
+        {
+            SetObjectiveSlot(objectiveRoot, "ObjPrincess", "bird-1", gamePlay.princessCounter);
         }
         if (objectives[2])
         {
