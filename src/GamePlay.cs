@@ -286,7 +286,9 @@ ShapedHCHelpCount, TwoLayerJawbreakerHelpCount;
 	// The cells over each bird (princess), and those of them still under glass.
 	[HideInInspector]
 	public List<List<BlockManager>> princessBlocks = new List<List<BlockManager>>(), princessBlocksList = new List<List<BlockManager>>();
-	List<List<BlockManager>> ringggBlocksList = new List<List<BlockManager>>(), iceCreamBlocksList = new List<List<BlockManager>>(), fruitPizzaBlocksList = new List<List<BlockManager>>();
+	// The cells of each ring, ice cream and fruit pizza; the first is the top left one.
+	[HideInInspector]
+	public List<List<BlockManager>> ringggBlocksList = new List<List<BlockManager>>(), iceCreamBlocksList = new List<List<BlockManager>>(), fruitPizzaBlocksList = new List<List<BlockManager>>();
 	List<int> doneRingggs = new List<int>(), completedRinggg = new List<int>(), donePrincess = new List<int>();
 	List<int> doneIceCreams = new List<int>(), completedIceCream = new List<int>(), doneFruitPizzas = new List<int>(), completedFruitPizza = new List<int>();
 	// Honey jars ready to release their bees, with their parallel settings.

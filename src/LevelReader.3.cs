@@ -3,6 +3,7 @@ using System.Linq;
 using System.Xml.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using TMPro;
 
 public partial class LevelReader : MonoBehaviour
 {
@@ -57,6 +58,10 @@ public partial class LevelReader : MonoBehaviour
         ReadSticks(root, gamePlay);
         ReadPrincesses(root, gamePlay);
         ReadPositiveAreas(root, gamePlay);
+        ReadRings(root, gamePlay);
+        ReadFruitPizzas(root, gamePlay);
+        ReadIceCreams(root, gamePlay);
+        ReadTeleports(root, gamePlay);
         CountBoardObjectives(root, gamePlay);
         ShowObjectives(gamePlay);
 
@@ -630,9 +635,188 @@ public partial class LevelReader : MonoBehaviour
         List<int> heights = ReadIntList(root.Element("posAreaHeight"));
         for (int i = 0; i < rowsAt.Count && i < colsAt.Count && i < widths.Count && i < heights.Count; i++)
         {
-            gamePlay.positiveAreas.Add(gamePlay.totalUsebleBlockList.FindAll(b => b._RowID >= rowsAt[i] && b._RowID < rowsAt[i] + heights[i]
-                && b._ColumnID >= colsAt[i] && b._ColumnID < colsAt[i] + widths[i]));
+            gamePlay.positiveAreas.Add(CellsIn(gamePlay.totalUsebleBlockList, rowsAt[i], colsAt[i], heights[i], widths[i]));
         }
+    }
+
+    /// <summary>
+    /// The rings (big worms) on cells of type 32, two rows by two columns: RingBlockX/Y the top
+    /// row and left column of each, RingBlockHealth its hits. The top left cell holds the ring and
+    /// its health.
+    /// </summary>
+    void ReadRings(XElement root, GamePlay gamePlay)
+    {
+        gamePlay.ringggBlocksList.Clear();
+        List<int> rowsAt = ReadIntList(root.Element("RingBlockX"));
+        List<int> colsAt = ReadIntList(root.Element("RingBlockY"));
+        List<int> healths = ReadIntList(root.Element("RingBlockHealth"));
+        for (int i = 0; i < rowsAt.Count && i < colsAt.Count && i < healths.Count; i++)
+        {
+            List<BlockManager> cells = LayPiece(gamePlay, gamePlay.ringggBlocksList, rowsAt[i], colsAt[i], 2, 2);
+            if (cells != null)
+            {
+                GameObject ring = LayObject(cells[0]._Block, "ring", PieceCentre(2, 2), healths[i]);
+                ring.AddComponent<bigWormAnim>().totalWormHealth = healths[i];
+                LayObject(cells[0]._Block, "health", PieceCentre(2, 2), 0).AddComponent<TextMesh>().text = healths[i].ToString();
+            }
+        }
+    }
+
+    /// <summary>
+    /// The fruit pizzas on cells of type 32: FruitPizzaBlockX/Y the top row and left column of
+    /// each, FruitPizzaId its size (1 two rows by two columns, 2 3x2, 3 2x3). A pizza has a slice
+    /// per cell, one taken by each hit; the top left cell holds the pizza and its slices left,
+    /// tagged with the id.
+    /// </summary>
+    void ReadFruitPizzas(XElement root, GamePlay gamePlay)
+    {
+        gamePlay.fruitPizzaBlocksList.Clear();
+        List<int> rowsAt = ReadIntList(root.Element("FruitPizzaBlockX"));
+        List<int> colsAt = ReadIntList(root.Element("FruitPizzaBlockY"));
+        List<int> ids = ReadIntList(root.Element("FruitPizzaId"));
+        for (int i = 0; i < rowsAt.Count && i < colsAt.Count && i < ids.Count; i++)
+        {
+            int rows = ids[i] == 2 ? 3 : 2;
+            int cols = ids[i] == 3 ? 3 : 2;
+            List<BlockManager> cells = LayPiece(gamePlay, gamePlay.fruitPizzaBlocksList, rowsAt[i], colsAt[i], rows, cols);
+            if (cells != null)
+            {
+                GameObject pizza = LayObject(cells[0]._Block, "fruitPizza", PieceCentre(rows, cols), 0);
+                LayObject(pizza.transform, "fruitPizza" + ids[i], Vector3.zero, cells.Count).AddComponent<Animator>();
+                GameObject health = LayObject(cells[0]._Block, "health", PieceCentre(rows, cols), 0);
+                health.tag = ids[i].ToString();
+                health.AddComponent<TextMesh>().text = cells.Count.ToString();
+            }
+        }
+    }
+
+    /// <summary>
+    /// The ice creams (popsicles) on cells of type 32, under glass: IceCreamBlockX/Y the top row
+    /// and left column of each, IceCreamShape its shape (in fives: 1-5 two rows by two columns,
+    /// 6-10 3x2, 11-15 2x3, 16-20 4x2, 21-25 2x4, 26-30 2x2), IceCreamBlockHealth its hits. The
+    /// top left cell holds the popsicle, with its glass and the five cracks, and its health,
+    /// tagged with the health at the start.
+    /// </summary>
+    void ReadIceCreams(XElement root, GamePlay gamePlay)
+    {
+        gamePlay.iceCreamBlocksList.Clear();
+        List<int> rowsAt = ReadIntList(root.Element("IceCreamBlockX"));
+        List<int> colsAt = ReadIntList(root.Element("IceCreamBlockY"));
+        List<int> shapes = ReadIntList(root.Element("IceCreamShape"));
+        List<int> healths = ReadIntList(root.Element("IceCreamBlockHealth"));
+        for (int i = 0; i < rowsAt.Count && i < colsAt.Count && i < shapes.Count && i < healths.Count; i++)
+        {
+            if (shapes[i] < 1 || shapes[i] > 30)
+            {
+                continue;
+            }
+            int group = (shapes[i] - 1) / 5;
+            int rows = new[] { 2, 3, 2, 4, 2, 2 }[group];
+            int cols = new[] { 2, 2, 3, 2, 4, 2 }[group];
+            List<BlockManager> cells = LayPiece(gamePlay, gamePlay.iceCreamBlocksList, rowsAt[i], colsAt[i], rows, cols);
+            if (cells != null)
+            {
+                GameObject popsicle = LayObject(cells[0]._Block, "popsicle", PieceCentre(rows, cols), 0);
+                GameObject popsicleRoot = LayObject(popsicle.transform, "root", Vector3.zero, 0);
+                popsicleRoot.AddComponent<Animator>();
+                string size = new[] { "2x2_", "3x2_", "3x2_", "4x2_", "4x2_", "2x2_" }[group];
+                LayObject(popsicleRoot.transform, "popsicle", Vector3.zero, 0).AddComponent<tk2dSprite>().SetSprite(size + ((shapes[i] - 1) % 5 + 1));
+                GameObject glass = LayObject(popsicleRoot.transform, "glass", Vector3.zero, 0);
+                glass.AddComponent<tk2dSprite>().SetSprite("glass");
+                for (int crack = 1; crack <= 5; crack++)
+                {
+                    LayObject(glass.transform, "crack" + crack, Vector3.zero, 0).SetActive(false);
+                }
+                GameObject border = LayObject(popsicle.transform, "popcicle-boder", Vector3.zero, 0);
+                border.AddComponent<ParticleSystemRenderer>();
+                LayObject(border.transform, "smoke", Vector3.zero, 0).AddComponent<ParticleSystemRenderer>();
+                border.SetActive(false);
+                GameObject health = LayObject(cells[0]._Block, "health", PieceCentre(rows, cols), 0);
+                health.tag = healths[i].ToString();
+                health.AddComponent<TextMeshPro>().SetText(healths[i].ToString());
+            }
+        }
+    }
+
+    /// <summary>
+    /// The teleporters (teleportBlocks: "row_col" cells joined by ";"), in pairs: what goes in at
+    /// the first of a pair comes out at the second. Each pair has its fall path: the entry's
+    /// column from the top down to the entry, then the exit's column from the exit down. Both
+    /// cells get the teleporter with its mask.
+    /// </summary>
+    void ReadTeleports(XElement root, GamePlay gamePlay)
+    {
+        gamePlay.teleportObjectsList.Clear();
+        gamePlay.teleportColumns.Clear();
+        XElement teleports = root.Element("teleportBlocks");
+        List<BlockManager> cells = new List<BlockManager>();
+        foreach (string cell in teleports != null ? teleports.Value.Split(';') : new string[0])
+        {
+            string[] at = cell.Split('_');
+            BlockManager b = at.Length == 2 ? gamePlay.totalBlockList.Find(o => o._RowID == at[0].TryParseInt(-1) && o._ColumnID == at[1].TryParseInt(-1)) : null;
+            if (b != null)
+            {
+                cells.Add(b);
+            }
+        }
+        for (int i = 0; i + 1 < cells.Count; i += 2)
+        {
+            BlockManager entry = cells[i];
+            BlockManager exit = cells[i + 1];
+            gamePlay.teleportObjectsList.Add(new List<BlockManager> { entry, exit });
+            List<BlockManager> path = gamePlay.totalBlockList.FindAll(o => o._ColumnID == entry._ColumnID && o._RowID <= entry._RowID);
+            path.AddRange(gamePlay.totalBlockList.FindAll(o => o._ColumnID == exit._ColumnID && o._RowID >= exit._RowID));
+            gamePlay.teleportColumns.Add(path);
+            foreach (BlockManager b in new[] { entry, exit })
+            {
+                GameObject teleport = LayObject(b._Block, "teleport", Vector3.zero, 0);
+                LayObject(teleport.transform, "mask", new Vector3(0f, -BlockDistance / 2f, 0f), 0);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The cells of a piece rows by cols whose top left cell is at row, col, added to pieces;
+    /// null when it lies off the board.
+    /// </summary>
+    static List<BlockManager> LayPiece(GamePlay gamePlay, List<List<BlockManager>> pieces, int row, int col, int rows, int cols)
+    {
+        List<BlockManager> cells = CellsIn(gamePlay.totalBlockList, row, col, rows, cols);
+        if (cells.Count == 0)
+        {
+            return null;
+        }
+        pieces.Add(cells);
+        return cells;
+    }
+
+    static List<BlockManager> CellsIn(List<BlockManager> blocks, int row, int col, int rows, int cols)
+    {
+        return blocks.FindAll(b => b._RowID >= row && b._RowID < row + rows && b._ColumnID >= col && b._ColumnID < col + cols);
+    }
+
+    /// <summary>
+    /// Where a piece rows by cols shows, from its top left cell: over the middle of its cells.
+    /// </summary>
+    static Vector3 PieceCentre(int rows, int cols)
+    {
+        return new Vector3((cols - 1) * BlockDistance / 2f, -(rows - 1) * BlockDistance / 2f, -0.1f);
+    }
+
+    /// <summary>
+    /// A part named name laid on parent at localPosition, with parts children ("1", "2" ...), one
+    /// per hit or slice it shows.
+    /// </summary>
+    static GameObject LayObject(Transform parent, string name, Vector3 localPosition, int parts)
+    {
+        GameObject obj = new GameObject(name);
+        obj.transform.SetParent(parent, false);
+        obj.transform.localPosition = localPosition;
+        for (int i = 1; i <= parts; i++)
+        {
+            new GameObject(i.ToString()).transform.SetParent(obj.transform, false);
+        }
+        return obj;
     }
 
     /// <summary>

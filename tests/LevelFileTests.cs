@@ -35,6 +35,22 @@ public class LevelFileTests : GameTest
 		Set(editor, "flower", true);
 		Set(editor, "swipeRow", true);
 		Get<List<bool>>(editor, "swipeRowId")[4] = true;
+		// A ring (rows 0-1, columns 0-1), a fruit pizza (rows 4-5, columns 0-1) and an ice cream
+		// (rows 4-5, columns 5-6), each on cells of type 32; a teleporter from 0_3 to 6_5.
+		foreach (string cell in new[] { "0_0", "0_1", "1_0", "1_1", "4_0", "4_1", "5_0", "5_1", "4_5", "4_6", "5_5", "5_6" })
+		{
+			editor.BlockContainer.transform.Find("Block_" + cell).tag = "32";
+		}
+		foreach (var (slots, values) in new[] { ("ringgg", new[] { "0", "0", "3" }), ("fruitPizza", new[] { "4", "0", "1" }), ("iceCream", new[] { "4", "5", "1", "3" }) })
+		{
+			string[] names = slots == "iceCream" ? new[] { "X", "Y", "Shape", "Count" } : new[] { "X", "Y", slots == "ringgg" ? "Health" : "Id" };
+			for (int i = 0; i < names.Length; i++)
+			{
+				Get<List<string>>(editor, slots + names[i])[0] = values[i];
+			}
+			Set(editor, slots + "Used", true);
+		}
+		Get<List<string>>(editor, "teleportBlocks").AddRange(new[] { "0_3", "6_5" });
 		typeof(GameEditor).GetMethod("SaveThisLevel", Member).Invoke(editor, null);
 		string saved = File.ReadAllText(Path.Combine(DataPath, "Level-1.xml"));
 
@@ -50,6 +66,25 @@ public class LevelFileTests : GameTest
 		Assert.Equal(new[] { "2_3", "2_4", "3_3", "3_4" }, bird.Select(b => b._Block.name));
 		Assert.All(bird, b => Assert.NotNull(b._Block.Find("princess/glass/glassObject")));
 		Assert.Equal("1", Slot("ObjPrincess"));
+		List<BlockManager> ring = Assert.Single(board.ringggBlocksList);
+		Assert.Equal(new[] { "0_0", "0_1", "1_0", "1_1" }, ring.Select(b => b._Block.name));
+		List<BlockManager> pizza = Assert.Single(board.fruitPizzaBlocksList);
+		List<BlockManager> iceCream = Assert.Single(board.iceCreamBlocksList);
+		Assert.Equal("5_6", iceCream[3]._Block.name);
+		Assert.NotNull(iceCream[0]._Block.Find("popsicle/root/glass/crack5"));
+		// A hit on each: the ring and the ice cream lose one of their 3 hits, the pizza one of
+		// its 4 slices, and the ice cream's glass cracks.
+		board.DowngradeBlockEnergy(ring[3], false);
+		board.DowngradeBlockEnergy(pizza[3], false);
+		board.DowngradeBlockEnergy(iceCream[3], false);
+		Assert.Equal("2", ring[0]._Block.Find("health").GetComponent<TextMesh>().text);
+		Assert.Equal("3", pizza[0]._Block.Find("health").GetComponent<TextMesh>().text);
+		Assert.Equal("2", iceCream[0]._Block.Find("health").GetComponent<TMPro.TextMeshPro>().text);
+		Assert.True(iceCream[0]._Block.Find("popsicle/root/glass/crack5").gameObject.activeSelf);
+		List<BlockManager> teleport = Assert.Single(board.teleportObjectsList);
+		Assert.Equal(new[] { "0_3", "6_5" }, teleport.Select(b => b._Block.name));
+		Assert.All(teleport, b => Assert.NotNull(b._Block.Find("teleport/mask")));
+		Assert.Equal(new[] { "0_3", "6_5", "7_5" }, Assert.Single(board.teleportColumns).Select(b => b._Block.name));
 		Assert.True(board.objectives[4] && board.objectives[6]);
 		Assert.True(Errors.Count == 0, string.Join("\n", Errors));
 	}
