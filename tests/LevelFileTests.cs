@@ -15,7 +15,7 @@ public class LevelFileTests : GameTest
 	static T Get<T>(GameEditor editor, string field) => (T)typeof(GameEditor).GetField(field, Member).GetValue(editor);
 
 	[Fact]
-	public void ALevelSavedInTheEditorWithFlowersABirdASwipeRowAndABeeJarPlaysWithThemOnTheBoardAndInTheObjectives()
+	public void ALevelSavedInTheEditorPlaysWithItsPiecesOnTheBoardAndInTheObjectives()
 	{
 		// The editor scene over the bundled level 1 (8 rows of 7 plain cells): two flower cells,
 		// a 2x2 bird at row 2, column 3, a swipe row and a bee jar, with their objectives.
