@@ -167,6 +167,12 @@ public class BoostScreen : MonoBehaviour
     {
         foreach (int powerId in BoostPowerIds)
         {
+            // Unlocked here as LevelTournament_Boost does, once the map reaches level 8 (where the
+            // daily reward unlocks them too).
+            if (UserProfile.LastUnlokedLevel >= 8)
+            {
+                PlayerPrefs.SetInt("Power_" + powerId + "_Status", 1);
+            }
             PowerDetails powerDetail = GetOrAddPowerDetail(powerId);
             if (powerDetail == null)
             {
@@ -279,7 +285,8 @@ public class BoostScreen : MonoBehaviour
         else if (powerDetail.isFromDirectPurchase)
         {
             powerDetail.isFromDirectPurchase = false;
-            UserProfile.AddCoins(powerPrice, true, "Purchased");
+            // Booked against the spend the buy made: the balance goes up, the spent totals down.
+            UserProfile.DeductCoins(-powerPrice);
             UserProfile.UpdateCoinBalance();
             UserProfile.instance.SetPowerCount(powerNumber, UserProfile.instance.GetPowerCount(powerNumber) - 1);
             powerDetail.power_count = UserProfile.instance.GetPowerCount(powerNumber);
@@ -391,7 +398,7 @@ public class BoostScreen : MonoBehaviour
         {
             InputController.Instance.DisableInputForDelay(0.5f);
             UIAudioController.Instance.OnButtonTap(clickedButton, ButtonTypes.close_button, true);
-            StackManager.Instance.OnBackButtonPressed();
+            StackManager.Instance.OnBackButtonPressed(true);
         }
     }
 

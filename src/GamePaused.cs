@@ -189,6 +189,6 @@ public class GamePaused : MonoBehaviour
     private void onClose()
     {
         OnCloseAnimation();
-        StackManager.Instance.OnBackButtonPressed();
+        StackManager.Instance.OnBackButtonPressed(true);
     }
 }

@@ -700,7 +700,7 @@ public class LevelTournament_Boost : MonoBehaviour, INavigationController
                 }
                 else
                 {
-                    StackManager.Instance.OnBackButtonPressed();
+                    StackManager.Instance.OnBackButtonPressed(true);
                 }
             }
         }
@@ -719,7 +719,7 @@ public class LevelTournament_Boost : MonoBehaviour, INavigationController
     void OnClose()
     {
         DisableCoinPanel();
-        StackManager.Instance.OnBackButtonPressed();
+        StackManager.Instance.OnBackButtonPressed(true);
     }
 
     /// <summary>

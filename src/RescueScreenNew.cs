@@ -822,7 +822,7 @@ public class RescueScreenNew : MonoBehaviour
 		GamePlay.instance.sugerCrushComplete = false;
 		GameProcess.instance.levelResultCalled = false;
 		GamePlayUI.instance.isGamePaused = false;
-		Singleton<StackManager>.Instance.OnBackButtonPressed();
+		Singleton<StackManager>.Instance.OnBackButtonPressed(true);
 		if (AudioManager.isMusicEnabled)
 		{
 			GamePlayUI.instance.gameplayBG.Play();
@@ -888,7 +888,7 @@ public class RescueScreenNew : MonoBehaviour
 			yield return new WaitForSeconds(1f);
 		}
 		Singleton<InputController>.Instance.DisableInputForDelay(1f);
-		Singleton<StackManager>.Instance.OnBackButtonPressed();
+		Singleton<StackManager>.Instance.OnBackButtonPressed(true);
 		GamePlayUI.instance.OnGameRescueFinished(false);
 	}
 
@@ -917,12 +917,12 @@ public class RescueScreenNew : MonoBehaviour
 			// The name is set before the back press so the stack treats this object as the
 			// minimised screen.
 			base.name = "RescueMinimize";
-			Singleton<StackManager>.Instance.OnBackButtonPressed();
+			Singleton<StackManager>.Instance.OnBackButtonPressed(true);
 			Singleton<StackManager>.Instance.SpawnUIScreen("RescueMinimize");
 		}
 		else
 		{
-			Singleton<StackManager>.Instance.OnBackButtonPressed();
+			Singleton<StackManager>.Instance.OnBackButtonPressed(true);
 			GamePlayUI.instance.OnGameRescueFinished(false);
 		}
 	}
