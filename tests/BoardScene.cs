@@ -10,7 +10,7 @@ using UnityEngine.UI;
 /// </summary>
 static class BoardScene
 {
-	static GameObject Add(Transform parent, string name, params Type[] components)
+	public static GameObject Add(Transform parent, string name, params Type[] components)
 	{
 		GameObject go = new GameObject(name);
 		if (parent != null)
@@ -22,7 +22,7 @@ static class BoardScene
 		return go;
 	}
 
-	static GameObject Prefab(string path, params Type[] components)
+	public static GameObject Prefab(string path, params Type[] components)
 	{
 		GameObject go = Add(null, path.Substring(path.LastIndexOf('/') + 1), components);
 		EngineLoop.SetResource(path, go);

@@ -55,20 +55,100 @@ public class BoardTests : GameTest
 		NoErrors();
 	}
 
-	[Fact]
-	public void RunningOutOfMovesShortOfTheTargetOffersARescueAndDecliningItFailsTheLevel()
+	/// <summary>
+	/// Taps the board's pause button and waits until the pause screen takes taps outside it.
+	/// </summary>
+	static GamePaused Pause()
 	{
+		GameObject prefab = BoardScene.Prefab("PausedScreen", typeof(RectTransform), typeof(Image), typeof(BoxCollider2D), typeof(GamePaused));
+		Transform buttons = BoardScene.Add(BoardScene.Add(prefab.transform, "Paused-Content", typeof(RectTransform)).transform, "Conent").transform;
+		BoardScene.Add(buttons, "btn-resume", typeof(RectTransform), typeof(Button), typeof(Animator));
+		BoardScene.Add(prefab.transform, "blackbg", typeof(RectTransform), typeof(DG.Tweening.DOTweenAnimation));
+		GamePlayUI.instance.btnPause.GetComponent<PauseButton>().PauseGame();
+		EngineLoop.RunSeconds(1.2f);
+		Assert.True(GamePlayUI.instance.isGamePaused);
+		return StackManager.Instance.PeekScreen().GetComponent<GamePaused>();
+	}
+
+	[Fact]
+	public void ResumeAndATapOutsideThePauseScreenReturnToTheBoard()
+	{
+		BoardScene.Play(1);
+
+		GamePaused paused = Pause();
+		paused.OnResumeButtonPressed(paused.GetComponentInChildren<Button>());
+		EngineLoop.RunSeconds(1f);
+		Assert.Equal("GamePlay", StackManager.Instance.PeekScreen().name);
+		Assert.False(GamePlayUI.instance.isGamePaused);
+
+		Pause().OnOtherPlaceClicked();
+		EngineLoop.RunSeconds(1f);
+		Assert.Equal("GamePlay", StackManager.Instance.PeekScreen().name);
+		Assert.False(GamePlayUI.instance.isGamePaused);
+		NoErrors();
+	}
+
+	/// <summary>
+	/// Plays level 1 with one move and a target out of reach, and makes that move: the rescue
+	/// screen (the one without a video, as no ad loads) comes up over the board.
+	/// </summary>
+	static RescueScreenNew RunOutOfMoves()
+	{
+		GameObject prefab = BoardScene.Prefab("Rescue-Objective", typeof(RectTransform), typeof(RescueScreenNew));
+		RescueScreenNew rescue = prefab.GetComponent<RescueScreenNew>();
+		rescue.LifeButton = BoardScene.Add(prefab.transform, "btn-life").transform;
+		rescue.MainContent = BoardScene.Add(prefab.transform, "MainContent").transform;
+		rescue.txtCoinValue = BoardScene.Add(prefab.transform, "txt-coin", typeof(Text)).GetComponent<Text>();
+		BoardScene.Add(BoardScene.Add(rescue.MainContent, "Tital", typeof(RectTransform)).transform, "Text-title", typeof(Text));
+		BoardScene.Add(BoardScene.Add(BoardScene.Add(rescue.MainContent, "Scroll View", typeof(RectTransform)).transform, "Viewport").transform, "Content");
+		BoardScene.Add(rescue.MainContent, "Content", typeof(RectTransform));
+		Transform content = BoardScene.Add(rescue.MainContent, "Content-withOutObj", typeof(RectTransform)).transform;
+		BoardScene.Add(BoardScene.Add(BoardScene.Add(content, "btn-playon").transform, "Reward-Panel").transform, "Text", typeof(Text));
+		Transform spin = BoardScene.Add(BoardScene.Add(content, "Spin").transform, "btn-spin").transform;
+		BoardScene.Add(spin, "Text-extramove", typeof(Text));
+		Transform spinIcon = BoardScene.Add(spin, "spin").transform;
+		BoardScene.Add(spinIcon, "Free");
+		BoardScene.Add(spinIcon, "Paid");
+		BoardScene.Add(content, "SpinTimer");
+
 		BoardScene.EditLevel(1, "<NoOfMoves>20<", "<NoOfMoves>1<", "<TargetScore>2000<", "<TargetScore>900000<");
 		GamePlay board = BoardScene.Play(1);
-
 		var move = board.FindPossibleMove();
 		BoardScene.Swipe(move[0], move[1]);
 		Assert.Equal("Rescue", StackManager.Instance.PeekScreen().name);
+		return StackManager.Instance.PeekScreen().GetComponent<RescueScreenNew>();
+	}
 
-		// The back button declines the rescue.
-		StackManager.Instance.OnBackButtonPressed();
-		EngineLoop.RunSeconds(2f);
+	static bool OnStack(string screen)
+	{
+		return StackManager.Instance.GameWindowStack.Any(s => s.name == screen);
+	}
+
+	[Fact]
+	public void RunningOutOfMovesShortOfTheTargetOffersARescueAndDecliningItFailsTheLevel()
+	{
+		RescueScreenNew rescue = RunOutOfMoves();
+
+		rescue.OnCloseButtonPress(rescue.transform);
+		EngineLoop.RunSeconds(3f);
 		Assert.Equal("LevelFail", StackManager.Instance.PeekScreen().name);
+		Assert.False(OnStack("Rescue"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void PlayOnInTheRescueBuysFiveMovesWithCoinsAndReturnsToTheBoard()
+	{
+		UserProfile.AddCoins(20, true, "Free");
+		RescueScreenNew rescue = RunOutOfMoves();
+
+		rescue.OnPlayOnButtonPress(rescue.transform);
+		EngineLoop.RunSeconds(3f);
+		Assert.Equal("GamePlay", StackManager.Instance.PeekScreen().name);
+		Assert.False(OnStack("Rescue"));
+		Assert.Equal(5, GamePlayUI.instance.moveCount);
+		Assert.Equal(8, UserProfile.CoinBalance);
+		Assert.False(GamePlay.instance.gameOver);
 		NoErrors();
 	}
 
