@@ -168,7 +168,8 @@ public class BoardTests : GameTest
 	[Fact]
 	public void PlayOnTheBoosterScreenStartsTheLevelWithTheArmedExtraMovesAndTakesALife()
 	{
-		PlayerPrefs.SetInt("Power_6_Status", 1);
+		// A player who has reached level 8 replays level 1.
+		UserProfile.SetLastUnlokedLevel(8);
 		UserProfile.instance.SetPowerCount(6, 2);
 		int lives = LifeController.Instance.livesCount;
 		BoostScreen boost = BoardScene.OpenBoostScreen(1);
@@ -180,6 +181,33 @@ public class BoardTests : GameTest
 		Assert.Equal(23, GamePlayUI.instance.moveCount);
 		Assert.Equal(1, UserProfile.instance.GetPowerCount(6));
 		NoErrors();
+	}
+
+	[Fact]
+	public void ABoosterBoughtAndGivenBackOnTheBoosterScreenKeepsTheCoinLedgerAndClosingReturnsToTheMap()
+	{
+		UserProfile.AddCoins(30, true, "Free");
+		UserProfile.SetLastUnlokedLevel(8);
+		BoostScreen boost = BoardScene.OpenBoostScreen(8);
+
+		// None in stock: the first tap buys the extra moves, the second gives them back.
+		boost.OnPowerClick(6);
+		Assert.Equal(15, UserProfile.CoinBalance);
+		Assert.Equal(1, UserProfile.instance.GetPowerCount(6));
+		boost.OnPowerClick(6);
+		Assert.Equal(30, UserProfile.CoinBalance);
+		Assert.Equal(0, UserProfile.instance.GetPowerCount(6));
+
+		boost.OnCloseButtonPressed(boost.transform);
+		EngineLoop.RunSeconds(2f);
+		Assert.Equal("EpisodeScreen", StackManager.Instance.PeekScreen().name);
+		NoErrors();
+
+		EngineLoop.Reset();
+		Example.Scenes.Lay("LoadingScene");
+		EngineLoop.RunSeconds(5f);
+		Assert.Equal(30, UserProfile.CoinBalance);
+		Assert.Equal(UserProfile.GetFreeCoin() + UserProfile.GetPurchasedCoin() - UserProfile.GetSpentCoin(), UserProfile.CoinBalance);
 	}
 
 	[Fact]
