@@ -131,8 +131,8 @@ public class BoardTests : GameTest
 
 		rescue.OnCloseButtonPress(rescue.transform);
 		EngineLoop.RunSeconds(3f);
-		Assert.Equal("LevelFail", StackManager.Instance.PeekScreen().name);
-		Assert.False(OnStack("Rescue"));
+		// Replay takes the failure screen and the one under it away, which must be the board.
+		Assert.Equal(new[] { "LevelFail", "GamePlay" }, StackManager.Instance.GameWindowStack.Take(2).Select(s => s.name));
 		NoErrors();
 	}
 
