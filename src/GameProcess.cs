@@ -65,14 +65,6 @@ public class GameProcess : MonoBehaviour
 		instance = this;
 	}
 
-	void OnDestroy()
-	{
-		if (instance == this)
-		{
-			instance = null;
-		}
-	}
-
 	void Start()
 	{
 		Transform board = transform.Find("Board");

@@ -595,6 +595,7 @@ public class LevelComplete : MonoBehaviour, INavigationController
                 {
                     LevelUpdated = true;
                     UserProfile.SetLastUnlokedLevel(NextLevel);
+                    UserProfile.instance.CreatenodeWithDefaultValue(NextLevel, string.Empty);
                     if (EpisodeScreenManager.instance != null)
                     {
                         EpisodeScreenManager.instance.EpisodeData._unlockLevel = true;

@@ -405,6 +405,13 @@ public partial class LevelReader : MonoBehaviour
                         bgBox.transform.SetParent(block.transform, false);
                         bgBox.transform.localPosition = new Vector3(0f, 0f, 0.5f);
                     }
+                    // The dimmed cover the tutorials (BlackBgHelp) show over the cells they point at.
+                    if (GamePlayUI.instance.PrefabBlackBgBlock != null)
+                    {
+                        GameObject blackBg = (GameObject)Instantiate(GamePlayUI.instance.PrefabBlackBgBlock);
+                        blackBg.transform.SetParent(block.transform, false);
+                        blackBg.SetActive(false);
+                    }
                     Transform jellyRoot = block.transform.Find("root");
                     tk2dSprite inner = jellyRoot.Find("Jelly_Inner").GetComponent<tk2dSprite>();
                     tk2dSprite outer = jellyRoot.Find("Jelly_Outer").GetComponent<tk2dSprite>();
@@ -868,6 +875,13 @@ public partial class LevelReader : MonoBehaviour
         if (objectiveRoot == null)
         {
             return;
+        }
+        // The slots the previous level filled are free again.
+        int slot = 1;
+        foreach (Transform item in objectiveRoot)
+        {
+            item.gameObject.SetActive(false);
+            item.name = "objective-" + slot++;
         }
         bool[] objectives = gamePlay.objectives;
         if (objectives[1])

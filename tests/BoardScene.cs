@@ -73,7 +73,16 @@ static class BoardScene
 		Add(canvas, "Girl", typeof(Animator), typeof(Girl_Character));
 		ui.btnPause = Add(canvas, "btnPause", typeof(Canvas), typeof(PauseButton));
 
-		ui.PrefabBlock = Add(null, "Block");
+		ui.PrefabBlock = Add(null, "Block", typeof(BoxCollider2D));
+		ui.PrefabBlackBgBlock = Add(null, "BlackBgBlock", typeof(SpriteRenderer));
+		// Tutorial prefabs whose copies come active: kept under an inactive holder.
+		Transform shelf = Add(null, "Prefabs").transform;
+		ui.PrefabBlackBgHelp = Add(shelf, "BlackBgHelp", typeof(RectTransform), typeof(BlackBgHelp));
+		Add(ui.PrefabBlackBgHelp.transform, "BlackBg", typeof(SpriteRenderer));
+		Add(Add(ui.PrefabBlackBgHelp.transform, "handParent1", typeof(Animator)).transform, "handImage", typeof(SpriteRenderer));
+		ui.PrefabHelpBox1 = Add(shelf, "HelpBox1", typeof(RectTransform), typeof(Animator));
+		Add(ui.PrefabHelpBox1.transform, "HelpText", typeof(Text));
+		Add(ui.PrefabHelpBox1.transform, "Fairy");
 		Transform jelly = Add(ui.PrefabBlock.transform, "root").transform;
 		Add(jelly, "Jelly_Inner", typeof(tk2dSprite));
 		Add(jelly, "Jelly_Outer", typeof(tk2dSprite));
@@ -85,6 +94,7 @@ static class BoardScene
 
 		Add(Prefab("Level-Objective-00", typeof(RectTransform), typeof(LevelObjective)).transform, "Panel", typeof(RectTransform), typeof(DG.Tweening.DOTweenAnimation));
 		Prefab("BoostScreen", typeof(RectTransform), typeof(BoostScreen));
+		LayLevelComplete();
 		Prefab("Prefabs/GamePlay/scoreTxt", typeof(TextMesh), typeof(scoreFadeOutAnim));
 		Add(Prefab("Particles/Candy_1_Anim", typeof(tk2dSprite)).transform, "badge", typeof(tk2dSprite));
 		Transform rocket = Add(Prefab("Particles/Rocket-Power").transform, "idle", typeof(Animator)).transform;
@@ -97,6 +107,50 @@ static class BoardScene
 		Transform blast = Prefab("Particles/Rainbow_blast-blue").transform;
 		foreach (string colour in new[] { "blue", "orange", "purple", "yellow", "green", "red" })
 			Add(blast, "basic-" + colour);
+	}
+
+	/// <summary>
+	/// The level complete screen: its stars, score, title and buttons, and the objective icons.
+	/// </summary>
+	static void LayLevelComplete()
+	{
+		LevelComplete screen = Prefab("LevelComplete", typeof(RectTransform), typeof(Canvas), typeof(ResetHardLevelDesign), typeof(LevelComplete)).GetComponent<LevelComplete>();
+		screen.GetComponent<ResetHardLevelDesign>().txtHardParticle = Add(screen.transform, "HardParticle");
+		Add(screen.transform, "FacebookContainer", typeof(FacebookPanel));
+		Transform main = Add(Add(screen.transform, "LevelComplete-Content").transform, "MainContent", typeof(RectTransform)).transform;
+		Set(screen, "MainContent", main);
+		Set(screen, "TextContent", Add(main, "Text-Content", typeof(RectTransform)).transform);
+		Transform buttons = Add(main, "Bottom-Panel", typeof(RectTransform)).transform;
+		foreach (string name in new[] { "btn-next", "btn-rate", "btn-share" })
+			Add(buttons, name);
+		Transform title = Add(main, "Title").transform;
+		screen.ScoreTitleText = Add(title, "Text", typeof(Text)).GetComponent<Text>();
+		foreach (string name in new[] { "Text-Reward", "Text-RewardTitle", "Image" })
+			Add(title, name);
+		screen.ScoreText = Add(main, "Score", typeof(Text)).GetComponent<Text>();
+		screen.levelTitle = Add(main, "LevelTitle", typeof(Text)).GetComponent<Text>();
+		Transform stars = Add(main, "Stars").transform;
+		Transform shines = Add(stars, "star_shines").transform;
+		Transform[] star = new Transform[3];
+		for (int i = 0; i < 3; i++)
+		{
+			star[i] = Add(stars, "star" + (i + 1)).transform;
+			Add(Add(star[i], "star-active").transform, "star_trail");
+			Add(star[i], "starParticle");
+			Add(shines, "shine" + i);
+		}
+		screen.star1 = star[0];
+		screen.star2 = star[1];
+		screen.star3 = star[2];
+		screen.displayGameplayMode = Add(main, "GameplayMode").transform;
+		Add(screen.displayGameplayMode, "objective-0");
+		Set(screen, "TournamentContent", Add(main, "TournamentContent"));
+		Set(screen, "StarTournamentContent", Add(main, "StarTournamentContent"));
+	}
+
+	static void Set(object target, string field, object value)
+	{
+		target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
 	}
 
 	/// <summary>
@@ -115,9 +169,6 @@ static class BoardScene
 	/// </summary>
 	public static BoostScreen OpenBoostScreen(int n)
 	{
-		for (int level = 1; level <= n; level++)
-			if (UserProfile.instance.GetLevelData(level) == null)
-				UserProfile.instance.CreatenodeWithDefaultValue(level);
 		UserProfile.SetCurrentLevel(n);
 		BoostScreen boost = StackManager.Instance.SpawnUIScreen("BoostScreen").GetComponent<BoostScreen>();
 		EngineLoop.RunFrames(1);
@@ -137,6 +188,23 @@ static class BoardScene
 		boost.OnPlayButtonPressed(null);
 		EngineLoop.RunSeconds(9f);
 		return GamePlay.instance;
+	}
+
+	/// <summary>
+	/// Plays level n, laid out as level 1 with one move and a target that any match reaches, from
+	/// its booster screen; lets the level complete screen show its results and presses Next there.
+	/// </summary>
+	public static LevelComplete Win(int n)
+	{
+		string level = Resources.Load<TextAsset>("Xmls/Levels/Level-1").text;
+		EngineLoop.SetResource("Xmls/Levels/Level-" + n, new TextAsset(level.Replace("<NoOfMoves>20<", "<NoOfMoves>1<").Replace("<TargetScore>2000<", "<TargetScore>20<")));
+		var move = Play(n).FindPossibleMove();
+		Swipe(move[0], move[1]);
+		EngineLoop.RunSeconds(3f);
+		LevelComplete complete = StackManager.Instance.PeekScreen().GetComponent<LevelComplete>();
+		complete.OnNextButtonPressed(null);
+		EngineLoop.RunSeconds(1f);
+		return complete;
 	}
 
 	/// <summary>

@@ -24,6 +24,8 @@ public class BoardTests : GameTest
 	[Fact]
 	public void ALevelFileGivesTheBoardItsOrdersMovesAndColouredPieces()
 	{
+		BoardScene.Win(1);
+		BoardScene.Win(2);
 		GamePlay board = BoardScene.Play(3);
 
 		Assert.True(board.objectives[2]);
@@ -41,6 +43,7 @@ public class BoardTests : GameTest
 	public void ASwapThatMatchesScoresUsesAMoveAndClearsJelly()
 	{
 		// Every plain cell of level 2 gets a jelly layer, so any match clears some.
+		BoardScene.Win(1);
 		BoardScene.EditLevel(2, "46", "43");
 		GamePlay board = BoardScene.Play(2);
 		int jelly = board.jellyCounter;
@@ -153,15 +156,45 @@ public class BoardTests : GameTest
 	}
 
 	[Fact]
-	public void ReachingTheTargetScoreCompletesTheLevelAndKeepsItsScore()
+	public void WinningALevelUnlocksTheNextWhichStartsWithItsOwnObjectivesAndStaysUnlockedAfterARelaunch()
 	{
-		BoardScene.EditLevel(1, "<NoOfMoves>20<", "<NoOfMoves>1<", "<TargetScore>2000<", "<TargetScore>20<");
+		LevelComplete complete = BoardScene.Win(1);
+
+		int score = UserProfile.instance.GetLevelData(1).LevelScore;
+		Assert.True(score > 0);
+		// The screen counted the score after the board was gone, and Next closed it.
+		Assert.Equal(score.ToString(), complete.ScoreText.text);
+		Assert.Equal(new Vector2(-800, 1500), ((RectTransform)complete.transform.Find("LevelComplete-Content/MainContent")).anchoredPosition);
+		Assert.Equal(2, UserProfile.CurrentLevel);
+
+		BoardScene.Play(2);
+		Assert.Equal(new[] { "ObjJelly" }, GamePlayUI.instance.ObjectiveRoot.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name));
+		NoErrors();
+
+		EngineLoop.Reset();
+		BoardScene.Lay();
+		Assert.Equal(2, UserProfile.LastUnlokedLevel);
+		NoErrors();
+	}
+
+	[Fact]
+	public void ATutorialLevelTakesOnlyTheSwapItShowsThenNormalSwaps()
+	{
+		// Level 1 teaches the first match: swapping the pieces at row 3, columns 2 and 3.
+		HelpLevelManager help = ScriptableObject.CreateInstance<HelpLevelManager>();
+		help.lst_HelpDetails.Add(new HelpDetails { HelpDesc = "simplematchhelp", HelpLevel = 1 });
+		Resources.Load<GameObject>("GamePlay").GetComponent<GamePlayUI>().HelpDetails = help;
+		BoardScene.EditLevel(1, "<Candy>", "<Candy><CandyTag>0</CandyTag><CandyTag>0</CandyTag><CandyTag>0</CandyTag><CandyTag>1,1,2,1,0,0,0</CandyTag>");
 		GamePlay board = BoardScene.Play(1);
+		Assert.Equal(new[] { board._BlockList[3][2], board._BlockList[3][3] }, GamePlayUI.instance.HelpMatchCandyCount);
+
+		BoardScene.Swipe(board._BlockList[3][2], board._BlockList[3][3]);
+		Assert.Null(board.GetComponent<SimpleMatchHelp>());
+		Assert.Empty(GamePlayUI.instance.HelpMatchCandyCount);
 
 		var move = board.FindPossibleMove();
 		BoardScene.Swipe(move[0], move[1]);
-		Assert.Equal("LevelComplete", StackManager.Instance.PeekScreen().name);
-		Assert.Equal(board.levelScore, UserProfile.instance.GetLevelData(1).LevelScore);
+		Assert.Equal(18, GamePlayUI.instance.moveCount);
 		NoErrors();
 	}
 
