@@ -180,7 +180,8 @@ public class BoardTests : GameTest
 	[Fact]
 	public void ATutorialLevelTakesOnlyTheSwapItShowsThenNormalSwaps()
 	{
-		// Level 1 teaches the first match: swapping the pieces at row 3, columns 2 and 3.
+		// Level 1 teaches the first match: swapping the pieces at row 3, columns 2 and 3 (the rows
+		// put before the file's own make that swap match).
 		HelpLevelManager help = ScriptableObject.CreateInstance<HelpLevelManager>();
 		help.lst_HelpDetails.Add(new HelpDetails { HelpDesc = "simplematchhelp", HelpLevel = 1 });
 		Resources.Load<GameObject>("GamePlay").GetComponent<GamePlayUI>().HelpDetails = help;
