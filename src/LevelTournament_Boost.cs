@@ -439,12 +439,12 @@ public class LevelTournament_Boost : MonoBehaviour, INavigationController
                         else
                         {
                             UIAudioController.Instance.PlayButtonTapSound();
-                            // Undo of a purchase made on this screen. It refunds the price with
-                            // AddCoins and takes the granted power back from the profile count.
+                            // Undo of a purchase made on this screen. It books the price back
+                            // against the spend and takes the granted power back from the profile count.
                             if (powerDetail.isFromDirectPurchase)
                             {
                                 powerDetail.isFromDirectPurchase = false;
-                                UserProfile.AddCoins(powerPrice, true, "Purchased");
+                                UserProfile.DeductCoins(-powerPrice);
                                 UserProfile.UpdateCoinBalance();
                                 UserProfile.instance.SetPowerCount(powerNumber, UserProfile.instance.GetPowerCount(powerNumber) - 1);
                                 powerDetail.isUsed = !powerDetail.isUsed;
