@@ -17,16 +17,19 @@ public partial class LevelReader : MonoBehaviour
 
     #region Read level
     /// <summary>
-    /// Reads the current level's file (the variant GetLevelXdoc picks for the player) and lays the
-    /// level out: board, pieces, moves or time, stars and objectives. In creator mode the creator's
-    /// own file of the level and type picked in LevelSelector is played when it exists.
+    /// Reads the current level's file (on a level tournament's map, the tournament's; otherwise
+    /// the variant GetLevelXdoc picks for the player) and lays the level out: board, pieces, moves
+    /// or time, stars and objectives. In creator mode the creator's own file of the level and type
+    /// picked in LevelSelector is played when it exists.
     /// </summary>
     public void LoadLevel()
     {
         string theme = UserProfile.instance.GetCurrentRunningSpecialTheme();
         LevelData data = UserProfile.instance.GetLevelData(UserProfile.CurrentLevel, theme);
         string creatorFile = Application.persistentDataPath + "/Level-" + UserProfile.LevelName + UserProfile.editorLevelType + ".xml";
-        XDocument xDoc = GamePlayUI.withCreator && System.IO.File.Exists(creatorFile) ? XDocument.Load(creatorFile) : GetLevelXdoc(UserProfile.CurrentLevel, data);
+        XDocument xDoc = GamePlayUI.withCreator && System.IO.File.Exists(creatorFile) ? XDocument.Load(creatorFile)
+            : TournamentManager.Instance.IsTournamentLevelRunning ? LevelTournamentManager.Instance.ReadLevelFile(UserProfile.CurrentLevel)
+            : GetLevelXdoc(UserProfile.CurrentLevel, data);
         if (xDoc == null)
         {
             Debug.LogError("No level file for level " + UserProfile.CurrentLevel);

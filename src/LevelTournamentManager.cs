@@ -126,7 +126,8 @@ public class LevelTournamentManager : Singleton<LevelTournamentManager>
             Singleton<TournamentManager>.Instance.RepeatModeCount = 1;
             PlayerPrefs.SetInt("LevelTournament_RepeatModeStatus", 1);
 
-            string detailsText = details.Id + "|" + type + "|" + details.Id;
+            // One level set of each kind ships (Level5_1, Level10_1): every tournament plays it.
+            string detailsText = details.Id + "|" + type + "|1";
             string rewardsText = details.Rewards ?? string.Empty;
             PlayerPrefs.SetString("LevelTournamentDetails", detailsText);
             PlayerPrefs.SetString("LevelTournamentRewardsDetails", rewardsText);
@@ -173,6 +174,24 @@ public class LevelTournamentManager : Singleton<LevelTournamentManager>
         UserProfile.SetThemeLastUnlokedLevel(CurrentLevelProgress);
         UserProfile.SetCurrentLevel(CurrentLevelProgress);
         PlayerPrefs.SetInt("LevelTournamentPopup", 1);
+    }
+
+    /// <summary>
+    /// The file of a tournament level, as the booster screen reads it: from "Xmls/Levels/Level5_&lt;slot&gt;"
+    /// or "Level10_&lt;slot&gt;" ("/upper" in the repeat round), the level number mapped through
+    /// RandomlevelDetails; null when there is none.
+    /// </summary>
+    public XDocument ReadLevelFile(int levelNo)
+    {
+        TournamentManager tournamentManager = Singleton<TournamentManager>.Instance;
+        string folder = (CurrentTournamentDetails.tournamentType == TournamentTypes.Level_5 ? "Level5" : "Level10") + "_" + CurrentTournamentDetails.levelSlot + (tournamentManager.isRepeatMode ? "/upper" : string.Empty);
+        int fileNo;
+        if (!tournamentManager.RandomlevelDetails.TryGetValue(levelNo, out fileNo))
+        {
+            fileNo = levelNo;
+        }
+        TextAsset file = Resources.Load<TextAsset>("Xmls/Levels/" + folder + "/Level-" + fileNo);
+        return file == null ? null : XDocument.Parse(file.text);
     }
 
     /// <summary>

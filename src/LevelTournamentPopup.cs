@@ -343,6 +343,8 @@ public class LevelTournament_Status : MonoBehaviour
                     PlayerPrefs.SetString("LevelTournament_RepeatModeStartTime", IpAddressManager.Instance.GetCurrentServerTime().AddSeconds(Constants.LT_RepeatModeStartSeconds - 60).ToString());
                     //For unbiased Time
                     PlayerPrefs.SetString("LevelTournament_RepeatModeStartTime_Unbiased", UnbiasedTime.Instance.Now().ToUniversalTime().AddSeconds(Constants.LT_RepeatModeStartSeconds - 60).ToString());
+                    // The countdown runs from now: the OK button reads it before OnDisable starts it.
+                    TournamentManager.Instance.StartRepeatModeTimer();
                 }
                 else
                 {

@@ -17,13 +17,18 @@ public class TournamentTests : GameTest
 	/// <summary>
 	/// Boots the game online with server sync on (an adult player), as a build with a server would.
 	/// </summary>
-	void Boot(string extraSetting = "")
+	void Boot(string extraSetting = "", bool withBoard = false)
 	{
 		PlayerPrefs.SetInt("userage", 20);
 		string settings = Resources.Load<TextAsset>("Settings/KeyManager").text;
-		settings = settings.Replace("\"AWSSync\" value=\"false\" />", "\"AWSSync\" value=\"true\" />" + extraSetting);
+		settings = settings.Replace("\"AWSSync\" value=\"false\" />", "\"AWSSync\" value=\"true\" />").Replace("</Fields>", extraSetting + "</Fields>");
 		EngineLoop.SetResource("Settings/KeyManager", new TextAsset(settings));
 		EngineLoop.SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
+		if (withBoard)
+		{
+			BoardScene.Lay();
+			return;
+		}
 		Example.Scenes.Lay("LoadingScene");
 		EngineLoop.RunSeconds(5f);
 	}
@@ -68,8 +73,8 @@ public class TournamentTests : GameTest
 	}
 
 	/// <summary>
-	/// A tournament level won on the board: its record is saved with the score, as the level complete
-	/// path saves it.
+	/// A tournament level started from its booster screen and won on the board: its record is saved
+	/// with the score and it is marked won, as the level complete path does.
 	/// </summary>
 	static void WinTournamentLevel(int levelNo)
 	{
@@ -78,6 +83,8 @@ public class TournamentTests : GameTest
 		level.LevelScore = 1000;
 		level.LevelStar = 1;
 		UserProfile.instance.UpdateLevelData(level, true, theme);
+		LevelTournamentManager.Instance.SetLevelStatus(levelNo, false);
+		LevelTournamentManager.Instance.SetLevelStatus(levelNo, true);
 	}
 
 	/// <summary>
@@ -116,21 +123,81 @@ public class TournamentTests : GameTest
 		return child;
 	}
 
-	[Fact]
-	public void ALevelTournamentFromTheServerCountsItsWonLevelsAndPaysItsRewardsWhenAllAreWon()
+	/// <summary>
+	/// The level tournament's booster screen as its prefab holds it, opened as the tournament's map
+	/// opens it: the objective slots, the three boosters, the level row, Play and the content panel.
+	/// </summary>
+	static LevelTournament_Boost OpenTournamentBoost()
 	{
-		Boot();
+		GameObject screen = new GameObject("LevelTournament_5_Boost");
+		screen.SetActive(false);
+		screen.AddComponent<RectTransform>();
+		LevelTournament_Boost boost = screen.AddComponent<LevelTournament_Boost>();
+		boost.powerDetails = new List<PowerDetails>();
+		boost.levelTitle = Child(screen.transform, "Title").gameObject.AddComponent<Text>();
+		boost.ObjectiveRootContainer = Child(screen.transform, "Objectives");
+		for (int i = 1; i <= 4; i++)
+		{
+			Transform slot = Child(boost.ObjectiveRootContainer, "objective-" + i);
+			Child(slot, "img-objective").gameObject.AddComponent<RectTransform>().gameObject.AddComponent<Image>();
+			Child(slot, "txt-Count").gameObject.AddComponent<Text>();
+			slot.gameObject.SetActive(false);
+		}
+		boost.powerContainer = Child(screen.transform, "Powers");
+		boost.powerContainer.gameObject.AddComponent<HorizontalLayoutGroup>();
+		for (int i = 6; i <= 8; i++)
+		{
+			Transform power = Child(boost.powerContainer, "power-" + i);
+			foreach (string name in new[] { "img-locked", "checkmark", "add-button" })
+				Child(power, name);
+			Child(Child(power, "count-button"), "txt-count").gameObject.AddComponent<Text>();
+			Transform particle = Child(power, "particle_power");
+			Child(particle, "boost_tap_phone");
+			Child(particle, "boost_tap_tablet");
+		}
+		boost.LevelContainer = Child(screen.transform, "Levels");
+		Child(boost.LevelContainer, "Level-Back");
+		boost.Maincontent = Child(screen.transform, "Main").gameObject;
+		boost.PlayButton = Child(screen.transform, "btn-play").gameObject;
+		boost.PlayButton.AddComponent<Image>();
+		Child(boost.PlayButton.transform, "Text").gameObject.AddComponent<Text>();
+		Child(Child(screen.transform, "BoostScreen-Content"), "MainContent").gameObject.AddComponent<RectTransform>();
+		EngineLoop.SetResource("LevelTournament_5_Boost", screen);
+		boost = StackManager.Instance.SpawnUIScreen("LevelTournament_5_Boost", false, true).GetComponent<LevelTournament_Boost>();
+		EngineLoop.RunSeconds(1f);
+		return boost;
+	}
+
+	static string OrderCount(LevelTournament_Boost boost)
+	{
+		return boost.ObjectiveRootContainer.Find("img-gameobjective-0/txt-Count").GetComponent<Text>().text;
+	}
+
+	[Fact]
+	public void ALevelTournamentFromTheServerPlaysItsOwnLevelsPaysItsRewardsWhenAllAreWonAndOpensItsRepeatRoundWhenItsTimerEnds()
+	{
+		// The repeat round is set to open a minute after the tournament is won.
+		string repeatIn60s = "<Field name=\"LT_RepeatModeStartSeconds\" value=\"120\" />";
+		Boot(repeatIn60s, true);
 		StartLevel5TournamentFromServer(24);
 		Assert.Contains(TournamentTypes.Level_5, TournamentManager.Instance.CurrentActiveTournaments);
 		Assert.Equal("1", ServerItem("fb_level_tournament", 7)["TotalUsers"].N);
 
 		LevelTournamentManager.Instance.StartTournamentLevels();
+		// Its booster screen shows the order of the tournament's level 1, and Play puts that same
+		// level on the board.
+		LevelTournament_Boost boost = OpenTournamentBoost();
+		Assert.Equal("11", OrderCount(boost));
+		boost.OnPlayButtonPressed(null);
+		EngineLoop.RunSeconds(9f);
+		Assert.Equal(11, GamePlay.instance.OrderDetails[0].totalCount);
+		Assert.Equal(20, GamePlayUI.instance.moveCount);
 		for (int level = 1; level <= 3; level++)
 			WinTournamentLevel(level);
 
 		// The game is closed and opened again: the tournament resumes at its first level not won.
 		EngineLoop.Reset();
-		Boot();
+		Boot(repeatIn60s);
 		Assert.Equal(4, LevelTournamentManager.Instance.CurrentLevelProgress);
 		LevelTournamentManager.Instance.StartTournamentLevels();
 		Assert.Equal(4, UserProfile.CurrentLevel);
@@ -148,6 +215,21 @@ public class TournamentTests : GameTest
 		Assert.Equal(hammers + 2, UserProfile.instance.GetPowerCount(1));
 		Assert.Equal("1", ServerItem("fb_level_tournament", 7)["Total_Completed"].N);
 		Assert.False(TournamentManager.Instance.IsTournamentLevelRunning);
+
+		// OK on the popup, and the tournament's button before the minute is over: the repeat round
+		// waits for its timer.
+		StackManager.Instance.PeekScreen().GetComponent<LevelTournament_Status>().OnOkPressed(null);
+		EngineLoop.RunSeconds(30f);
+		LevelTournamentManager.Instance.StartTournamentLevels();
+		Assert.False(TournamentManager.Instance.isRepeatMode);
+		Assert.False(TournamentManager.Instance.IsTournamentLevelRunning);
+
+		// Once it has run out, the repeat round starts from level 1 with the harder "upper" levels.
+		EngineLoop.RunSeconds(31f);
+		LevelTournamentManager.Instance.StartTournamentLevels();
+		Assert.True(TournamentManager.Instance.isRepeatMode);
+		Assert.Equal(1, UserProfile.CurrentLevel);
+		Assert.Equal("21", OrderCount(OpenTournamentBoost()));
 		Assert.True(Errors.Count == 0, string.Join("\n", Errors));
 	}
 
