@@ -442,6 +442,13 @@ public class BoostScreen : MonoBehaviour
             item.isFromDirectPurchase = false;
         }
         GamePlayScreen.GetComponent<GameProcess>().powerDetails.AddRange(powerDetails);
+        // While the trophy tournament runs, winning this level moves the trophy bar, and the
+        // powers of the trophy held go on its board.
+        if (TournamentManager.Instance.CurrentActiveTournaments.Contains(TournamentTypes.TrophyTournament))
+        {
+            PlayerPrefs.SetInt("TrophyLevelStatus", level);
+            GamePlayScreen.GetComponent<GameProcess>().TrophyPowerDetails.AddRange(TrophyTournamentManager.Instance.GetTrophyPowers());
+        }
         GamePlayScreen.AddComponent<GamePlay>();
         GamePlayScreen.AddComponent<CandyGenerator>();
         GamePlayScreen.AddComponent<LevelReader>();

@@ -167,6 +167,24 @@ public class TrophyTournamentManager : Singleton<TrophyTournamentManager>
     }
 
     /// <summary>
+    /// The powers of the trophy held, placed free on the board of the next level; none while the
+    /// bar is not started.
+    /// </summary>
+    public List<PowerDetails> GetTrophyPowers()
+    {
+        List<PowerDetails> powers = new List<PowerDetails>();
+        int trophy = GetCurrentTrophyNO();
+        if (trophy > 0 && isTrophyProgressStart())
+        {
+            foreach (RewardDetails reward in CurrentTournamentDetails.reward[trophy - 1])
+            {
+                powers.Add(new PowerDetails((int)reward.Id, 0, false, 0, false, 0, true, reward.Value));
+            }
+        }
+        return powers;
+    }
+
+    /// <summary>
     /// True while the tournament is open and the player has started the bar, so a lost level
     /// would lose it.
     /// </summary>

@@ -173,6 +173,38 @@ public class TournamentTests : GameTest
 		return boost.ObjectiveRootContainer.Find("img-gameobjective-0/txt-Count").GetComponent<Text>().text;
 	}
 
+	/// <summary>
+	/// Plays level n (a one-move copy of level 1) from its booster screen, with the map hidden under
+	/// the board, and wins it; the board starts with the given moves. The board's dimmer and the
+	/// trophy powers' effects are laid as their prefabs hold them.
+	/// </summary>
+	void WinOnTheBoard(int n, int moves = 1)
+	{
+		GameObject map = new GameObject("EpisodeScreen");
+		map.SetActive(false);
+		EpisodeScreenManager.instance = map.AddComponent<EpisodeScreenManager>();
+		EpisodeScreenManager.instance.EpisodeData = new EpisodeLevelData();
+		GameObject screen = Resources.Load<GameObject>("GamePlay");
+		screen.GetComponent<GamePlayUI>().BlackBG = Child(screen.transform, "BlackBG").gameObject;
+		GameObject crown = new GameObject("crown_intro");
+		Child(Child(crown.transform, "golden_trophy"), "Trophy");
+		EngineLoop.SetResource("Particles/crown_intro", crown);
+		GameObject movesPlus = new GameObject("+3-moves-animation_Trophy");
+		movesPlus.AddComponent<DG.Tweening.DOTweenAnimation>();
+		EngineLoop.SetResource("+3-moves-animation_Trophy", movesPlus);
+		BoardScene.EditLevel(1, "<NoOfMoves>20<", "<NoOfMoves>1<", "<TargetScore>2000<", "<TargetScore>20<");
+		EngineLoop.SetResource("Xmls/Levels/Level-" + n, Resources.Load<TextAsset>("Xmls/Levels/Level-1"));
+
+		GamePlay board = BoardScene.Play(n);
+		Assert.Equal(moves, GamePlayUI.instance.moveCount);
+		for (int swap = 0; swap < moves && StackManager.Instance.PeekScreen().name != "LevelComplete"; swap++)
+		{
+			var move = board.FindPossibleMove();
+			BoardScene.Swipe(move[0], move[1]);
+		}
+		Assert.Equal("LevelComplete", StackManager.Instance.PeekScreen().name);
+	}
+
 	[Fact]
 	public void ALevelTournamentFromTheServerPlaysItsOwnLevelsPaysItsRewardsWhenAllAreWonAndOpensItsRepeatRoundWhenItsTimerEnds()
 	{
@@ -306,7 +338,7 @@ public class TournamentTests : GameTest
 	}
 
 	[Fact]
-	public void ATrophyTournamentFromTheServerKeepsItsTierRewardsAcrossARestartUntilItsEndTime()
+	public void ATrophyTournamentFromTheServerKeepsItsTiersAcrossARestartAndWinsOnConsecutiveNewLevelsMoveItsBarAndBringItsPowers()
 	{
 		Boot();
 		AmazonDynamoDBClient.ResetStore();
@@ -321,13 +353,28 @@ public class TournamentTests : GameTest
 		EngineLoop.RunFrames(3);
 
 		EngineLoop.Reset();
-		Boot();
+		Boot(withBoard: true);
 
 		Assert.Contains(TournamentTypes.TrophyTournament, TournamentManager.Instance.CurrentActiveTournaments);
 		Assert.InRange(Trophy_Timer.Instance.TrophyTime, 23 * 3600, 24 * 3600);
 		List<List<RewardDetails>> tiers = TrophyTournamentManager.Instance.CurrentTournamentDetails.reward;
 		Assert.Equal(new[] { 1, 2, 3 }, tiers.ConvertAll(tier => tier.Count));
 		Assert.Equal(GameRewardType.Rainbow, tiers[2][2].Id);
+
+		// The player is at level 21, past the tournament's minimum level, and has seen the
+		// tournament's popup. Level 21 is won with its one swap.
+		UserProfile.SetLastUnlokedLevel(21);
+		PlayerPrefs.SetInt("TrophyTournamentPopup", 1);
+		WinOnTheBoard(21);
+		Assert.Equal(1, TrophyTournamentManager.Instance.GetTrophyStatus());
+
+		// The game is opened again for level 22: the bronze trophy's extra moves are on its board,
+		// and its win moves the bar on.
+		UserProfile.SetLastUnlokedLevel(22);
+		EngineLoop.Reset();
+		Boot(withBoard: true);
+		WinOnTheBoard(22, 1 + 3);
+		Assert.Equal(2, TrophyTournamentManager.Instance.GetTrophyStatus());
 		Assert.True(Errors.Count == 0, string.Join("\n", Errors));
 	}
 
