@@ -364,15 +364,15 @@ public class TournamentTests : GameTest
 		// The player is at level 21, past the tournament's minimum level, and has seen the
 		// tournament's popup. Level 21 is won with its one swap.
 		UserProfile.SetLastUnlokedLevel(21);
+		UserProfile.instance.CreatenodeWithDefaultValue(21, string.Empty);
 		PlayerPrefs.SetInt("TrophyTournamentPopup", 1);
 		WinOnTheBoard(21);
 		Assert.Equal(1, TrophyTournamentManager.Instance.GetTrophyStatus());
 
-		// The game is opened again for level 22: the bronze trophy's extra moves are on its board,
-		// and its win moves the bar on.
-		UserProfile.SetLastUnlokedLevel(22);
-		EngineLoop.Reset();
-		Boot(withBoard: true);
+		// Next leads on to level 22: the bronze trophy's extra moves are on its board, and its win
+		// moves the bar on.
+		StackManager.Instance.PeekScreen().GetComponent<LevelComplete>().OnNextButtonPressed(null);
+		EngineLoop.RunSeconds(1f);
 		WinOnTheBoard(22, 1 + 3);
 		Assert.Equal(2, TrophyTournamentManager.Instance.GetTrophyStatus());
 		Assert.True(Errors.Count == 0, string.Join("\n", Errors));
