@@ -46,7 +46,7 @@ public class DataEncryptor : MonoBehaviour
 			ICryptoTransform cTransform = rDel.CreateDecryptor();
 			byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
 			return UTF8Encoding.UTF8.GetString(resultArray);
-		}catch(System.FormatException e)
+		}catch(System.Exception e) when (e is System.FormatException || e is CryptographicException)
 		{
 			Debug.LogError(e.StackTrace);
 			return toDecrypt;

@@ -94,6 +94,28 @@ public class MapTests : GameTest
 		Assert.DoesNotContain(Errors, e => e.Contains("Exception"));
 	}
 
+	[Fact]
+	public void OpeningTheMapOnTheSecondLaunchQuitsTheGameWhoseIdentifierIsNotTheProductsOwn()
+	{
+		int totalLevels = UserProfile.TotalLevels;
+		for (int launch = 1; launch <= 2; launch++)
+		{
+			EngineLoop.Reset();
+			MapScreen.SetPrefabs();
+			Example.Scenes.Lay("LoadingScene");
+			EngineLoop.RunSeconds(5f);
+			UserProfile.SetTotalLevel(UserProfile.EpisodeTotalLevels);
+			LannoLin.Controllers.StackManager.Instance.SpawnUIScreen("EpisodeScreen", true, 1f, true);
+			EngineLoop.RunSeconds(3f);
+
+			Assert.Equal(launch == 2, EngineLoop.Quit);
+			Assert.Equal("EpisodeScreen", LannoLin.Controllers.StackManager.Instance.PeekScreen().name);
+		}
+		UserProfile.SetTotalLevel(totalLevels);
+		// The package name does not decode with this copy's key: the game logs that and compares.
+		Assert.DoesNotContain(Errors, e => e.Contains("Exception"));
+	}
+
 	static void SaveDownloaded(string name, XDocument document)
 	{
 		XMLParser.SaveXMLToPath(document, DataEncryptor.Encrypt(name).Replace('/', '#'), XMLParser.PersistantDirectory.Episodelevels.ToString(), true);
