@@ -93,6 +93,7 @@ public class Constants : MonoBehaviour {
 		isAdMobAdsEnable = KeyManager.Instance.GetFieldValue_bool ("isAdMobAdsEnable", false);
 		isAgeAbove13 = KeyManager.Instance.GetFieldValue_bool ("isAgeAbove13", false);
 		isAppFlyerEnable = KeyManager.Instance.GetFieldValue_bool ("isAppFlyerEnable", false);
+		isFacebookAvaiable = KeyManager.Instance.GetFieldValue_bool ("isFacebookAvaiable", false);
 		// Note that this reads the key "isFamilyApp_Google", not "isFamilyApp".
 		isFamilyApp = KeyManager.Instance.GetFieldValue_bool("isFamilyApp_Google", true);
 		LT_RepeatModeStartSeconds=KeyManager.Instance.GetFieldValue_int ("LT_RepeatModeStartSeconds", 9000);
