@@ -10,7 +10,9 @@ using UnityEngine;
 /// each box, counted from the player's last unlocked level when the event is given.
 /// Kept in PlayerPrefs: "GiftEventLevels" (the boxes still to win, "level_Type" items separated by
 /// commas), "GiftEventCompleteTime" (the event's end time; no new event is looked for before it),
-/// "GiftEventRewards" and "CompletedGifts" (boxes won).
+/// "GiftEventRewards" and "CompletedGifts" (boxes won). The rewards hold one part per box, wood,
+/// silver and gold, separated by '|', each a comma-separated list of "Type_Count"
+/// (e.g. "Coin_50|Hammer_2,Coin_100|Bomb_3,Coin_200").
 /// </summary>
 public class LevelGiftEventController : Singleton<LevelGiftEventController>
 {
@@ -48,6 +50,11 @@ public class LevelGiftEventController : Singleton<LevelGiftEventController>
     /// The boxes still to win, in level order.
     /// </summary>
     public List<LevelGiftEventRewards> lstLevelGiftDetails = new List<LevelGiftEventRewards>();
+
+    /// <summary>
+    /// The boxes won and not claimed yet; the winner popup credits their rewards.
+    /// </summary>
+    public List<LevelGiftEventRewards> lstWonGifts = new List<LevelGiftEventRewards>();
 
     private int checkedLevel = 0;
 
@@ -186,6 +193,7 @@ public class LevelGiftEventController : Singleton<LevelGiftEventController>
         {
             lstLevelGiftDetails.Remove(gift);
         }
+        lstWonGifts.AddRange(wonGifts);
         PlayerPrefs.SetInt("CompletedGifts", PlayerPrefs.GetInt("CompletedGifts", 0) + wonGifts.Count);
         doShowRewardScreen = true;
         if (lstLevelGiftDetails.Count > 0)

@@ -27,10 +27,16 @@ static class MapScreen
 
 	public static void SetPrefabs()
 	{
+		// A map of an earlier launch in this test process is gone.
+		EpisodeScreen.instance = null;
+		EpisodeScreenManager.instance = null;
+		EpisodeScrollManager.Instance = null;
 		GameObject map = Prefab("EpisodeScreen");
 		EpisodeScreen screen = map.AddComponent<EpisodeScreen>();
 		EpisodeScreenManager manager = map.AddComponent<EpisodeScreenManager>();
 		map.AddComponent<FacebookEpisodeFriendsData>();
+		screen.FBBadge = Add(map.transform, "FBBadge");
+		Add(screen.FBBadge.transform, "txt-badge").AddComponent<Text>();
 		screen.SpotAdContainer = Add(map.transform, "SpotAdContainer");
 		screen.OfferContainer = Add(map.transform, "offer-container");
 		screen.ThemeSaleContainer = Add(map.transform, "ThemeSaleContainer");
@@ -40,8 +46,14 @@ static class MapScreen
 		manager.btn_10LevelTournament = Add(map.transform, "btn-10LevelTournament");
 		manager.btn_TrophyTournament = Add(map.transform, "btn-TrophyTournament");
 		manager.MovingObject_Episode = Add(map.transform, "MovingObject_Episode").transform;
-		foreach (string name in new[] { "btn-SpecialEvent", "left-side-panel", "right-side-panel-main", "Bottom-Panel" })
+		foreach (string name in new[] { "btn-SpecialEvent", "left-side-panel", "Bottom-Panel" })
 			Add(map.transform, name);
+		RightSide_Panel panel = Add(map.transform, "right-side-panel-main").AddComponent<RightSide_Panel>();
+		panel.go_Background = Add(panel.transform, "Background");
+		Add(panel.transform, "right-side-panel").AddComponent<RectTransform>().gameObject.AddComponent<Image>();
+		panel.SettingsButton = Add(panel.transform, "btn-settings").AddComponent<Image>();
+		panel.MapButton = Add(panel.transform, "btn-map").AddComponent<Image>();
+		panel.InboxButton = Add(panel.transform, "btn-inbox").AddComponent<Image>();
 
 		GameObject content = Prefab("EpisodeScreen-Content-1");
 		content.AddComponent<Canvas>();
