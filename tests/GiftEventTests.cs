@@ -7,13 +7,15 @@ using Xunit;
 
 public class GiftEventTests : GameTest
 {
-	static void Prefab<T>(string name, bool active = false) where T : Component
+	/// <summary>A prefab of Resources: a blank object with the component T (inactive unless active).</summary>
+	internal static GameObject Prefab<T>(string name, bool active = false) where T : Component
 	{
 		GameObject prefab = new GameObject(name);
 		prefab.SetActive(active);
 		prefab.AddComponent<RectTransform>();
 		prefab.AddComponent<T>();
 		EngineLoop.SetResource(name, prefab);
+		return prefab;
 	}
 
 	[Fact]

@@ -12,7 +12,7 @@ public class SettingsTests : GameTest
 	/// Starts the game; online = the build's settings switch server sync on and the device has a
 	/// connection. The player's age is already known (over 13) unless ageKnown is false.
 	/// </summary>
-	private static void Boot(bool online, bool ageKnown = true)
+	internal static void Boot(bool online, bool ageKnown = true)
 	{
 		AmazonDynamoDBClient.ResetStore();
 		if (ageKnown)
@@ -50,7 +50,7 @@ public class SettingsTests : GameTest
 	}
 
 	/// <summary>The settings side panel as its prefab holds it, shown.</summary>
-	private static SettingsScreen LaySettingsPanel()
+	internal static SettingsScreen LaySettingsPanel()
 	{
 		GameObject panel = new GameObject("settings-screen-content");
 		panel.SetActive(false);
@@ -246,7 +246,7 @@ public class SettingsTests : GameTest
 	}
 
 	/// <summary>The items a table of the server holds, as the SDK's scan gives them.</summary>
-	private static List<Dictionary<string, AttributeValue>> Rows(string table)
+	internal static List<Dictionary<string, AttributeValue>> Rows(string table)
 	{
 		List<Dictionary<string, AttributeValue>> rows = null;
 		new AmazonDynamoDBClient(null, null).ScanAsync(new ScanRequest { TableName = table }, r => rows = r.Response.Items);
