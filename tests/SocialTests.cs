@@ -7,10 +7,12 @@ public class SocialTests : GameTest
 {
 	/// <summary>
 	/// An adult player online, with a build whose settings switch server sync on, at the main menu
-	/// with the "Facebook-Connection" popup open.
+	/// with the "Facebook-Connection" popup open (unless open is false).
 	/// </summary>
-	private static LoginToFacebook BootAndOpenFacebookConnection()
+	private static LoginToFacebook BootAndOpenFacebookConnection(bool open = true)
 	{
+		// Nobody is signed in on this device (a login of an earlier test in this process is gone).
+		Facebook.Unity.FB.LogOut();
 		AmazonDynamoDBClient.ResetStore();
 		PlayerPrefs.SetInt("userage", 20);
 		string settings = Resources.Load<TextAsset>("Settings/KeyManager").text;
@@ -23,7 +25,7 @@ public class SocialTests : GameTest
 		EngineLoop.SetResource("Facebook-Connection", popup);
 		Example.Scenes.Lay("LoadingScene");
 		EngineLoop.RunSeconds(6f);
-		return StackManager.Instance.SpawnUIScreen("Facebook-Connection", false, 0.5f, true).GetComponent<LoginToFacebook>();
+		return open ? StackManager.Instance.SpawnUIScreen("Facebook-Connection", false, 0.5f, true).GetComponent<LoginToFacebook>() : null;
 	}
 
 	private static LevelData ServerLevel(int levelNo)
@@ -35,9 +37,15 @@ public class SocialTests : GameTest
 	}
 
 	[Fact]
-	public void AFacebookLoginWithNobodySignedInEndsCancelledAndSyncsNothing()
+	public void AFacebookLoginFromTheSettingsWithNobodySignedInEndsCancelledAndSyncsNothing()
 	{
-		LoginToFacebook popup = BootAndOpenFacebookConnection();
+		BootAndOpenFacebookConnection(false);
+		SettingsScreen settings = SettingsTests.LaySettingsPanel();
+		EngineLoop.RunSeconds(1f);
+		Assert.True(settings.BtnFacebookConnect.gameObject.activeSelf);
+		settings.OnFacebookConnectButtonPressed();
+		EngineLoop.RunSeconds(1f);
+		LoginToFacebook popup = StackManager.Instance.PeekScreen().GetComponent<LoginToFacebook>();
 		int coins = UserProfile.CoinBalance;
 
 		popup.OnConnectButtonPressed(null);
