@@ -67,13 +67,8 @@ public class ServerTests : GameTest
 		Assert.False(Constants.AWSSync);
 
 		UserProfile.AddCoins(120);
-		Assert.False(string.IsNullOrEmpty(UserProfile.uniqueId));
-		UsersProfileData stored = null;
-		bool answered = false;
-		Singleton<DataBaseManager>.Instance.Context.LoadAsync<UsersProfileData>(UserProfile.uniqueId, result => { stored = result.Result; answered = true; });
 		EngineLoop.RunSeconds(1f);
-		Assert.True(answered);
-		Assert.Null(stored);
+		Assert.Empty(SettingsTests.Rows("fb_userprofile"));
 	}
 
 	[Fact]

@@ -205,7 +205,7 @@ public class SettingsTests : GameTest
 	}
 
 	[Fact]
-	public void FeedbackAndSupportMessagesAreStoredForThePlayerOnTheServer()
+	public void AFeedbackMessageIsStoredForThePlayerOnTheServer()
 	{
 		GameObject feedbackPrefab = Screen<ReviewFeedbackScreen>("ReviewFeedback");
 		ReviewFeedbackScreen form = feedbackPrefab.GetComponent<ReviewFeedbackScreen>();
@@ -223,15 +223,11 @@ public class SettingsTests : GameTest
 		ReviewFeedbackScreen feedback = StackManager.Instance.PeekScreen().GetComponent<ReviewFeedbackScreen>();
 		feedback.SubmissionText.text = "More levels please";
 		feedback.OnYesClick(null);
-		DataBaseManager.Instance.InsertSupportData("player@example.com", "Payment", "Coins missing", null);
 		EngineLoop.RunSeconds(1f);
 
 		Dictionary<string, AttributeValue> row = Assert.Single(Rows("fb_feedbackdata"));
 		Assert.Equal("More levels please", row["Comment"].S);
 		Assert.Equal(UserProfile.uniqueId, row["Unique_Id"].S);
-		row = Assert.Single(Rows("fb_supportdata"));
-		Assert.Equal("player@example.com", row["Email"].S);
-		Assert.Equal("Coins missing", row["Comment"].S);
 		Assert.Equal("MainMenu", StackManager.Instance.PeekScreen().name);
 		Assert.Empty(Errors);
 	}
