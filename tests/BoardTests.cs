@@ -128,15 +128,64 @@ public class BoardTests : GameTest
 	}
 
 	[Fact]
-	public void RunningOutOfMovesShortOfTheTargetOffersARescueAndDecliningItFailsTheLevel()
+	public void RunningOutOfMovesShortOfTheTargetOffersARescueAndDecliningItFailsTheLevelWhichReplayRestarts()
 	{
+		// The player comes to the level from the map (one section of it).
+		MapScreen.SetPrefabs();
+		LayLevelFail();
+		int totalLevels = UserProfile.TotalLevels;
+		UserProfile.SetTotalLevel(UserProfile.EpisodeTotalLevels);
+		StackManager.Instance.SpawnUIScreen("EpisodeScreen", true, 1f, true);
+		EngineLoop.RunSeconds(5f);
 		RescueScreenNew rescue = RunOutOfMoves();
+		// The failure screen copies the objective icons, which come from art the stand-in has none of.
+		GamePlayUI.instance.ObjectiveRoot.Find("ObjScore/img-objective").GetComponent<Image>().sprite = new Sprite { name = "objScore" };
 
 		rescue.OnCloseButtonPress(rescue.transform);
 		EngineLoop.RunSeconds(3f);
 		// Replay takes the failure screen and the one under it away, which must be the board.
 		Assert.Equal(new[] { "LevelFail", "GamePlay" }, StackManager.Instance.GameWindowStack.Take(2).Select(s => s.name));
+
+		// Replay leads through the map to the level's booster screen, and Play there starts it afresh.
+		StackManager.Instance.PeekScreen().GetComponent<LevelFail>().OnReplayButtonPressed(null);
+		EngineLoop.RunSeconds(5f);
+		Assert.Equal(new[] { "BoostScreen", "EpisodeScreen" }, StackManager.Instance.GameWindowStack.Take(2).Select(s => s.name));
+		BoardScene.Play(StackManager.Instance.PeekScreen().GetComponent<BoostScreen>());
+		Assert.Equal("GamePlay", StackManager.Instance.PeekScreen().name);
+		Assert.False(OnStack("LevelFail"));
+		Assert.Equal(1, GamePlayUI.instance.moveCount);
+		Assert.False(GamePlay.instance.gameOver);
+		UserProfile.SetTotalLevel(totalLevels);
 		NoErrors();
+	}
+
+	/// <summary>
+	/// The level failed screen as its prefab holds it: the heart, the objective template, the title
+	/// and the panels its closes look up.
+	/// </summary>
+	static void LayLevelFail()
+	{
+		GameObject prefab = BoardScene.Prefab("LevelFail", typeof(RectTransform), typeof(ResetHardLevelDesign), typeof(LevelFail));
+		LevelFail fail = prefab.GetComponent<LevelFail>();
+		prefab.GetComponent<ResetHardLevelDesign>().txtHardParticle = BoardScene.Add(prefab.transform, "HardParticle");
+		BoardScene.Add(prefab.transform, "FacebookContainer", typeof(FacebookPanel));
+		Transform main = BoardScene.Add(BoardScene.Add(prefab.transform, "LevelFailed-Content").transform, "MainContent", typeof(RectTransform)).transform;
+		BoardScene.Add(BoardScene.Add(BoardScene.Add(main, "Top-Panel").transform, "Image-Header").transform, "Text", typeof(Text));
+		fail.ObjectiveTemplate = BoardScene.Add(BoardScene.Add(main, "Objectives").transform, "objective").transform;
+		fail.ObjectiveTemplate.gameObject.SetActive(false);
+		BoardScene.Add(fail.ObjectiveTemplate, "img-objective", typeof(RectTransform), typeof(Image));
+		BoardScene.Add(fail.ObjectiveTemplate, "txt-Count", typeof(Text));
+		BoardScene.Add(fail.ObjectiveTemplate, "img-cross");
+		BoardScene.Add(fail.ObjectiveTemplate, "img-tick");
+		fail.heartRoot = BoardScene.Add(main, "Heart", typeof(Image)).transform;
+		BoardScene.Add(fail.heartRoot, "Text", typeof(Text));
+		BoardScene.Add(fail.heartRoot, "img-inf-heart");
+		Transform heart = BoardScene.Add(fail.heartRoot, "level_fail_heart", typeof(Animator)).transform;
+		BoardScene.Add(heart, "heart");
+		BoardScene.Add(heart, "heart_break");
+		fail.objText = BoardScene.Add(main, "ObjText");
+		fail.HeartAnimation = BoardScene.Add(main, "HeartAnimation").transform;
+		BoardScene.Add(main, "img-heart");
 	}
 
 	[Fact]

@@ -220,6 +220,13 @@ public class TournamentTests : GameTest
 		// level on the board.
 		LevelTournament_Boost boost = OpenTournamentBoost();
 		Assert.Equal("11", OrderCount(boost));
+		// Its close returns to the screen it was opened from (here the main menu); it is opened
+		// again to play.
+		boost.OnCloseButtonPressed(null);
+		EngineLoop.RunSeconds(1f);
+		Assert.Equal("MainMenu", StackManager.Instance.PeekScreen().name);
+		Assert.DoesNotContain(StackManager.Instance.GameWindowStack, s => s.name == "LevelTournament_5_Boost");
+		boost = OpenTournamentBoost();
 		boost.OnPlayButtonPressed(null);
 		EngineLoop.RunSeconds(9f);
 		Assert.Equal(11, GamePlay.instance.OrderDetails[0].totalCount);
