@@ -46,12 +46,16 @@ namespace UnityEngine
 			RunFrames((int)Math.Ceiling(seconds / FrameStep - 0.001f));
 		}
 
-		/// <summary>Destroys every object (OnDisable/OnDestroy are sent), drops coroutines, invokes and loaded resources, and resets time (and the UnbiasedTime clock's advance).</summary>
+		/// <summary>Destroys every object (OnDisable/OnDestroy are sent), drops coroutines, invokes and loaded resources, and resets time (and the UnbiasedTime clock's advance).
+		/// Objects that those messages create (a tween's host, for one) are destroyed too.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject root in s_Roots.ToArray())
+			for (int pass = 0; pass < 3 && s_Roots.Count > 0; pass++)
 			{
-				DestroyNow(root);
+				foreach (GameObject root in s_Roots.ToArray())
+				{
+					DestroyNow(root);
+				}
 			}
 			s_Roots.Clear();
 			s_Behaviours.Clear();
