@@ -730,14 +730,16 @@ public partial class GamePlay : MonoBehaviour
     }
 
     /// <summary>
-    /// A bird is free once every cell of its cover has been hit: it flies to its objective, and
-    /// the princess objective is met when none is left.
+    /// A bird is free once the glass is off every cell of its cover (its list in princessBlocksList,
+    /// which the glass hits empty): it flies to its objective, and the princess objective is met
+    /// when none is left.
     /// </summary>
     IEnumerator checkForPrincessObjectiveCompletion()
     {
-        List<List<BlockManager>> freed = princessBlocks.FindAll(cells => cells.TrueForAll(o => chkforbirdBlock.Contains(o)));
+        List<List<BlockManager>> freed = princessBlocks.FindAll(cells => princessBlocksList[princessBlocks.IndexOf(cells)].Count == 0);
         foreach (List<BlockManager> cells in freed)
         {
+            princessBlocksList.RemoveAt(princessBlocks.IndexOf(cells));
             princessBlocks.Remove(cells);
             princessCounter--;
             AddScore(2500, true);

@@ -589,8 +589,8 @@ public partial class LevelReader : MonoBehaviour
     /// The birds (princesses), each under a cover of cells: PrincessBlockX/Y its top row and left
     /// column, PrincessSizeRow its shape as the editor numbers it (1-3 two rows by two columns, 4-6
     /// 2x3, 7-9 3x2, 10-12 2x4, 13-15 4x2; a custom design has "10" before it). Each cell of a
-    /// cover gets the bird's part ("princess") with its glass over it; the bird is free once every
-    /// cell of its cover has been hit.
+    /// cover gets the bird's part ("princess") with its glass over it; the bird is free once the
+    /// glass is off every cell of its cover.
     /// </summary>
     void ReadPrincesses(XElement root, GamePlay gamePlay)
     {
@@ -860,11 +860,32 @@ public partial class LevelReader : MonoBehaviour
         flowerCount = ReadInt(root, "FlowerObjectiveCount", 0);
         foreach (OrderManager order in gamePlay.OrderDetails)
         {
-            if (order.totalCount == 0 && order.OrderNo < 7)
+            if (order.totalCount == 0)
             {
-                order.totalCount = gamePlay.totalUsebleBlockList.Count(o => o._Candy != null && o._Candy.name.StartsWith("Candy_" + (order.OrderNo + 1)));
+                order.totalCount = CountOnBoard(order.OrderNo, gamePlay);
             }
         }
+    }
+
+    /// <summary>
+    /// How many pieces of an order the board holds at the start: the candies of its colour (orders
+    /// below 7), the ice creams (10), the spread jam cells (11), the pizzas' slices (12), the locks
+    /// (24), the frozen fruits (29), the rings (32), the three-layer jellies (53); 0 for others.
+    /// </summary>
+    static int CountOnBoard(int orderNo, GamePlay gamePlay)
+    {
+        List<BlockManager> cells = gamePlay.totalUsebleBlockList;
+        switch (orderNo)
+        {
+            case 10: return gamePlay.iceCreamBlocksList.Count;
+            case 11: return cells.Count(o => o._BlockType == 5 || o._BlockType == 6);
+            case 12: return gamePlay.fruitPizzaBlocksList.Sum(o => o.Count);
+            case 24: return cells.Count(o => o._Candy != null && o._Candy.name.EndsWith(",lock"));
+            case 29: return cells.Count(o => o._BlockType == 24);
+            case 32: return gamePlay.ringggBlocksList.Count;
+            case 53: return cells.Count(o => o._BlockType >= 52 && o._BlockType <= 54);
+        }
+        return orderNo < 7 ? cells.Count(o => o._Candy != null && o._Candy.name.StartsWith("Candy_" + (orderNo + 1))) : 0;
     }
 
     /// <summary>
