@@ -365,8 +365,8 @@ public partial class GamePlay : MonoBehaviour
 	/// Refills the columns that lost pieces: in each column the pieces fall down to the lowest free
 	/// cells, and new pieces come in over the top for the cells left. A fixed object stops the fall;
 	/// the cells under it get only what is above them under it. Then the new matches of the fallen
-	/// pieces are cleared, and CheckMatchingAutoUpdatedBlocks goes on with the move (finishMove: the
-	/// move ends when the board is still).
+	/// pieces are cleared, the finished pieces are dropped, and CheckMatchingAutoUpdatedBlocks goes
+	/// on with the move (finishMove: the move ends when the board is still).
 	/// </summary>
 	public IEnumerator CheckAllAffectedColumns(bool finishMove = false)
 	{
@@ -413,7 +413,32 @@ public partial class GamePlay : MonoBehaviour
 			yield return StartCoroutine(UpdateMatchBlocks(0, true));
 			showScore("-1");
 		}
+		DropFinishedPieces(ringggBlocksList, completedRinggg);
+		DropFinishedPieces(iceCreamBlocksList, completedIceCream);
+		DropFinishedPieces(fruitPizzaBlocksList, completedFruitPizza);
 		yield return StartCoroutine(CheckMatchingAutoUpdatedBlocks(finishMove));
+	}
+
+	/// <summary>
+	/// The finished pieces (their indexes in done) leave the board's list of pieces: their cells
+	/// are given back to play, empty, and their columns refill.
+	/// </summary>
+	void DropFinishedPieces(List<List<BlockManager>> pieces, List<int> done)
+	{
+		foreach (int piece in done.OrderByDescending(o => o))
+		{
+			foreach (BlockManager b in pieces[piece])
+			{
+				b._BlockType = 47;
+				b._BlockOuterSprite.gameObject.SetActive(false);
+				if (!affectedColumns.Contains(b._ColumnID))
+				{
+					affectedColumns.Add(b._ColumnID);
+				}
+			}
+			pieces.RemoveAt(piece);
+		}
+		done.Clear();
 	}
 
 	/// <summary>
@@ -427,12 +452,12 @@ public partial class GamePlay : MonoBehaviour
 		while (row >= 0)
 		{
 			// One stretch of cells a piece can fall through, from the bottom up; holes (type 2 and
-			// under) are passed over, a fixed cell ends the stretch.
+			// under) and the cells of a ring or pizza are passed over, a fixed cell ends the stretch.
 			List<BlockManager> stretch = new List<BlockManager>();
 			while (row >= 0)
 			{
 				BlockManager b = _BlockList[row][col];
-				if (b._BlockType <= 2)
+				if (b._BlockType <= 2 || isRingggBlock(b) || fruitPizzaBlocksList.Exists(o => o.Contains(b)))
 				{
 					row--;
 					continue;
