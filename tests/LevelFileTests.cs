@@ -51,6 +51,18 @@ public class LevelFileTests : GameTest
 			Set(editor, slots + "Used", true);
 		}
 		Get<List<string>>(editor, "teleportBlocks").AddRange(new[] { "0_3", "6_5" });
+		// The bird's cover is of glass (type 26, one hit); the pizza's and the ring's orders (12,
+		// 32) are left blank. Under the pizza, a swap of 6_2 and 7_2 makes a line of colour 1.
+		foreach (string cell in new[] { "2_3", "2_4", "3_3", "3_4" })
+		{
+			editor.BlockContainer.transform.Find("Block_" + cell).tag = "26";
+		}
+		foreach (var (cell, colour) in new[] { ("6_0", "3"), ("6_1", "4"), ("6_2", "1"), ("7_0", "1"), ("7_1", "1"), ("7_2", "2") })
+		{
+			editor.CandyContainer.transform.Find("Candy_" + cell).tag = colour;
+		}
+		Set(editor, "order", true);
+		Get<List<bool>>(editor, "Orders")[12] = Get<List<bool>>(editor, "Orders")[32] = true;
 		typeof(GameEditor).GetMethod("SaveThisLevel", Member).Invoke(editor, null);
 		string saved = File.ReadAllText(Path.Combine(DataPath, "Level-1.xml"));
 
@@ -66,6 +78,7 @@ public class LevelFileTests : GameTest
 		Assert.Equal(new[] { "2_3", "2_4", "3_3", "3_4" }, bird.Select(b => b._Block.name));
 		Assert.All(bird, b => Assert.NotNull(b._Block.Find("princess/glass/glassObject")));
 		Assert.Equal("1", Slot("ObjPrincess"));
+		Assert.Equal(new[] { "4", "1" }, new[] { Slot("img-gameobjective-12"), Slot("img-gameobjective-32") });
 		List<BlockManager> ring = Assert.Single(board.ringggBlocksList);
 		Assert.Equal(new[] { "0_0", "0_1", "1_0", "1_1" }, ring.Select(b => b._Block.name));
 		List<BlockManager> pizza = Assert.Single(board.fruitPizzaBlocksList);
@@ -86,6 +99,35 @@ public class LevelFileTests : GameTest
 		Assert.All(teleport, b => Assert.NotNull(b._Block.Find("teleport/mask")));
 		Assert.Equal(new[] { "0_3", "6_5", "7_5" }, Assert.Single(board.teleportColumns).Select(b => b._Block.name));
 		Assert.True(board.objectives[4] && board.objectives[6]);
+
+		// The glass off the bird's cover: the next move frees the bird and counts it. The cells
+		// under the pizza emptied by the move's line refill through the pizza from the top.
+		foreach (BlockManager b in bird)
+		{
+			board.DowngradeBlockEnergy(b, false);
+		}
+		BoardScene.Swipe(board._BlockList[6][2], board._BlockList[7][2]);
+		Assert.Empty(board.princessBlocks);
+		Assert.False(board.objectives[4]);
+		Assert.Equal("0", Slot("ObjPrincess"));
+		Assert.All(new[] { 6, 7 }.SelectMany(row => board._BlockList[row].Take(2)), b => Assert.NotNull(b._Candy));
+		// A hit on the ring and the pizza before each move until both are done: they leave the
+		// board's lists and meet their orders, their cells refill, and a hit there scores no more.
+		for (int move = 0; move < 3; move++)
+		{
+			board.DowngradeBlockEnergy(ring[3], false);
+			board.DowngradeBlockEnergy(pizza[3], false);
+			List<BlockManager> swap = board.FindPossibleMove();
+			BoardScene.Swipe(swap[0], swap[1]);
+		}
+		Assert.Empty(board.ringggBlocksList);
+		Assert.Empty(board.fruitPizzaBlocksList);
+		Assert.False(board.objectives[2]);
+		Assert.All(ring.Concat(pizza), b => Assert.NotNull(b._Candy));
+		int score = board.levelScore;
+		board.DowngradeBlockEnergy(ring[0], false);
+		board.DowngradeBlockEnergy(pizza[0], false);
+		Assert.Equal(score, board.levelScore);
 		Assert.True(Errors.Count == 0, string.Join("\n", Errors));
 	}
 
