@@ -1159,6 +1159,8 @@ public partial class GamePlay : MonoBehaviour
     void GenerateCandyBag(GameObject Candy, int candyNo, bool fromTop, int health)
     {
         changeCandyColor(Candy, candyNo);
+        // The hits it has left, on its own "health" text, where a hit and the bottom row read them.
+        new GameObject("health").AddComponent<TextMesh>().transform.SetParent(Candy.transform, false);
         GameObject look = MakeSpecialPiece(Candy, "50", "candyBag", "CandyBag", health.ToString());
         look.name = "CandyBag";
         candyBagList.Add(Candy);

@@ -422,6 +422,8 @@ public partial class LevelReader : MonoBehaviour
                     // jelly (BlockManager's constructor crosses its two sprite arguments).
                     b = new BlockManager(block.transform, null, row, col, inner, outer, blockType);
                     SetCellLook(b);
+                    // Where a candy bag leaving the bottom of its column sinks to.
+                    LayObject(LayObject(block.transform, "candyBagTeleport", Vector3.zero, 0).transform, "mask", new Vector3(0f, -BlockDistance / 2f, 0f), 0);
                 }
                 else
                 {

@@ -90,6 +90,8 @@ static class BoardScene
 		ui.PrefabBorderLine = Add(null, "Border");
 		GameObject candy = Add(null, "Candy", typeof(tk2dSprite), typeof(MeshRenderer), typeof(Animator), typeof(CandyEffect));
 		Add(candy.transform, "CandyBadge", typeof(tk2dSprite));
+		Add(candy.transform, "Candy_1_highlight", typeof(SpriteRenderer));
+		ui.fruitSprites = new Sprite[7];
 		ui.PrefabCandy = new System.Collections.Generic.List<GameObject> { candy };
 
 		Add(Prefab("Level-Objective-00", typeof(RectTransform), typeof(LevelObjective)).transform, "Panel", typeof(RectTransform), typeof(DG.Tweening.DOTweenAnimation));

@@ -63,12 +63,18 @@ public class LevelFileTests : GameTest
 		}
 		Set(editor, "order", true);
 		Get<List<bool>>(editor, "Orders")[12] = Get<List<bool>>(editor, "Orders")[32] = true;
+		// Red on 7_3, 7_4 and 6_5 (a swap with 7_5 matches row 7), a red candy bag on 7_6.
+		foreach (var (cell, id) in new[] { ("7_3", "1"), ("7_4", "1"), ("6_5", "1"), ("7_5", "2"), ("7_6", "35") })
+		{
+			editor.CandyContainer.transform.Find("Candy_" + cell).tag = id;
+		}
 		typeof(GameEditor).GetMethod("SaveThisLevel", Member).Invoke(editor, null);
 		string saved = File.ReadAllText(Path.Combine(DataPath, "Level-1.xml"));
 
 		// Played from the booster screen of the booted game, in place of the bundled level.
 		EngineLoop.Reset();
 		BoardScene.Lay();
+		BoardScene.Prefab("GamePlay/CandyBag", typeof(tk2dSprite));
 		EngineLoop.SetResource("Xmls/Levels/Level-1", new TextAsset(saved));
 		GamePlay board = BoardScene.Play(1);
 
@@ -99,6 +105,10 @@ public class LevelFileTests : GameTest
 		Assert.All(teleport, b => Assert.NotNull(b._Block.Find("teleport/mask")));
 		Assert.Equal(new[] { "0_3", "6_5", "7_5" }, Assert.Single(board.teleportColumns).Select(b => b._Block.name));
 		Assert.True(board.objectives[4] && board.objectives[6]);
+		// The match hits the bag beside it (3 to 2), which then leaves at the bottom of its column
+		// with its health.
+		BoardScene.Swipe(board._BlockList[6][5], board._BlockList[7][5]);
+		Assert.Equal("2", board.topCounter[board.topNo.IndexOf(36)]);
 
 		// The glass off the bird's cover: the next move frees the bird and counts it. The cells
 		// under the pizza emptied by the move's line refill through the pizza from the top.
