@@ -371,6 +371,14 @@ public partial class GamePlay : MonoBehaviour
 	public IEnumerator CheckAllAffectedColumns(bool finishMove = false)
 	{
 		List<int> columns = new List<int>(affectedColumns);
+		// A teleporter's exit column takes the pieces that fall through its entry.
+		foreach (List<BlockManager> pair in teleportObjectsList)
+		{
+			if (columns.Contains(pair[0]._ColumnID) && !columns.Contains(pair[1]._ColumnID))
+			{
+				columns.Add(pair[1]._ColumnID);
+			}
+		}
 		columns.Sort();
 		affectedColumns.Clear();
 		// The pieces cleared before this refill are gone; the pool may hand them out again.
@@ -453,14 +461,24 @@ public partial class GamePlay : MonoBehaviour
 		{
 			// One stretch of cells a piece can fall through, from the bottom up; holes (type 2 and
 			// under) and the cells of a ring or pizza are passed over, a fixed cell ends the stretch.
+			// A teleporter's exit takes its pieces from the entry (teleport: the pair), so the stretch
+			// goes on up the entry's column and this column goes on above the exit (resumeRow); the
+			// cells under an entry take new pieces, the entry and its column above belonging to the
+			// exit's stretch.
 			List<BlockManager> stretch = new List<BlockManager>();
+			int walkCol = col, teleport = -1, resumeRow = -1;
 			while (row >= 0)
 			{
-				BlockManager b = _BlockList[row][col];
+				BlockManager b = _BlockList[row][walkCol];
 				if (b._BlockType <= 2 || isRingggBlock(b) || fruitPizzaBlocksList.Exists(o => o.Contains(b)))
 				{
 					row--;
 					continue;
+				}
+				if (teleport == -1 && teleportObjectsList.Exists(p => p[0] == b))
+				{
+					row = -1;
+					break;
 				}
 				if (!IsMovableCell(b) || (b._Candy != null && !IsFallingPiece(b._Candy)))
 				{
@@ -468,10 +486,16 @@ public partial class GamePlay : MonoBehaviour
 				}
 				stretch.Add(b);
 				row--;
+				if (teleport == -1 && (teleport = teleportObjectsList.FindIndex(p => p[1] == b)) != -1)
+				{
+					resumeRow = row;
+					row = teleportObjectsList[teleport][0]._RowID;
+					walkCol = teleportObjectsList[teleport][0]._ColumnID;
+				}
 			}
 			// The stretch reaches the top when nothing fixed is above it in this column.
 			bool openAtTop = row < 0;
-			row--;
+			row = teleport != -1 ? resumeRow : row - 1;
 			if (stretch.Count == 0)
 			{
 				continue;
@@ -494,7 +518,7 @@ public partial class GamePlay : MonoBehaviour
 				{
 					float fall = CandyEffect.FallDuration(piece.transform.localPosition, target._Block.localPosition);
 					longestFall = Mathf.Max(longestFall, fall);
-					AddCandyToPosition(piece, target._RowID, target._ColumnID, false, fall);
+					AddCandyToPosition(piece, target._RowID, target._ColumnID, false, fall, teleport, stretch[stretch.Count - 1]);
 				}
 				else
 				{
@@ -514,7 +538,7 @@ public partial class GamePlay : MonoBehaviour
 					piece.transform.localPosition = new Vector3(top._Block.localPosition.x, top._Block.localPosition.y + cellHeight * n, getCandyLocalPosByRow(target._RowID));
 					float fall = CandyEffect.FallDuration(piece.transform.localPosition, target._Block.localPosition);
 					longestFall = Mathf.Max(longestFall, fall);
-					AddCandyToPosition(piece, target._RowID, target._ColumnID, true, fall);
+					AddCandyToPosition(piece, target._RowID, target._ColumnID, true, fall, teleport, stretch[stretch.Count - 1]);
 				}
 			}
 			else

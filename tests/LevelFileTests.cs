@@ -106,9 +106,11 @@ public class LevelFileTests : GameTest
 		Assert.Equal(new[] { "0_3", "6_5", "7_5" }, Assert.Single(board.teleportColumns).Select(b => b._Block.name));
 		Assert.True(board.objectives[4] && board.objectives[6]);
 		// The match hits the bag beside it (3 to 2), which then leaves at the bottom of its column
-		// with its health.
+		// with its health; the candy on the entry 0_3 comes out of the exit into column 5.
+		GameObject carried = board._BlockList[0][3]._Candy;
 		BoardScene.Swipe(board._BlockList[6][5], board._BlockList[7][5]);
 		Assert.Equal("2", board.topCounter[board.topNo.IndexOf(36)]);
+		Assert.Contains(carried, new[] { board._BlockList[6][5]._Candy, board._BlockList[7][5]._Candy });
 
 		// The glass off the bird's cover: the next move frees the bird and counts it. The cells
 		// under the pizza emptied by the move's line refill through the pizza from the top.
