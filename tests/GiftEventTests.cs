@@ -27,8 +27,6 @@ public class GiftEventTests : GameTest
 		foreach (string box in new[] { "Wood", "Silver", "Gold" })
 			Prefab<LevelGiftButton>("LevelGiftBox_" + box, true);
 		PlayerPrefs.SetInt("userage", 20);
-		string settings = Resources.Load<TextAsset>("Settings/KeyManager").text;
-		EngineLoop.SetResource("Settings/KeyManager", new TextAsset(settings.Replace("\"AWSSync\" value=\"false\"", "\"AWSSync\" value=\"true\"")));
 		EngineLoop.SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
 		Example.Scenes.Lay("LoadingScene");
 		EngineLoop.RunSeconds(5f);

@@ -8,12 +8,11 @@ using Xunit;
 
 public class QuestTests : GameTest
 {
-	/// <summary>Starts the game online, as a build whose settings switch server sync and quests on.</summary>
+	/// <summary>Starts the game online, as a build whose settings switch quests on too.</summary>
 	static void BootWithQuests()
 	{
 		string settings = Resources.Load<TextAsset>("Settings/KeyManager").text;
-		EngineLoop.SetResource("Settings/KeyManager", new TextAsset(settings.Replace("\"AWSSync\" value=\"false\"", "\"AWSSync\" value=\"true\"")
-			.Replace("\"showQuest\" value=\"false\"", "\"showQuest\" value=\"true\"")));
+		EngineLoop.SetResource("Settings/KeyManager", new TextAsset(settings.Replace("\"showQuest\" value=\"false\"", "\"showQuest\" value=\"true\"")));
 		EngineLoop.SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
 		PlayerPrefs.SetInt("userage", 20);
 		Example.Scenes.Lay("LoadingScene");

@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using Amazon;
 using Amazon.DynamoDBv2;
 using Amazon.DynamoDBv2.Model;
@@ -10,13 +8,11 @@ using Xunit;
 public class ServerTests : GameTest
 {
 	/// <summary>
-	/// Starts the game as a build with server sync switched on (its settings file), on a device that
-	/// is online, for a player who answered the age gate earlier with this age.
+	/// Starts the game (its settings switch server sync on) on a device that is online, for a player
+	/// who answered the age gate earlier with this age.
 	/// </summary>
 	private void BootWithServerSync(int age = 20)
 	{
-		string settings = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Settings", "KeyManager.xml"));
-		EngineLoop.SetResource("Settings/KeyManager", new TextAsset(settings.Replace("\"AWSSync\" value=\"false\"", "\"AWSSync\" value=\"true\"")));
 		EngineLoop.SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
 		PlayerPrefs.SetInt("userage", age);
 		Example.Scenes.Lay("LoadingScene");

@@ -9,8 +9,8 @@ using Xunit;
 public class SettingsTests : GameTest
 {
 	/// <summary>
-	/// Starts the game; online = the build's settings switch server sync on and the device has a
-	/// connection. The player's age is already known (over 13) unless ageKnown is false.
+	/// Starts the game (its settings switch server sync on); online = the device has a connection.
+	/// The player's age is already known (over 13) unless ageKnown is false.
 	/// </summary>
 	internal static void Boot(bool online, bool ageKnown = true)
 	{
@@ -18,11 +18,7 @@ public class SettingsTests : GameTest
 		if (ageKnown)
 			PlayerPrefs.SetInt("userage", 20);
 		if (online)
-		{
-			string settings = Resources.Load<TextAsset>("Settings/KeyManager").text;
-			EngineLoop.SetResource("Settings/KeyManager", new TextAsset(settings.Replace("\"AWSSync\" value=\"false\"", "\"AWSSync\" value=\"true\"")));
 			EngineLoop.SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
-		}
 		Example.Scenes.Lay("LoadingScene");
 		EngineLoop.RunSeconds(6f);
 	}

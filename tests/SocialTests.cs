@@ -15,8 +15,6 @@ public class SocialTests : GameTest
 		Facebook.Unity.FB.LogOut();
 		AmazonDynamoDBClient.ResetStore();
 		PlayerPrefs.SetInt("userage", 20);
-		string settings = Resources.Load<TextAsset>("Settings/KeyManager").text;
-		EngineLoop.SetResource("Settings/KeyManager", new TextAsset(settings.Replace("\"AWSSync\" value=\"false\"", "\"AWSSync\" value=\"true\"")));
 		EngineLoop.SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
 		GameObject popup = new GameObject("Facebook-Connection");
 		popup.SetActive(false);

@@ -21,8 +21,7 @@ public class TournamentTests : GameTest
 	{
 		PlayerPrefs.SetInt("userage", 20);
 		string settings = Resources.Load<TextAsset>("Settings/KeyManager").text;
-		settings = settings.Replace("\"AWSSync\" value=\"false\" />", "\"AWSSync\" value=\"true\" />").Replace("</Fields>", extraSetting + "</Fields>");
-		EngineLoop.SetResource("Settings/KeyManager", new TextAsset(settings));
+		EngineLoop.SetResource("Settings/KeyManager", new TextAsset(settings.Replace("</Fields>", extraSetting + "</Fields>")));
 		EngineLoop.SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
 		if (withBoard)
 		{
