@@ -154,6 +154,7 @@ public class EpisodeScreenManager : MonoBehaviour
         if (StackManager.Instance.PeekScreen() != null && StackManager.Instance.PeekScreen().name == "EpisodeScreen" && !isEventLevel && !EpisodeData._callBoostScreen)
         {
             InputController.Instance.DisableInputForDelay(1f);
+            LevelGiftEventController.Instance.doShowCloseScreen = false;
             StackManager.Instance.SpawnUIScreen("LevelGiftEventClose");
         }
     }

@@ -10,9 +10,10 @@ using UnityEngine;
 /// each box, counted from the player's last unlocked level when the event is given.
 /// Kept in PlayerPrefs: "GiftEventLevels" (the boxes still to win, "level_Type" items separated by
 /// commas), "GiftEventCompleteTime" (the event's end time; no new event is looked for before it),
-/// "GiftEventRewards" and "CompletedGifts" (boxes won). The rewards hold one part per box, wood,
-/// silver and gold, separated by '|', each a comma-separated list of "Type_Count"
-/// (e.g. "Coin_50|Hammer_2,Coin_100|Bomb_3,Coin_200").
+/// "GiftEventRewards", "CompletedGifts" (boxes won) and "GiftEventWonGifts" (the boxes won and not
+/// claimed yet, written as "GiftEventLevels"; while it holds any, the winner popup is due at start).
+/// The rewards hold one part per box, wood, silver and gold, separated by '|', each a comma-separated
+/// list of "Type_Count" (e.g. "Coin_50|Hammer_2,Coin_100|Bomb_3,Coin_200").
 /// </summary>
 public class LevelGiftEventController : Singleton<LevelGiftEventController>
 {
@@ -59,17 +60,20 @@ public class LevelGiftEventController : Singleton<LevelGiftEventController>
     private int checkedLevel = 0;
 
     /// <summary>
-    /// Restores the gift event saved on this device; one whose end time has passed is ended here.
+    /// Restores the gift event saved on this device, and the boxes won and not claimed (their winner
+    /// popup is due again); an event whose end time has passed is ended here.
     /// </summary>
     public void InitLevelGiftEvent()
     {
+        GiftEventRewards = PlayerPrefs.GetString("GiftEventRewards", string.Empty);
+        lstWonGifts = ReadGiftLevels(PlayerPrefs.GetString("GiftEventWonGifts", string.Empty));
+        doShowRewardScreen = lstWonGifts.Count > 0;
         string levels = PlayerPrefs.GetString("GiftEventLevels", string.Empty);
         if (string.IsNullOrEmpty(levels))
         {
             return;
         }
         GiftEventCompletionTime = PlayerPrefs.GetString("GiftEventCompleteTime", string.Empty);
-        GiftEventRewards = PlayerPrefs.GetString("GiftEventRewards", string.Empty);
         lstLevelGiftDetails = ReadGiftLevels(levels);
 
         DateTime endTime;
@@ -194,6 +198,7 @@ public class LevelGiftEventController : Singleton<LevelGiftEventController>
             lstLevelGiftDetails.Remove(gift);
         }
         lstWonGifts.AddRange(wonGifts);
+        PlayerPrefs.SetString("GiftEventWonGifts", WriteGiftLevels(lstWonGifts));
         PlayerPrefs.SetInt("CompletedGifts", PlayerPrefs.GetInt("CompletedGifts", 0) + wonGifts.Count);
         doShowRewardScreen = true;
         if (lstLevelGiftDetails.Count > 0)

@@ -26,6 +26,7 @@ public class LevelGiftEventWinner : LevelGiftEventClose
 				}
 			}
 			controller.lstWonGifts.Clear();
+			PlayerPrefs.DeleteKey("GiftEventWonGifts");
 			OnClosePressed(clickedButton);
 		}
 	}
