@@ -74,7 +74,7 @@ public class BoardTests : GameTest
 	}
 
 	[Fact]
-	public void ResumeAndATapOutsideThePauseScreenReturnToTheBoard()
+	public void ResumeATapOutsideThePauseScreenAndTheBackKeyReturnToTheBoard()
 	{
 		BoardScene.Play(1);
 
@@ -85,6 +85,12 @@ public class BoardTests : GameTest
 		Assert.False(GamePlayUI.instance.isGamePaused);
 
 		Pause().OnOtherPlaceClicked();
+		EngineLoop.RunSeconds(1f);
+		Assert.Equal("GamePlay", StackManager.Instance.PeekScreen().name);
+		Assert.False(GamePlayUI.instance.isGamePaused);
+
+		Pause();
+		Input.PressKey(KeyCode.Escape);
 		EngineLoop.RunSeconds(1f);
 		Assert.Equal("GamePlay", StackManager.Instance.PeekScreen().name);
 		Assert.False(GamePlayUI.instance.isGamePaused);

@@ -46,7 +46,7 @@ namespace UnityEngine
 			RunFrames((int)Math.Ceiling(seconds / FrameStep - 0.001f));
 		}
 
-		/// <summary>Destroys every object (OnDisable/OnDestroy are sent), drops coroutines, invokes and loaded resources, and resets time (and the UnbiasedTime clock's advance).
+		/// <summary>Destroys every object (OnDisable/OnDestroy are sent), drops coroutines, invokes and loaded resources, and resets time (and the UnbiasedTime clock's advance) and a pressed key.
 		/// Objects that those messages create (a tween's host, for one) are destroyed too.</summary>
 		public static void Reset()
 		{
@@ -67,6 +67,7 @@ namespace UnityEngine
 			s_InFrame = s_QuitPending = false;
 			Quit = false;
 			Time.Reset();
+			Input.s_KeyFrame = -1;
 			UnbiasedTime.s_Advance = TimeSpan.Zero;
 			Resources.Forget();
 			PlayerPrefs.Forget();
