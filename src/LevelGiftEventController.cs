@@ -142,7 +142,7 @@ public class LevelGiftEventController : Singleton<LevelGiftEventController>
         {
             return;
         }
-        lstLevelGiftDetails.Clear();
+        lstLevelGiftDetails = new List<LevelGiftEventRewards>();
         PlayerPrefs.DeleteKey("GiftEventLevels");
         doShowStartScreen = false;
         doShowCloseScreen = true;

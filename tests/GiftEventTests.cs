@@ -99,11 +99,13 @@ public class GiftEventTests : GameTest
 	public void TheClosePopupShowsOnceWhenTheEventsTimeIsOver()
 	{
 		int totalLevels = UserProfile.TotalLevels;
-		StartEventOnTheMap();
+		Launch();
+		ServerGiftEvent();
+		OpenMap().GetComponent<LevelGiftEventStart>().OnClosePressed(null);
 
-		// The event's time runs out on the map: its close popup shows.
-		LevelGiftEventTimerController.Instance.RemainingTime = 1;
-		EngineLoop.RunSeconds(2f);
+		// The event's time runs out on the map while the boxes drop: its close popup shows.
+		LevelGiftEventTimerController.Instance.RemainingTime = 2;
+		EngineLoop.RunSeconds(6f);
 		StackManager.Instance.PeekScreen().GetComponent<LevelGiftEventClose>().OnClosePressed(null);
 		EngineLoop.RunSeconds(2f);
 		// The next level's board hides the map; back from it, the map goes through its popups again.
