@@ -88,8 +88,9 @@ public class BoostScreen : MonoBehaviour
 
     #region Objectives
     /// <summary>
-    /// The level's goals from its file, in the objective slots: jelly layers, stones, the orders
-    /// with their counts, ingredients; the score to reach when the level has no other goal.
+    /// The goals of the file the board will play (the bundled level until the gameplay screen
+    /// first opens), in the objective slots: jelly layers, stones, the orders with their counts,
+    /// ingredients; the score to reach when the level has no other goal.
     /// </summary>
     void DisplayObjectives()
     {
@@ -97,12 +98,13 @@ public class BoostScreen : MonoBehaviour
         {
             return;
         }
+        XDocument file = LevelReader.LevelFileToPlay();
         Object asset = Resources.Load("Xmls/Levels/Level-" + UserProfile.CurrentLevel);
-        if (asset == null)
+        if (file == null && asset == null)
         {
             return;
         }
-        XElement root = XDocument.Parse(asset.ToString()).Root;
+        XElement root = (file ?? XDocument.Parse(asset.ToString())).Root;
         bool[] objectives = root.Element("Objectives").Value.Split(',').Select(bool.Parse).ToArray();
         if (objectives.Length > 1 && objectives[1])
         {

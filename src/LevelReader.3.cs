@@ -17,25 +17,68 @@ public partial class LevelReader : MonoBehaviour
 
     #region Read level
     /// <summary>
-    /// Reads the current level's file (on a level tournament's map, the tournament's; otherwise
-    /// the variant GetLevelXdoc picks for the player) and lays the level out: board, pieces, moves
-    /// or time, stars and objectives. In creator mode the creator's own file of the level and type
-    /// picked in LevelSelector is played when it exists.
+    /// Reads the current level's file (LevelFile) and lays the level out: board, pieces, moves or
+    /// time, stars and objectives.
     /// </summary>
     public void LoadLevel()
     {
-        string theme = UserProfile.instance.GetCurrentRunningSpecialTheme();
-        LevelData data = UserProfile.instance.GetLevelData(UserProfile.CurrentLevel, theme);
-        string creatorFile = Application.persistentDataPath + "/Level-" + UserProfile.LevelName + UserProfile.editorLevelType + ".xml";
-        XDocument xDoc = GamePlayUI.withCreator && System.IO.File.Exists(creatorFile) ? XDocument.Load(creatorFile)
-            : TournamentManager.Instance.IsTournamentLevelRunning ? LevelTournamentManager.Instance.ReadLevelFile(UserProfile.CurrentLevel)
-            : GetLevelXdoc(UserProfile.CurrentLevel, data);
+        XDocument xDoc = LevelFile();
         if (xDoc == null)
         {
             Debug.LogError("No level file for level " + UserProfile.CurrentLevel);
             return;
         }
         ReadLevel(xDoc);
+    }
+
+    /// <summary>
+    /// The current level's file: on a level tournament's map, the tournament's; otherwise the
+    /// variant GetLevelXdoc picks for the player. In creator mode the creator's own file of the
+    /// level and type picked in LevelSelector, when it exists.
+    /// </summary>
+    XDocument LevelFile()
+    {
+        LevelData data = LevelRecord();
+        string creatorFile = Application.persistentDataPath + "/Level-" + UserProfile.LevelName + UserProfile.editorLevelType + ".xml";
+        return GamePlayUI.withCreator && System.IO.File.Exists(creatorFile) ? XDocument.Load(creatorFile)
+            : TournamentManager.Instance.IsTournamentLevelRunning ? LevelTournamentManager.Instance.ReadLevelFile(UserProfile.CurrentLevel)
+            : GetLevelXdoc(UserProfile.CurrentLevel, data);
+    }
+
+    /// <summary>
+    /// The current level's record, made first when it has none, as the fail screen makes it: a
+    /// tournament level opened after a win, or any level in creator mode, where the level lists
+    /// stay empty.
+    /// </summary>
+    static LevelData LevelRecord()
+    {
+        string theme = UserProfile.instance.GetCurrentRunningSpecialTheme();
+        UserProfile.instance.CreatenodeWithDefaultValue(UserProfile.CurrentLevel, theme);
+        return UserProfile.instance.GetLevelData(UserProfile.CurrentLevel, theme);
+    }
+
+    /// <summary>
+    /// The file the board will play, for the booster screen: LevelFile picked by a reader of its
+    /// own, with the type and difficulty the pick notes in the level's record put back, so that
+    /// the board's own pick comes out the same. Null until the gameplay screen first opens, as
+    /// the pick notes its choice there too.
+    /// </summary>
+    public static XDocument LevelFileToPlay()
+    {
+        if (GamePlayUI.instance == null)
+        {
+            return null;
+        }
+        LevelData data = LevelRecord();
+        string levelType = data.LevelType;
+        int difficultyBy = data.DifficultyBy;
+        LevelReader reader = new GameObject("LevelReader").AddComponent<LevelReader>();
+        Destroy(reader.gameObject);
+        XDocument xDoc = reader.LevelFile();
+        data.LevelType = levelType;
+        data.DifficultyBy = difficultyBy;
+        UserProfile.instance.UpdateLevelData(data, true, UserProfile.instance.GetCurrentRunningSpecialTheme());
+        return xDoc;
     }
 
     /// <summary>

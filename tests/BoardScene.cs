@@ -62,14 +62,7 @@ static class BoardScene
 		Add(ui.StarPanel, "barfill", typeof(Image));
 		for (int i = 1; i <= 3; i++)
 			Add(Add(ui.StarPanel, "star-panel-" + i).transform, "star-enable");
-		ui.ObjectiveRoot = Add(Add(canvas, "ObjectivePanel", typeof(Canvas)).transform, "ObjectiveRoot").transform;
-		for (int i = 1; i <= 4; i++)
-		{
-			GameObject slot = Add(ui.ObjectiveRoot, "objective-" + i);
-			Add(Add(slot.transform, "img-objective", typeof(Image)).transform, "img-status").SetActive(false);
-			Add(slot.transform, "txt-Count", typeof(Text));
-			slot.SetActive(false);
-		}
+		ui.ObjectiveRoot = ObjectiveSlots(Add(canvas, "ObjectivePanel", typeof(Canvas)).transform, "ObjectiveRoot");
 		Add(canvas, "Girl", typeof(Animator), typeof(Girl_Character));
 		ui.btnPause = Add(canvas, "btnPause", typeof(Canvas), typeof(PauseButton));
 
@@ -95,7 +88,8 @@ static class BoardScene
 		ui.PrefabCandy = new System.Collections.Generic.List<GameObject> { candy };
 
 		Add(Prefab("Level-Objective-00", typeof(RectTransform), typeof(LevelObjective)).transform, "Panel", typeof(RectTransform), typeof(DG.Tweening.DOTweenAnimation));
-		Prefab("BoostScreen", typeof(RectTransform), typeof(BoostScreen));
+		BoostScreen boost = Prefab("BoostScreen", typeof(RectTransform), typeof(BoostScreen)).GetComponent<BoostScreen>();
+		boost.ObjectiveRootContainer = ObjectiveSlots(boost.transform, "Objectives");
 		LayLevelComplete();
 		Prefab("Prefabs/GamePlay/scoreTxt", typeof(TextMesh), typeof(scoreFadeOutAnim));
 		Add(Prefab("Particles/Candy_1_Anim", typeof(tk2dSprite)).transform, "badge", typeof(tk2dSprite));
@@ -109,6 +103,22 @@ static class BoardScene
 		Transform blast = Prefab("Particles/Rainbow_blast-blue").transform;
 		foreach (string colour in new[] { "blue", "orange", "purple", "yellow", "green", "red" })
 			Add(blast, "basic-" + colour);
+	}
+
+	/// <summary>
+	/// The four objective slots the board and the booster screen fill, each with its image and count.
+	/// </summary>
+	static Transform ObjectiveSlots(Transform parent, string name)
+	{
+		Transform root = Add(parent, name).transform;
+		for (int i = 1; i <= 4; i++)
+		{
+			GameObject slot = Add(root, "objective-" + i);
+			Add(Add(slot.transform, "img-objective", typeof(Image)).transform, "img-status").SetActive(false);
+			Add(slot.transform, "txt-Count", typeof(Text));
+			slot.SetActive(false);
+		}
+		return root;
 	}
 
 	/// <summary>
@@ -193,14 +203,27 @@ static class BoardScene
 	}
 
 	/// <summary>
-	/// Plays level n, laid out as level 1 with one move and a target that any match reaches, from
-	/// its booster screen; lets the level complete screen show its results and presses Next there.
+	/// Level 1 laid out with one move and a target that any match reaches.
+	/// </summary>
+	public static TextAsset OneMoveLevel()
+	{
+		string level = Resources.Load<TextAsset>("Xmls/Levels/Level-1").text;
+		return new TextAsset(level.Replace("<NoOfMoves>20<", "<NoOfMoves>1<").Replace("<TargetScore>2000<", "<TargetScore>20<"));
+	}
+
+	/// <summary>
+	/// Plays level n, laid out as OneMoveLevel, from its booster screen; lets the level complete
+	/// screen show its results and presses Next there.
 	/// </summary>
 	public static LevelComplete Win(int n)
 	{
-		string level = Resources.Load<TextAsset>("Xmls/Levels/Level-1").text;
-		EngineLoop.SetResource("Xmls/Levels/Level-" + n, new TextAsset(level.Replace("<NoOfMoves>20<", "<NoOfMoves>1<").Replace("<TargetScore>2000<", "<TargetScore>20<")));
-		var move = Play(n).FindPossibleMove();
+		EngineLoop.SetResource("Xmls/Levels/Level-" + n, OneMoveLevel());
+		return Win(OpenBoostScreen(n));
+	}
+
+	public static LevelComplete Win(BoostScreen boost)
+	{
+		var move = Play(boost).FindPossibleMove();
 		Swipe(move[0], move[1]);
 		EngineLoop.RunSeconds(3f);
 		LevelComplete complete = StackManager.Instance.PeekScreen().GetComponent<LevelComplete>();

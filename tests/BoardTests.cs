@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Xml.Linq;
 using LannoLin.Controllers;
 using UnityEngine;
 using UnityEngine.UI;
@@ -11,9 +12,9 @@ public class BoardTests : GameTest
 		BoardScene.Lay();
 	}
 
-	static string Slot(string name)
+	static string Slot(string name, Transform objectives = null)
 	{
-		return GamePlayUI.instance.ObjectiveRoot.Find(name + "/txt-Count").GetComponent<Text>().text;
+		return (objectives ?? GamePlayUI.instance.ObjectiveRoot).Find(name + "/txt-Count").GetComponent<Text>().text;
 	}
 
 	void NoErrors()
@@ -36,6 +37,28 @@ public class BoardTests : GameTest
 		Assert.Equal(81, board.totalUsebleBlockList.Count);
 		Assert.All(board.totalUsebleBlockList, b => Assert.Matches("^Candy_[1-5]", b._Candy.name));
 		Assert.Equal("3", PlayerPrefs.GetString("lastPlayedLevel"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void TheBoosterScreenShowsTheGoalsOfTheFileTheBoardPlays()
+	{
+		BoardScene.Win(1);
+		// A player who plays well gets the harder variant of level 2 (_MP): a score goal, where the
+		// bundled level has jelly. The board wins it with its one move.
+		PlayerPrefs.SetString("UserBehaviourPer", "90");
+		EngineLoop.SetResource("Xmls/Levels/Level-2_MP", BoardScene.OneMoveLevel());
+		BoostScreen boost = BoardScene.OpenBoostScreen(2);
+		Assert.Equal("20", Slot("ObjScore", boost.ObjectiveRootContainer));
+		BoardScene.Win(boost);
+
+		// Level 3 as the server sent it to the common levels: 7 and 9 pieces to collect.
+		string common = Resources.Load<TextAsset>("Xmls/Levels/Level-3").text.Replace("<Counts>20,20<", "<Counts>7,9<");
+		XMLParser.SaveXMLToPath(XDocument.Parse(common), DataEncryptor.Encrypt("Level-3.xml").Replace('/', '#'), XMLParser.PersistantDirectory.CommonLevels.ToString(), true);
+		boost = BoardScene.OpenBoostScreen(3);
+		Assert.Equal("9", Slot("img-gameobjective-2", boost.ObjectiveRootContainer));
+		BoardScene.Play(boost);
+		Assert.Equal("9", Slot("img-gameobjective-2"));
 		NoErrors();
 	}
 

@@ -133,6 +133,20 @@ public class EditorTests : GameTest
 	}
 
 	[Fact]
+	public void InCreatorModeABundledLevelWithNoCreatorFilePlaysAndItsWinOpensTheWinScreen()
+	{
+		// Level 3 has no creator file, only its bundled one (here with one move).
+		CreatorUI creator = BootCreator();
+		EngineLoop.SetResource("Xmls/Levels/Level-3", BoardScene.OneMoveLevel());
+		GamePlay board = PlayPicked(creator, 0, "3");
+
+		var move = board.FindPossibleMove();
+		BoardScene.Swipe(move[0], move[1]);
+		Assert.Equal("LevelComplete", StackManager.Instance.PeekScreen().name);
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
 	public void NextLevelInTheSelectorDropsTheVariantAndStopsAtTheLastLevel()
 	{
 		// The selector screen over the main menu in the screen stack.
@@ -173,10 +187,10 @@ public class EditorTests : GameTest
 	}
 
 	/// <summary>
-	/// Picks level 1 with the dropdown's level type in the selector the creator's panel opens, and
-	/// plays it.
+	/// Picks the level (1 unless given) with the dropdown's level type in the selector the
+	/// creator's panel opens, and plays it.
 	/// </summary>
-	static GamePlay PlayPicked(CreatorUI creator, int levelType)
+	static GamePlay PlayPicked(CreatorUI creator, int levelType, string level = "1")
 	{
 		GameObject screen = new GameObject("LevelSelector");
 		screen.SetActive(false);
@@ -188,7 +202,8 @@ public class EditorTests : GameTest
 		creator.btnSelectLevel.onClick.Invoke();
 
 		selector = StackManager.Instance.PeekScreen().GetComponent<LevelSelector>();
-		selector.inputLevelNo.text = "1";
+		selector.inputLevelNo.text = level;
+		selector.OnInputValueChanged(level);
 		selector.dropDown.value = levelType;
 		selector.OnDropDownValueChanged(levelType);
 		selector.OnPlayButtonPressed();
