@@ -97,6 +97,8 @@ public class GameProcess : MonoBehaviour
 			gameObject.AddComponent<GamePlayInput>();
 		}
 
+		// While the blast tournament runs, the rockets and bombs made by moves count for it.
+		GamePlay.instance.ShowTournamentParticle = TournamentController.Instance.isTournamentStarted;
 		LevelReader.instance.LoadLevel();
 
 		GamePlayUI.instance.isGamePlay = true;

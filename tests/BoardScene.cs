@@ -157,6 +157,7 @@ static class BoardScene
 		screen.displayGameplayMode = Add(main, "GameplayMode").transform;
 		Add(screen.displayGameplayMode, "objective-0");
 		Set(screen, "TournamentContent", Add(main, "TournamentContent"));
+		Add(main.Find("TournamentContent"), "txt-blastCount", typeof(Text));
 		Set(screen, "StarTournamentContent", Add(main, "StarTournamentContent"));
 	}
 

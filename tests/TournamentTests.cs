@@ -54,15 +54,16 @@ public class TournamentTests : GameTest
 	}
 
 	/// <summary>
-	/// The server runs a five-level tournament (id 7) that started an hour ago; the game looks it up.
+	/// The server runs a level tournament (id 7; five levels unless another type is given) that
+	/// started an hour ago; the game looks it up.
 	/// </summary>
-	void StartLevel5TournamentFromServer(double endsInHours)
+	void StartLevelTournamentFromServer(double endsInHours, string type = "Level_5")
 	{
 		AmazonDynamoDBClient.ResetStore();
 		ServerRow("fb_level_tournament", new Dictionary<string, AttributeValue>
 		{
 			{ "Id", new AttributeValue { N = "7" } },
-			{ "EventType", new AttributeValue { S = "Level_5" } },
+			{ "EventType", new AttributeValue { S = type } },
 			{ "StartDate", new AttributeValue { S = ServerTime(-1) } },
 			{ "EndDate", new AttributeValue { S = ServerTime(endsInHours) } },
 			{ "Rewards", new AttributeValue { S = "Coin_250,Hammer_2" } }
@@ -123,12 +124,13 @@ public class TournamentTests : GameTest
 	}
 
 	/// <summary>
-	/// The level tournament's booster screen as its prefab holds it, opened as the tournament's map
-	/// opens it: the objective slots, the three boosters, the level row, Play and the content panel.
+	/// The level tournament's booster screen (the five-level one unless named) as its prefab holds
+	/// it, opened as the tournament's map opens it: the objective slots, the three boosters, the
+	/// level row, Play and the content panel.
 	/// </summary>
-	static LevelTournament_Boost OpenTournamentBoost()
+	static LevelTournament_Boost OpenTournamentBoost(string screenName = "LevelTournament_5_Boost")
 	{
-		GameObject screen = new GameObject("LevelTournament_5_Boost");
+		GameObject screen = new GameObject(screenName);
 		screen.SetActive(false);
 		screen.AddComponent<RectTransform>();
 		LevelTournament_Boost boost = screen.AddComponent<LevelTournament_Boost>();
@@ -161,8 +163,8 @@ public class TournamentTests : GameTest
 		boost.PlayButton.AddComponent<Image>();
 		Child(boost.PlayButton.transform, "Text").gameObject.AddComponent<Text>();
 		Child(Child(screen.transform, "BoostScreen-Content"), "MainContent").gameObject.AddComponent<RectTransform>();
-		EngineLoop.SetResource("LevelTournament_5_Boost", screen);
-		boost = StackManager.Instance.SpawnUIScreen("LevelTournament_5_Boost", false, true).GetComponent<LevelTournament_Boost>();
+		EngineLoop.SetResource(screenName, screen);
+		boost = StackManager.Instance.SpawnUIScreen(screenName, false, true).GetComponent<LevelTournament_Boost>();
 		EngineLoop.RunSeconds(1f);
 		return boost;
 	}
@@ -173,11 +175,12 @@ public class TournamentTests : GameTest
 	}
 
 	/// <summary>
-	/// Plays level n (a one-move copy of level 1) from its booster screen, with the map hidden under
-	/// the board, and wins it; the board starts with the given moves. The board's dimmer and the
-	/// trophy powers' effects are laid as their prefabs hold them.
+	/// Plays level n (a one-move copy of level 1) from its booster screen (that of the ten-level
+	/// tournament when tournament is set), with the map hidden under the board, and wins it; the
+	/// board starts with the given moves. The board's dimmer and the trophy powers' effects are
+	/// laid as their prefabs hold them.
 	/// </summary>
-	void WinOnTheBoard(int n, int moves = 1)
+	void WinOnTheBoard(int n, int moves = 1, bool tournament = false)
 	{
 		GameObject map = new GameObject("EpisodeScreen");
 		map.SetActive(false);
@@ -191,17 +194,46 @@ public class TournamentTests : GameTest
 		GameObject movesPlus = new GameObject("+3-moves-animation_Trophy");
 		movesPlus.AddComponent<DG.Tweening.DOTweenAnimation>();
 		EngineLoop.SetResource("+3-moves-animation_Trophy", movesPlus);
-		BoardScene.EditLevel(1, "<NoOfMoves>20<", "<NoOfMoves>1<", "<TargetScore>2000<", "<TargetScore>20<");
-		EngineLoop.SetResource("Xmls/Levels/Level-" + n, Resources.Load<TextAsset>("Xmls/Levels/Level-1"));
-
-		GamePlay board = BoardScene.Play(n);
+		EngineLoop.SetResource("Xmls/Levels/" + (tournament ? "Level10_1/" : string.Empty) + "Level-" + n, BoardScene.OneMoveLevel());
+		string won = tournament ? "LevelTournament_10_LevelComplete" : "LevelComplete";
+		if (tournament)
+		{
+			OpenTournamentBoost("LevelTournament_10_Boost").OnPlayButtonPressed(null);
+			EngineLoop.RunSeconds(9f);
+		}
+		GamePlay board = tournament ? GamePlay.instance : BoardScene.Play(n);
 		Assert.Equal(moves, GamePlayUI.instance.moveCount);
-		for (int swap = 0; swap < moves && StackManager.Instance.PeekScreen().name != "LevelComplete"; swap++)
+		for (int swap = 0; swap < moves && StackManager.Instance.PeekScreen().name != won; swap++)
 		{
 			var move = board.FindPossibleMove();
 			BoardScene.Swipe(move[0], move[1]);
 		}
-		Assert.Equal("LevelComplete", StackManager.Instance.PeekScreen().name);
+		Assert.Equal(won, StackManager.Instance.PeekScreen().name);
+	}
+
+	/// <summary>
+	/// The ten-level tournament's win screen as its prefab holds it: the stars, the objective icon,
+	/// the score and its title.
+	/// </summary>
+	static void LayLevel10Complete()
+	{
+		GameObject screen = new GameObject("LevelTournament_10_LevelComplete");
+		screen.SetActive(false);
+		screen.AddComponent<RectTransform>();
+		screen.AddComponent<Canvas>();
+		LevelTournament10_LevelComplete complete = screen.AddComponent<LevelTournament10_LevelComplete>();
+		Transform main = Child(Child(screen.transform, "LevelComplete-Content"), "MainContent");
+		main.gameObject.AddComponent<RectTransform>();
+		complete.star1 = Child(main, "star1");
+		complete.star2 = Child(main, "star2");
+		complete.star3 = Child(main, "star3");
+		foreach (Transform star in new[] { complete.star1, complete.star2, complete.star3 })
+			Child(star, "star-active");
+		complete.displayGameplayMode = Child(main, "GameplayMode");
+		Child(complete.displayGameplayMode, "objective-0");
+		complete.ScoreText = Child(main, "Score").gameObject.AddComponent<Text>();
+		complete.ScoreTitleText = Child(main, "Title").gameObject.AddComponent<Text>();
+		EngineLoop.SetResource("LevelTournament_10_LevelComplete", screen);
 	}
 
 	[Fact]
@@ -210,7 +242,7 @@ public class TournamentTests : GameTest
 		// The repeat round is set to open a minute after the tournament is won.
 		string repeatIn60s = "<Field name=\"LT_RepeatModeStartSeconds\" value=\"120\" />";
 		Boot(repeatIn60s, true);
-		StartLevel5TournamentFromServer(24);
+		StartLevelTournamentFromServer(24);
 		Assert.Contains(TournamentTypes.Level_5, TournamentManager.Instance.CurrentActiveTournaments);
 		Assert.Equal("1", ServerItem("fb_level_tournament", 7)["TotalUsers"].N);
 
@@ -272,10 +304,32 @@ public class TournamentTests : GameTest
 	}
 
 	[Fact]
+	public void TwoLevel10TournamentLevelsWonInARowEachOpenTheWinScreenAndKeepTheirProgressAfterARestart()
+	{
+		Boot(withBoard: true);
+		StartLevelTournamentFromServer(24, "Level_10");
+		LevelTournamentManager.Instance.StartTournamentLevels();
+		LayLevel10Complete();
+		// The map's tournament button gave level 1 its record; level 2 is opened from the win screen.
+		for (int level = 1; level <= 2; level++)
+		{
+			WinOnTheBoard(level, tournament: true);
+			StackManager.Instance.PeekScreen().GetComponent<LevelTournament10_LevelComplete>().OnNextButtonPressed(null);
+			EngineLoop.RunSeconds(1f);
+		}
+		Assert.Equal(3, UserProfile.CurrentLevel);
+
+		EngineLoop.Reset();
+		Boot();
+		Assert.Equal(3, LevelTournamentManager.Instance.CurrentLevelProgress);
+		Assert.True(Errors.Count == 0, string.Join("\n", Errors));
+	}
+
+	[Fact]
 	public void ALevel5TournamentLevelLeftUnwonLosesTheTournamentsProgress()
 	{
 		Boot();
-		StartLevel5TournamentFromServer(24);
+		StartLevelTournamentFromServer(24);
 		LevelTournamentManager.Instance.StartTournamentLevels();
 		WinTournamentLevel(1);
 		WinTournamentLevel(2);
@@ -296,7 +350,7 @@ public class TournamentTests : GameTest
 	public void ALevelTournamentWhoseEndTimeHasPassedCannotBeEntered()
 	{
 		Boot();
-		StartLevel5TournamentFromServer(0.26);
+		StartLevelTournamentFromServer(0.26);
 		Assert.Contains(TournamentTypes.Level_5, TournamentManager.Instance.CurrentActiveTournaments);
 
 		// The end time passes while the player is on the main map.
@@ -427,7 +481,7 @@ public class TournamentTests : GameTest
 					call.Response.Close();
 				}
 			});
-			Boot("<Field name=\"TournamentApiUrl\" value=\"http://127.0.0.1:" + port + "/\" />");
+			Boot("<Field name=\"TournamentApiUrl\" value=\"http://127.0.0.1:" + port + "/\" />", true);
 
 			TournamentController.Instance.InitTournament();
 			for (int i = 0; i < 300 && !TournamentController.Instance.isTournamentStarted; i++)
@@ -436,8 +490,13 @@ public class TournamentTests : GameTest
 				Thread.Sleep(10);
 			}
 			Assert.True(TournamentController.Instance.isTournamentStarted);
-			TournamentController.Instance.IncreamentTournamentScore(4);
-			Assert.Equal(4, TournamentController.Instance.TournamentTotalScore);
+			// Level 1 is won with its one swap, which lines up five pieces: the rocket it makes scores.
+			BoardScene.Prefab("Particles/tournament_collection", typeof(AudioSource));
+			BoardScene.EditLevel(1, "<NoOfMoves>20<", "<NoOfMoves>1<", "<TargetScore>2000<", "<TargetScore>1000<",
+				"<Candy>", "<Candy><CandyTag>0</CandyTag><CandyTag>0</CandyTag><CandyTag>2,3,4,2,3,0,0</CandyTag><CandyTag>1,1,2,1,1,3,0</CandyTag><CandyTag>3,4,1,4,3,0,0</CandyTag>");
+			GamePlay board = BoardScene.Play(1);
+			BoardScene.Swipe(board._BlockList[4][2], board._BlockList[3][2]);
+			Assert.Equal("1", StackManager.Instance.PeekScreen().transform.Find("LevelComplete-Content/MainContent/TournamentContent/txt-blastCount").GetComponent<Text>().text);
 
 			EngineLoop.RunSeconds(31f);
 			for (int i = 0; i < 300 && !TournamentController.Instance.doShowRewardScreen; i++)
@@ -448,7 +507,7 @@ public class TournamentTests : GameTest
 			Assert.True(TournamentController.Instance.isTournamentCompleted);
 			Assert.True(TournamentController.Instance.doShowRewardScreen);
 			Assert.Equal(1, TournamentController.Instance.UserRank);
-			lock (posts) Assert.Contains(posts, p => p.StartsWith("/tournament_scoreudp.php") && p.Contains("score=4"));
+			lock (posts) Assert.Contains(posts, p => p.StartsWith("/tournament_scoreudp.php") && p.Contains("score=1"));
 			server.Stop();
 		}
 		Assert.True(Errors.Count == 0, string.Join("\n", Errors));
