@@ -5,7 +5,6 @@ namespace GoogleMobileAds.Api
 {
 	public enum Gender
 	{
-		Unknown,
 		Male,
 		Female
 	}

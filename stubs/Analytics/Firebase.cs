@@ -6,8 +6,7 @@ namespace Firebase
 {
 	public enum DependencyStatus
 	{
-		Available,
-		UnavailableOther
+		Available
 	}
 
 	public sealed class FirebaseApp

@@ -11,10 +11,6 @@ namespace Firebase.Analytics
 		public Parameter(string parameterName, long parameterValue)
 		{
 		}
-
-		public Parameter(string parameterName, double parameterValue)
-		{
-		}
 	}
 
 	public static class FirebaseAnalytics
@@ -24,14 +20,6 @@ namespace Firebase.Analytics
 		}
 
 		public static void LogEvent(string name, string parameterName, string parameterValue)
-		{
-		}
-
-		public static void LogEvent(string name, string parameterName, long parameterValue)
-		{
-		}
-
-		public static void LogEvent(string name, string parameterName, double parameterValue)
 		{
 		}
 

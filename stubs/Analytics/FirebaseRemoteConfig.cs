@@ -38,7 +38,7 @@ namespace Firebase.RemoteConfig
 	{
 		readonly object value;
 
-		public ConfigValue(object value)
+		internal ConfigValue(object value)
 		{
 			this.value = value;
 		}

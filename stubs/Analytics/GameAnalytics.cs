@@ -1,32 +1,22 @@
 // Stand-in for the GameAnalytics Unity SDK (GameAnalyticsSDK.GameAnalytics, its settings object,
 // GAProgressionStatus, GAResourceFlowType): keeps the settings the game sets, accepts ids, custom
-// dimensions and events, and sends nothing.
+// dimensions and events, and sends nothing. The two enums only type parameters of the game's own
+// methods, so they hold no values.
 using GameAnalyticsSDK.Setup;
 
 namespace GameAnalyticsSDK
 {
 	public enum GAProgressionStatus
 	{
-		Undefined,
-		Start,
-		Complete,
-		Fail
 	}
 
 	public enum GAResourceFlowType
 	{
-		Undefined,
-		Source,
-		Sink
 	}
 
 	public static class GameAnalytics
 	{
 		public static Settings SettingsGA { get; } = new Settings();
-
-		public static void Initialize()
-		{
-		}
 
 		public static void SetCustomId(string customId)
 		{
@@ -48,19 +38,7 @@ namespace GameAnalyticsSDK
 		{
 		}
 
-		public static void NewProgressionEvent(GAProgressionStatus progressionStatus, string progression01)
-		{
-		}
-
-		public static void NewProgressionEvent(GAProgressionStatus progressionStatus, string progression01, int score)
-		{
-		}
-
 		public static void NewDesignEvent(string eventName)
-		{
-		}
-
-		public static void NewDesignEvent(string eventName, float eventValue)
 		{
 		}
 	}

@@ -1,5 +1,5 @@
-// Stand-in for DOTween's static entry (DG.Tweening.DOTween): the value tweens (To), sequences, and killing
-// or asking about the tweens of a target or id.
+// Stand-in for DOTween's static entry (DG.Tweening.DOTween): the value tweens (To), and killing or asking
+// about the tweens of a target or id.
 using DG.Tweening.Core;
 using UnityEngine;
 
@@ -18,7 +18,7 @@ namespace DG.Tweening
             }, endValue, duration);
         }
 
-        public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
+        internal static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
         {
             return TweenManager.Add(new TweenerCore<float>(getter, setter, endValue, duration, FloatOps.Instance));
         }
@@ -26,11 +26,6 @@ namespace DG.Tweening
         public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
         {
             return TweenManager.Add(new TweenerCore<Vector3>(getter, setter, endValue, duration, Vector3Ops.Instance));
-        }
-
-        public static Sequence Sequence()
-        {
-            return TweenManager.Add(new Sequence());
         }
 
         /// <summary>Kills the tweens with this target or id; with complete, they first jump to their end. Returns how many.</summary>

@@ -1,8 +1,9 @@
 // Stand-in for DOTween Pro's DOTweenAnimation component (DG.Tweening): one tween of its GameObject described
-// by fields (in Unity set in the inspector; here by the host or a test). The tween is made on Awake, or on
-// Start if the fields were set after the component was added, and again by CreateTween; it plays at once
-// if autoPlay, else waits for DOPlayById / DORestartById. Its target is the GameObject and its id the
-// component's id, so DOPlayById / DORestartById act on the tweens of this GameObject with that id.
+// by fields (in Unity set in the inspector; here the scripts set only id and endValueV3, so the others are
+// internal and keep their defaults). The tween is made on Awake, or on Start if the fields were set
+// after the component was added, and again by CreateTween; it plays at once if autoPlay, else waits for
+// DOPlayById / DORestartById. Its target is the GameObject and its id the component's id, so DOPlayById /
+// DORestartById act on the tweens of this GameObject with that id.
 using DG.Tweening.Core;
 using UnityEngine;
 using UnityEngine.Events;
@@ -12,20 +13,20 @@ namespace DG.Tweening
 {
     public class DOTweenAnimation : MonoBehaviour
     {
-        public DOTweenAnimationType animationType;
+        internal DOTweenAnimationType animationType;
         public string id = "";
-        public float duration = 1f;
-        public float delay;
-        public Ease easeType = Ease.OutQuad;
-        public int loops = 1;
-        public LoopType loopType = LoopType.Restart;
-        public bool isRelative;
-        public bool isFrom;
-        public bool autoPlay = true;
-        public bool autoKill = true;
-        public float endValueFloat;
+        internal float duration = 1f;
+        internal float delay;
+        internal Ease easeType = Ease.OutQuad;
+        internal int loops = 1;
+        internal LoopType loopType = LoopType.Restart;
+        internal bool isRelative;
+        internal bool isFrom;
+        internal bool autoPlay = true;
+        internal bool autoKill = true;
+        internal float endValueFloat;
         public Vector3 endValueV3;
-        public UnityEvent onComplete = new UnityEvent();
+        internal UnityEvent onComplete = new UnityEvent();
 
         private Tween tween;
         private bool tweenCreated;
@@ -143,7 +144,7 @@ namespace DG.Tweening
 namespace DG.Tweening.Core
 {
     /// <summary>What a DOTweenAnimation tweens.</summary>
-    public enum DOTweenAnimationType
+    internal enum DOTweenAnimationType
     {
         None,
         Move,

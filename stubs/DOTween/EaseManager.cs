@@ -53,7 +53,7 @@ namespace DG.Tweening
                 case Ease.OutBounce:
                     return OutBounce(t);
                 default:
-                    // Unset and OutQuad: DOTween's default ease.
+                    // OutQuad: DOTween's default ease.
                     return -t * (t - 2f);
             }
         }

@@ -80,11 +80,6 @@ namespace DG.Tweening
             return Vector3Tween(target, () => target.localScale, x => target.localScale = x, endValue, duration);
         }
 
-        public static Tweener DOScale(this Transform target, float endValue, float duration)
-        {
-            return DOScale(target, new Vector3(endValue, endValue, endValue), duration);
-        }
-
         /// <summary>
         /// Rotates to the given euler angles. Fast takes the short way round each axis; FastBeyond360 turns
         /// all the way from the current angles to the given ones (e.g. -720 on z: two turns).

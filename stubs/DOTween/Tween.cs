@@ -34,7 +34,6 @@ namespace DG.Tweening
         internal bool isComplete;
         internal float elapsed;
         internal int completedLoops;
-        internal Sequence sequenceParent;
 
         /// <summary>Reads the start values (after the delay, or at From()). False when the target is gone.</summary>
         internal abstract bool Startup();
@@ -122,7 +121,7 @@ namespace DG.Tweening
                 isComplete = true;
                 isPlaying = false;
                 Fire(onComplete);
-                if (autoKill && active && sequenceParent == null)
+                if (autoKill && active)
                 {
                     Kill(false);
                 }
@@ -186,11 +185,6 @@ namespace DG.Tweening
             }
             active = false;
             isPlaying = false;
-            Sequence sequence = this as Sequence;
-            if (sequence != null)
-            {
-                sequence.KillNested();
-            }
         }
 
         /// <summary>Calls a callback; an error inside it is logged and does not stop the other tweens.</summary>

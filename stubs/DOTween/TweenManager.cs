@@ -26,16 +26,11 @@ namespace DG.Tweening
             return tween;
         }
 
-        internal static void Nest(Tween tween, Sequence parent)
-        {
-            tween.sequenceParent = parent;
-        }
-
         internal static void Update(float deltaTime)
         {
             foreach (Tween tween in tweens.ToArray())
             {
-                if (!tween.active || !tween.isPlaying || tween.sequenceParent != null)
+                if (!tween.active || !tween.isPlaying)
                 {
                     continue;
                 }
@@ -75,7 +70,7 @@ namespace DG.Tweening
 
         private static bool Matches(Tween tween, object targetOrId)
         {
-            if (targetOrId == null || tween.sequenceParent != null)
+            if (targetOrId == null)
             {
                 return false;
             }
@@ -91,7 +86,7 @@ namespace DG.Tweening
                 {
                     continue;
                 }
-                bool match = id == null ? Matches(tween, target) : tween.sequenceParent == null && ReferenceEquals(tween.target, target) && id.Equals(tween.id);
+                bool match = id == null ? Matches(tween, target) : ReferenceEquals(tween.target, target) && id.Equals(tween.id);
                 if (match)
                 {
                     found.Add(tween);

@@ -1,6 +1,5 @@
 // Stand-in for DOTween's chained settings (DG.Tweening.TweenSettingsExtensions): SetEase, SetDelay,
-// SetLoops, SetId, SetSpeedBased, From, the callbacks, and the Sequence builders. Each returns the tween
-// it was called on.
+// SetLoops, SetId, SetSpeedBased, From and the callbacks. Each returns the tween it was called on.
 using UnityEngine;
 
 namespace DG.Tweening
@@ -90,37 +89,6 @@ namespace DG.Tweening
         {
             t.onWaypointChange = action;
             return t;
-        }
-
-        public static Sequence Append(this Sequence s, Tween t)
-        {
-            return s.DoInsert(s.duration, t);
-        }
-
-        public static Sequence Prepend(this Sequence s, Tween t)
-        {
-            return s.DoPrepend(t);
-        }
-
-        /// <summary>At the same time as the tween appended or inserted last.</summary>
-        public static Sequence Join(this Sequence s, Tween t)
-        {
-            return s.DoJoin(t);
-        }
-
-        public static Sequence Insert(this Sequence s, float atPosition, Tween t)
-        {
-            return s.DoInsert(atPosition, t);
-        }
-
-        public static Sequence AppendInterval(this Sequence s, float interval)
-        {
-            return s.DoAppendInterval(interval);
-        }
-
-        public static Sequence AppendCallback(this Sequence s, TweenCallback callback)
-        {
-            return s.DoInsertCallback(s.duration, callback);
         }
     }
 }

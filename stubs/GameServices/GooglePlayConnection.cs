@@ -8,9 +8,7 @@ using UnityEngine;
 
 public enum GPConnectionState
 {
-	STATE_UNCONFIGURED,
 	STATE_DISCONNECTED,
-	STATE_CONNECTING,
 	STATE_CONNECTED
 }
 

@@ -1,6 +1,6 @@
 // Stand-in for Facebook.MiniJSON.Json (the small JSON reader/writer bundled with the Facebook SDK for Unity):
 // Deserialize gives Dictionary<string, object>, List<object>, long, double, string, bool or null, as the callers
-// cast; the parsing and writing are handed on to Newtonsoft.Json.
+// cast; the parsing is handed on to Newtonsoft.Json.
 using System.Collections.Generic;
 using System.IO;
 using System.Numerics;
@@ -36,12 +36,6 @@ namespace Facebook.MiniJSON
             {
                 return null;
             }
-        }
-
-        /// <summary>Writes dictionaries, lists and plain values as JSON text.</summary>
-        public static string Serialize(object obj)
-        {
-            return JsonConvert.SerializeObject(obj);
         }
 
         private static object ToPlain(JToken token)

@@ -2,7 +2,7 @@
 // queued after them. SetAnimation (or AddAnimation on an empty track) starts an animation at once and
 // raises Start; Update (from SkeletonAnimation, each frame) moves the play time on and raises Complete each
 // time an animation reaches its end (every loop of a looping one), then starts what was queued after it
-// (End for the one left, Start for the next). ToString gives the names of the animations playing.
+// (raising Start for it). ToString gives the names of the animations playing.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -16,8 +16,6 @@ namespace Spine
         public delegate void TrackEntryEventDelegate(TrackEntry trackEntry, Spine.Event e);
 
         public event TrackEntryDelegate Start;
-
-        public event TrackEntryDelegate End;
 
         public event TrackEntryDelegate Complete;
 
@@ -74,20 +72,10 @@ namespace Spine
 
         public void ClearTracks()
         {
-            for (int i = 0; i < tracks.Count; i++)
-            {
-                TrackEntry current = tracks[i];
-                if (current == null)
-                {
-                    continue;
-                }
-                tracks[i] = null;
-                current.next = null;
-                RaiseEnd(current);
-            }
+            tracks.Clear();
         }
 
-        public void Update(float delta)
+        internal void Update(float delta)
         {
             for (int i = 0; i < tracks.Count; i++)
             {
@@ -176,18 +164,8 @@ namespace Spine
             {
                 tracks.Add(null);
             }
-            TrackEntry previous = tracks[trackIndex];
             tracks[trackIndex] = entry;
-            if (previous != null)
-            {
-                RaiseEnd(previous);
-            }
             Start?.Invoke(entry);
-        }
-
-        private void RaiseEnd(TrackEntry entry)
-        {
-            End?.Invoke(entry);
         }
     }
 }

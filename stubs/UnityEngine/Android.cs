@@ -7,7 +7,7 @@ namespace UnityEngine
 	{
 		protected readonly string className;
 
-		public AndroidJavaObject(string className)
+		internal AndroidJavaObject(string className)
 		{
 			this.className = className;
 		}

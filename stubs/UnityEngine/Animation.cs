@@ -108,17 +108,17 @@ namespace UnityEngine
 
 	public struct Keyframe
 	{
-		public float time { get; set; }
-		public float value { get; set; }
-		public float inTangent { get; set; }
-		public float outTangent { get; set; }
+		internal float time { get; set; }
+		internal float value { get; set; }
+		internal float inTangent { get; set; }
+		internal float outTangent { get; set; }
 
 		public Keyframe(float time, float value)
 			: this(time, value, 0f, 0f)
 		{
 		}
 
-		public Keyframe(float time, float value, float inTangent, float outTangent)
+		internal Keyframe(float time, float value, float inTangent, float outTangent)
 		{
 			this.time = time;
 			this.value = value;
@@ -130,14 +130,14 @@ namespace UnityEngine
 	// Evaluate: clamped outside the keys, cubic Hermite between two keys using their tangents.
 	public class AnimationCurve
 	{
-		public Keyframe[] keys { get; set; }
+		internal Keyframe[] keys { get; set; }
 
 		public AnimationCurve(params Keyframe[] keys)
 		{
 			this.keys = keys ?? new Keyframe[0];
 		}
 
-		public float Evaluate(float time)
+		internal float Evaluate(float time)
 		{
 			if (keys == null || keys.Length == 0)
 				return 0f;

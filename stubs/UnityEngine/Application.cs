@@ -7,7 +7,7 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16
+		Android = 11
 	}
 
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
@@ -30,11 +30,9 @@ namespace UnityEngine
 			}
 		}
 
-		public static string dataPath => AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
 		public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
 		/// <summary>A neutral bundle id, not the game's own.</summary>
 		public static string identifier => "com.example.standin";
-		public static string version => "1.0";
 		public static RuntimePlatform platform => RuntimePlatform.Android;
 		internal static NetworkReachability s_InternetReachability;
 		public static NetworkReachability internetReachability => s_InternetReachability;

@@ -5,9 +5,7 @@ namespace UnityEngine
 	public enum CameraClearFlags
 	{
 		Skybox = 1,
-		SolidColor = 2,
-		Depth = 3,
-		Nothing = 4
+		Depth = 3
 	}
 
 	public class Camera : Behaviour
@@ -32,7 +30,7 @@ namespace UnityEngine
 				Camera first = null;
 				foreach (Camera cam in Object.FindObjectsOfType<Camera>())
 				{
-					if (cam.CompareTag("MainCamera"))
+					if (cam.gameObject.CompareTag("MainCamera"))
 						return cam;
 					if (first == null)
 						first = cam;

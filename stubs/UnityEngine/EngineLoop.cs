@@ -11,7 +11,7 @@ namespace UnityEngine
 	public static class EngineLoop
 	{
 		/// <summary>Game time of one frame: the loop runs at a fixed 60 frames a second.</summary>
-		public const float FrameStep = 1f / 60f;
+		internal const float FrameStep = 1f / 60f;
 
 		/// <summary>Set by the host: SceneManager.LoadScene destroys the scene's objects, then calls this with the scene name.</summary>
 		public static Action<string> SceneRequested;
@@ -109,9 +109,7 @@ namespace UnityEngine
 		{
 			s_InFrame = true;
 			Time.frameCount++;
-			Time.unscaledDeltaTime = FrameStep;
-			Time.unscaledTime += FrameStep;
-			Time.deltaTime = FrameStep * Time.timeScale;
+			Time.deltaTime = FrameStep;
 			Time.time += Time.deltaTime;
 
 			while (Time.fixedDeltaTime > 0f && Time.fixedTime + Time.fixedDeltaTime <= Time.time)

@@ -22,14 +22,6 @@ namespace UnityEngine
 			EngineLoop.s_Roots.Add(this);
 		}
 
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type type in components)
-			{
-				AddComponent(type);
-			}
-		}
-
 		GameObject(string name, bool prefab)
 		{
 			this.name = name;
@@ -98,7 +90,7 @@ namespace UnityEngine
 		public int layer { get; set; }
 		public bool activeSelf => m_ActiveSelf;
 		public bool activeInHierarchy => m_ActiveSelf && !m_IsPrefab && !m_Destroyed && (transform.m_Parent == null || transform.m_Parent.gameObject.activeInHierarchy);
-		public bool CompareTag(string tag) => this.tag == tag;
+		internal bool CompareTag(string tag) => this.tag == tag;
 
 		/// <summary>Activates or deactivates the object; scripts below get OnEnable/OnDisable (and Awake on first activation).</summary>
 		public void SetActive(bool value)
@@ -196,7 +188,7 @@ namespace UnityEngine
 			return rect;
 		}
 
-		public Component GetComponent(Type type)
+		internal Component GetComponent(Type type)
 		{
 			foreach (Component c in m_Components)
 			{
@@ -220,7 +212,7 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public T[] GetComponents<T>()
+		internal T[] GetComponents<T>()
 		{
 			var found = new List<T>();
 			AddComponentsTo(found);
@@ -241,7 +233,7 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
 
 		/// <summary>The first T on this object or below it, depth first; inactive objects only when asked.</summary>
-		public T GetComponentInChildren<T>(bool includeInactive)
+		internal T GetComponentInChildren<T>(bool includeInactive)
 		{
 			foreach (GameObject go in Subtree())
 			{
@@ -267,37 +259,6 @@ namespace UnityEngine
 				if (includeInactive || go.activeInHierarchy)
 				{
 					go.AddComponentsTo(found);
-				}
-			}
-			return found.ToArray();
-		}
-
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = transform; t != null; t = t.m_Parent)
-			{
-				if (t.gameObject.activeInHierarchy)
-				{
-					T found = t.gameObject.GetComponent<T>();
-					if (found != null)
-					{
-						return found;
-					}
-				}
-			}
-			return default(T);
-		}
-
-		public T[] GetComponentsInParent<T>() => GetComponentsInParent<T>(false);
-
-		public T[] GetComponentsInParent<T>(bool includeInactive)
-		{
-			var found = new List<T>();
-			for (Transform t = transform; t != null; t = t.m_Parent)
-			{
-				if (includeInactive || t.gameObject.activeInHierarchy)
-				{
-					t.gameObject.AddComponentsTo(found);
 				}
 			}
 			return found.ToArray();

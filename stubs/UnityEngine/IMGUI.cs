@@ -12,7 +12,7 @@ namespace UnityEngine
 	{
 		public GUIStyleState normal { get; set; } = new GUIStyleState();
 
-		public GUIStyle()
+		internal GUIStyle()
 		{
 		}
 

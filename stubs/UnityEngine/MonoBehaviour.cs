@@ -67,26 +67,7 @@ namespace UnityEngine
 			}
 		}
 
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine co in EngineLoop.s_Coroutines)
-			{
-				if (co.m_Owner == this && co.m_Routine == routine)
-				{
-					co.Stop();
-				}
-			}
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null && routine.m_Owner == this)
-			{
-				routine.Stop();
-			}
-		}
-
-		public void StopAllCoroutines()
+		internal void StopAllCoroutines()
 		{
 			foreach (Coroutine co in EngineLoop.s_Coroutines)
 			{
@@ -110,7 +91,7 @@ namespace UnityEngine
 			EngineLoop.s_Invokes.Add(new InvokeCall { target = this, methodName = methodName, time = Time.time + time, repeatRate = repeatRate });
 		}
 
-		public void CancelInvoke()
+		internal void CancelInvoke()
 		{
 			CancelInvoke(null);
 		}
@@ -125,8 +106,6 @@ namespace UnityEngine
 				}
 			}
 		}
-
-		public bool IsInvoking() => IsInvoking(null);
 
 		public bool IsInvoking(string methodName)
 		{

@@ -34,8 +34,6 @@ namespace UnityEngine
 		// The error and the body; null when the host is not this machine.
 		private readonly Task<string[]> request;
 
-		public string url { get; private set; }
-
 		public WWW(string url)
 			: this(url, null)
 		{
@@ -43,7 +41,6 @@ namespace UnityEngine
 
 		public WWW(string url, WWWForm form)
 		{
-			this.url = url;
 			startFrame = Time.frameCount;
 			if (Uri.TryCreate(url, UriKind.Absolute, out Uri uri) && (uri.Host == "127.0.0.1" || uri.Host == "[::1]" || uri.Host == "localhost"))
 			{
@@ -68,7 +65,7 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isDone
+		internal bool isDone
 		{
 			get { return Time.frameCount > startFrame && (request == null || request.IsCompleted); }
 		}

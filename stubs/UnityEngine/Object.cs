@@ -9,7 +9,7 @@ using System.Runtime.CompilerServices;
 namespace UnityEngine
 {
 	[Flags]
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
+	public enum HideFlags { HideInHierarchy = 1, HideAndDontSave = 61 }
 
 	public class Object
 	{
@@ -36,8 +36,6 @@ namespace UnityEngine
 		internal virtual void SetName(string value) { m_Name = value; }
 
 		public HideFlags hideFlags { get; set; }
-
-		public int GetInstanceID() => m_InstanceID;
 
 		public override string ToString() => m_Destroyed ? "null" : name + " (" + GetType().FullName + ")";
 
@@ -141,7 +139,7 @@ namespace UnityEngine
 
 		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 
-		public static Object[] FindObjectsOfType(Type type)
+		internal static Object[] FindObjectsOfType(Type type)
 		{
 			var found = new List<Object>();
 			foreach (GameObject go in EngineLoop.AllObjects())
@@ -164,7 +162,7 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 
-		public static T[] FindObjectsOfType<T>() where T : Object => Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o);
+		internal static T[] FindObjectsOfType<T>() where T : Object => Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o);
 	}
 
 	/// <summary>

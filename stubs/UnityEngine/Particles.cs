@@ -1,5 +1,5 @@
-// Stand-in for Unity's particles: ParticleSystem keeps its playing state, start colour and the module
-// values set on it; the legacy ParticleEmitter emits nothing; nothing is drawn.
+// Stand-in for Unity's particles: ParticleSystem keeps its start colour and the module values set on it,
+// and playing or stopping it does nothing; the legacy ParticleEmitter emits nothing; nothing is drawn.
 namespace UnityEngine
 {
 	public class ParticleSystem : Component
@@ -7,7 +7,6 @@ namespace UnityEngine
 		private float duration = 5f;
 		private float emissionRate = 10f;
 
-		public bool isPlaying { get; private set; }
 		public Color startColor { get; set; } = Color.white;
 
 		// Like Unity's modules, these are views on the system: what is set on them is kept by it.
@@ -28,10 +27,6 @@ namespace UnityEngine
 
 		public void Play(bool withChildren)
 		{
-			isPlaying = true;
-			if (withChildren)
-				foreach (ParticleSystem child in GetComponentsInChildren<ParticleSystem>())
-					child.isPlaying = true;
 		}
 
 		public void Stop()
@@ -41,10 +36,6 @@ namespace UnityEngine
 
 		public void Stop(bool withChildren)
 		{
-			isPlaying = false;
-			if (withChildren)
-				foreach (ParticleSystem child in GetComponentsInChildren<ParticleSystem>())
-					child.isPlaying = false;
 		}
 
 		public struct MainModule

@@ -7,7 +7,7 @@ namespace UnityEngine
 		public Vector3 origin { get; set; }
 		public Vector3 direction { get; set; }
 
-		public Ray(Vector3 origin, Vector3 direction)
+		internal Ray(Vector3 origin, Vector3 direction)
 		{
 			this.origin = origin;
 			this.direction = direction.normalized;
@@ -32,11 +32,6 @@ namespace UnityEngine
 		public Transform transform
 		{
 			get { return null; }
-		}
-
-		public static implicit operator bool(RaycastHit2D hit)
-		{
-			return hit.collider != null;
 		}
 	}
 

@@ -26,7 +26,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>A float in [0, 1], both ends included.</summary>
-		public static float value => (Next() & 0x7FFFFF) / (float)0x7FFFFF;
+		internal static float value => (Next() & 0x7FFFFF) / (float)0x7FFFFF;
 
 		/// <summary>A float in [min, max], both ends included.</summary>
 		public static float Range(float min, float max) => min + (max - min) * value;

@@ -9,13 +9,11 @@ namespace UnityEngine
 		float m_XMin, m_YMin, m_Width, m_Height;
 
 		public Rect(float x, float y, float width, float height) { m_XMin = x; m_YMin = y; m_Width = width; m_Height = height; }
-		public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
 
-		public float x { get => m_XMin; set => m_XMin = value; }
+		internal float x { get => m_XMin; set => m_XMin = value; }
 		public float y { get => m_YMin; set => m_YMin = value; }
-		public float width { get => m_Width; set => m_Width = value; }
+		internal float width { get => m_Width; set => m_Width = value; }
 		public float height { get => m_Height; set => m_Height = value; }
-		public Vector2 position { get => new Vector2(m_XMin, m_YMin); set { m_XMin = value.x; m_YMin = value.y; } }
 		public Vector2 size { get => new Vector2(m_Width, m_Height); set { m_Width = value.x; m_Height = value.y; } }
 		public float xMin { get => m_XMin; set { float old = xMax; m_XMin = value; m_Width = old - m_XMin; } }
 		public float yMin { get => m_YMin; set { float old = yMax; m_YMin = value; m_Height = old - m_YMin; } }
@@ -23,9 +21,6 @@ namespace UnityEngine
 		public float yMax { get => m_Height + m_YMin; set => m_Height = value - m_YMin; }
 
 		public bool Overlaps(Rect other) => other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
-
-		public static bool operator ==(Rect a, Rect b) => a.Equals(b);
-		public static bool operator !=(Rect a, Rect b) => !a.Equals(b);
 
 		public bool Equals(Rect other) => m_XMin == other.m_XMin && m_YMin == other.m_YMin && m_Width == other.m_Width && m_Height == other.m_Height;
 		public override bool Equals(object other) => other is Rect r && Equals(r);

@@ -15,8 +15,6 @@ namespace UnityEngine
 	{
 		readonly byte[] m_Bytes;
 
-		public TextAsset() : this("") { }
-
 		public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text ?? "")) { }
 
 		internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
@@ -32,8 +30,6 @@ namespace UnityEngine
 				}
 			}
 		}
-
-		public byte[] bytes => m_Bytes;
 
 		public override string ToString() => text;
 	}
@@ -91,12 +87,10 @@ namespace UnityEngine
 			return loaded;
 		}
 
-		public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
-
 		public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
 
 		/// <summary>The text assets in the folder at path (placeholders have no folder, so none of them).</summary>
-		public static Object[] LoadAll(string path, Type systemTypeInstance)
+		internal static Object[] LoadAll(string path, Type systemTypeInstance)
 		{
 			var found = new List<Object>();
 			string dir = Path.Combine(Root, path);

@@ -5,7 +5,7 @@ namespace UnityEngine
 {
 	public class ScriptableObject : Object
 	{
-		public static ScriptableObject CreateInstance(Type type)
+		internal static ScriptableObject CreateInstance(Type type)
 		{
 			var so = (ScriptableObject)Activator.CreateInstance(type, true);
 			so.name = "";

@@ -67,7 +67,7 @@ namespace UnityEngine
 
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 
-		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+		internal void LookAt(Vector3 worldPosition, Vector3 worldUp)
 		{
 			Vector3 forward = worldPosition - position;
 			if (forward.sqrMagnitude > 0f)
@@ -82,19 +82,6 @@ namespace UnityEngine
 		{
 			get { return m_Parent; }
 			set { SetParent(value); }
-		}
-
-		public Transform root
-		{
-			get
-			{
-				Transform t = this;
-				while (t.m_Parent != null)
-				{
-					t = t.m_Parent;
-				}
-				return t;
-			}
 		}
 
 		public int childCount => m_Children.Count;
@@ -154,8 +141,6 @@ namespace UnityEngine
 			}
 		}
 
-		List<Transform> Siblings => m_Parent != null ? m_Parent.m_Children : EngineLoop.s_Roots.ConvertAll(go => go.transform);
-
 		public void SetSiblingIndex(int index)
 		{
 			if (m_Parent != null)
@@ -173,7 +158,7 @@ namespace UnityEngine
 		public void SetAsFirstSibling() { SetSiblingIndex(0); }
 		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
-		public bool IsChildOf(Transform parent)
+		internal bool IsChildOf(Transform parent)
 		{
 			for (Transform t = this; t != null; t = t.m_Parent)
 			{

@@ -9,9 +9,9 @@ public class tk2dSpriteCollectionData : UnityEngine.Object
     // The collection of the sprites that were given none.
     internal static readonly tk2dSpriteCollectionData Shared = new tk2dSpriteCollectionData();
 
-    public List<tk2dSpriteDefinition> spriteDefinitions = new List<tk2dSpriteDefinition>();
+    internal List<tk2dSpriteDefinition> spriteDefinitions = new List<tk2dSpriteDefinition>();
 
-    public int GetSpriteIdByName(string name)
+    internal int GetSpriteIdByName(string name)
     {
         for (int i = 0; i < spriteDefinitions.Count; i++)
         {

@@ -68,7 +68,7 @@ namespace Amazon.DynamoDBv2
 				LocalTable table = LocalTables.Get(request.TableName);
 				IEnumerable<Dictionary<string, AttributeValue>> items;
 				if (!string.IsNullOrEmpty(request.KeyConditionExpression))
-					items = table.Items.Where(i => Expressions.Test(request.KeyConditionExpression, request.ExpressionAttributeNames, request.ExpressionAttributeValues, i));
+					items = table.Items.Where(i => Expressions.Test(request.KeyConditionExpression, null, request.ExpressionAttributeValues, i));
 				else if (request.KeyConditions != null && request.KeyConditions.Count > 0)
 					items = table.Items.Where(i => request.KeyConditions.All(c => Matches(i, c.Key, c.Value)));
 				else
@@ -82,7 +82,7 @@ namespace Amazon.DynamoDBv2
 					found.Reverse();
 				QueryResponse response = new QueryResponse();
 				foreach (Dictionary<string, AttributeValue> item in found)
-					response.Items.Add(Expressions.Project(request.ProjectionExpression, request.ExpressionAttributeNames, item));
+					response.Items.Add(Expressions.Project(request.ProjectionExpression, null, item));
 				return response;
 			}, callback);
 		}
@@ -104,7 +104,7 @@ namespace Amazon.DynamoDBv2
 				foreach (Dictionary<string, AttributeValue> item in table.Items)
 				{
 					if (string.IsNullOrEmpty(request.FilterExpression)
-						|| Expressions.Test(request.FilterExpression, request.ExpressionAttributeNames, request.ExpressionAttributeValues, item))
+						|| Expressions.Test(request.FilterExpression, null, request.ExpressionAttributeValues, item))
 						response.Items.Add(LocalTables.Copy(item));
 				}
 				return response;

@@ -8,11 +8,5 @@ namespace UnityEngine.SceneManagement
 		{
 			EngineLoop.RequestScene(sceneName);
 		}
-
-		/// <summary>The stand-in has no build list: the scene is named by its index.</summary>
-		public static void LoadScene(int sceneBuildIndex)
-		{
-			EngineLoop.RequestScene(sceneBuildIndex.ToString());
-		}
 	}
 }

@@ -18,7 +18,6 @@ namespace UnityEngine.UI
 	{
 		public enum Constraint
 		{
-			Flexible = 0,
 			FixedColumnCount = 1,
 			FixedRowCount = 2
 		}
@@ -36,6 +35,5 @@ namespace UnityEngine
 		public int left { get; set; }
 		public int right { get; set; }
 		public int top { get; set; }
-		public int bottom { get; set; }
 	}
 }

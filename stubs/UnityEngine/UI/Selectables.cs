@@ -1,5 +1,5 @@
-// Stand-in for Unity UI's selectables (Button, Toggle, InputField, Dropdown): they keep their values and
-// raise their events when a caller (or a test) sets a value or clicks; nothing is drawn.
+// Stand-in for Unity UI's selectables (Button, Toggle, InputField, Dropdown): they keep their values; a
+// Button's onClick runs its listeners when a caller (or a test) invokes it; nothing is drawn.
 using System.Collections.Generic;
 using UnityEngine.Events;
 
@@ -21,25 +21,7 @@ namespace UnityEngine.UI
 
 	public class Toggle : Selectable
 	{
-		public class ToggleEvent : UnityEvent<bool>
-		{
-		}
-
-		public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
-
-		private bool m_IsOn;
-
-		public bool isOn
-		{
-			get { return m_IsOn; }
-			set
-			{
-				if (m_IsOn == value)
-					return;
-				m_IsOn = value;
-				onValueChanged.Invoke(value);
-			}
-		}
+		public bool isOn { get; set; }
 	}
 
 	public class InputField : Selectable
@@ -56,10 +38,6 @@ namespace UnityEngine.UI
 		public class OptionData
 		{
 			public string text { get; set; }
-
-			public OptionData()
-			{
-			}
 
 			public OptionData(string text)
 			{

@@ -1,6 +1,6 @@
 // Stand-in for the AWS SDK's DynamoDB object-persistence attributes (Amazon.DynamoDBv2.DataModel):
 // DynamoDBTable names a record class's table, DynamoDBHashKey and DynamoDBRangeKey mark its key,
-// DynamoDBProperty marks a stored member and DynamoDBIgnore keeps a public member out of the item.
+// DynamoDBProperty marks a stored member.
 // DynamoDBContext reads them by reflection.
 using System;
 
@@ -9,7 +9,7 @@ namespace Amazon.DynamoDBv2.DataModel
 	[AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct | AttributeTargets.Interface, Inherited = true, AllowMultiple = false)]
 	public sealed class DynamoDBTableAttribute : Attribute
 	{
-		public string TableName { get; set; }
+		internal string TableName { get; }
 
 		public DynamoDBTableAttribute(string tableName)
 		{
@@ -29,11 +29,6 @@ namespace Amazon.DynamoDBv2.DataModel
 
 	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
 	public sealed class DynamoDBRangeKeyAttribute : DynamoDBPropertyAttribute
-	{
-	}
-
-	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
-	public sealed class DynamoDBIgnoreAttribute : Attribute
 	{
 	}
 }

@@ -1,6 +1,6 @@
 // Part of the stand-in for the AWS SDK's DynamoDBContext: maps a [DynamoDBTable] record class to
-// items, as the SDK did. Stored members: the public read-write properties and public fields, less
-// those marked [DynamoDBIgnore]; an attribute is named after its member. Strings are S; numbers,
+// items, as the SDK did. Stored members: the public read-write properties and public fields; an
+// attribute is named after its member. Strings are S; numbers,
 // enums (by value) and bools (1/0) are N. Null members are left out of the item.
 using System;
 using System.Collections.Generic;
@@ -38,24 +38,18 @@ namespace Amazon.DynamoDBv2.DataModel
 				if (property.GetGetMethod() == null || property.GetSetMethod() == null || property.GetIndexParameters().Length > 0)
 					continue;
 				Member member = Add(property, property.PropertyType);
-				if (member != null)
-				{
-					PropertyInfo p = property;
-					member.Get = o => p.GetValue(o, null);
-					member.Set = (o, v) => p.SetValue(o, v, null);
-				}
+				PropertyInfo p = property;
+				member.Get = o => p.GetValue(o, null);
+				member.Set = (o, v) => p.SetValue(o, v, null);
 			}
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
 			{
 				if (field.IsInitOnly)
 					continue;
 				Member member = Add(field, field.FieldType);
-				if (member != null)
-				{
-					FieldInfo f = field;
-					member.Get = o => f.GetValue(o);
-					member.Set = (o, v) => f.SetValue(o, v);
-				}
+				FieldInfo f = field;
+				member.Get = o => f.GetValue(o);
+				member.Set = (o, v) => f.SetValue(o, v);
 			}
 			if (Hash == null)
 				throw new InvalidOperationException("No hash key attribute defined on type " + type.FullName);
@@ -63,8 +57,6 @@ namespace Amazon.DynamoDBv2.DataModel
 
 		Member Add(MemberInfo info, Type type)
 		{
-			if (info.IsDefined(typeof(DynamoDBIgnoreAttribute), true))
-				return null;
 			Member member = new Member { Name = info.Name, Type = type };
 			Members.Add(member);
 			if (info.IsDefined(typeof(DynamoDBHashKeyAttribute), true))

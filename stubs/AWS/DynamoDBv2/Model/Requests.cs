@@ -11,7 +11,6 @@ namespace Amazon.DynamoDBv2.Model
 		public string IndexName { get; set; }
 		public string KeyConditionExpression { get; set; }
 		public Dictionary<string, Condition> KeyConditions { get; set; } = new Dictionary<string, Condition>();
-		public Dictionary<string, string> ExpressionAttributeNames { get; set; } = new Dictionary<string, string>();
 		public Dictionary<string, AttributeValue> ExpressionAttributeValues { get; set; } = new Dictionary<string, AttributeValue>();
 		public bool ScanIndexForward { get; set; } = true;
 		public Dictionary<string, AttributeValue> ExclusiveStartKey { get; set; } = new Dictionary<string, AttributeValue>();
@@ -30,7 +29,6 @@ namespace Amazon.DynamoDBv2.Model
 		public string TableName { get; set; }
 		public Dictionary<string, AttributeValue> ExclusiveStartKey { get; set; } = new Dictionary<string, AttributeValue>();
 		public string FilterExpression { get; set; }
-		public Dictionary<string, string> ExpressionAttributeNames { get; set; } = new Dictionary<string, string>();
 		public Dictionary<string, AttributeValue> ExpressionAttributeValues { get; set; } = new Dictionary<string, AttributeValue>();
 	}
 
