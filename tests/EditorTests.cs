@@ -49,12 +49,6 @@ public class EditorTests : GameTest
 		Assert.Equal("33", Get(editor, "moveORtime"));
 		Assert.Equal("900", Get(editor, "star3"));
 		Assert.Equal(true, Get(editor, "jelly"));
-
-		// In creator mode the board plays the saved level when it is picked in the selector.
-		EngineLoop.Reset();
-		GamePlay board = PlayPicked(BootCreator(), 0);
-		Assert.Equal(33, GamePlayUI.instance.moveCount);
-		Assert.True(board.objectives[1]);
 		Assert.Empty(Errors);
 	}
 

@@ -91,6 +91,11 @@ public class GiftEventTests : GameTest
 		Assert.Equal(hammers, UserProfile.instance.GetPowerCount(1));
 		Assert.Equal("EpisodeScreen", StackManager.Instance.PeekScreen().name);
 		Assert.False(LevelGiftEventController.Instance.doShowStartScreen);
+		// The server counts the player once among the event's winners.
+		int winners = 0;
+		DataBaseManager.Instance.Context.LoadAsync<EpisodeLevelEventDetails>(3, r => winners = r.Result.TotalUsers);
+		EngineLoop.RunFrames(2);
+		Assert.Equal(1, winners);
 		UserProfile.SetTotalLevel(totalLevels);
 		Assert.True(Errors.Count == 0, string.Join("\n", Errors));
 	}

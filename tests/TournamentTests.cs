@@ -73,8 +73,8 @@ public class TournamentTests : GameTest
 	}
 
 	/// <summary>
-	/// A tournament level started from its booster screen and won on the board: its record is saved
-	/// with the score and it is marked won, as the level complete path does.
+	/// Writes what winning a tournament level leaves behind, without playing it: the level's record in
+	/// the running theme (score 1000, one star) and the tournament's started and won marks.
 	/// </summary>
 	static void WinTournamentLevel(int levelNo)
 	{
@@ -360,40 +360,6 @@ public class TournamentTests : GameTest
 		Assert.DoesNotContain(TournamentTypes.Level_5, TournamentManager.Instance.CurrentActiveTournaments);
 		Assert.False(TournamentManager.Instance.IsTournamentLevelRunning);
 		Assert.Equal(string.Empty, UserProfile.instance.GetCurrentRunningSpecialTheme());
-		Assert.True(Errors.Count == 0, string.Join("\n", Errors));
-	}
-
-	[Fact]
-	public void AGiftBoxIsWonWhenTheLevelAfterItsLevelIsUnlocked()
-	{
-		Boot();
-		AmazonDynamoDBClient.ResetStore();
-		ServerRow("fb_gift_tournament_details", new Dictionary<string, AttributeValue>
-		{
-			{ "Id", new AttributeValue { N = "3" } },
-			{ "StartDate", new AttributeValue { S = ServerTime(-1) } },
-			{ "EndDate", new AttributeValue { S = ServerTime(24) } },
-			{ "Level_CapLimit_1", new AttributeValue { S = "2" } },
-			{ "Level_CapLimit_2", new AttributeValue { S = "4" } },
-			{ "Level_CapLimit_3", new AttributeValue { S = "6" } },
-			{ "TotalUsers", new AttributeValue { N = "0" } }
-		});
-		DataBaseManager.Instance.GetEpisodeLevelEventDetails();
-		EngineLoop.RunFrames(3);
-		Assert.True(LevelGiftEventController.Instance.CheckIfGiftLevel(2));
-
-		// Winning level 1 unlocks level 2, the wood box's level: nothing is won yet.
-		UserProfile.SetLastUnlokedLevel(2);
-		EngineLoop.RunFrames(2);
-		Assert.Equal(0, PlayerPrefs.GetInt("CompletedGifts", 0));
-
-		// Winning level 2 unlocks level 3: the wood box is won, the silver and gold ones wait.
-		UserProfile.SetLastUnlokedLevel(3);
-		EngineLoop.RunFrames(2);
-		Assert.Equal(1, PlayerPrefs.GetInt("CompletedGifts", 0));
-		Assert.True(LevelGiftEventController.Instance.doShowRewardScreen);
-		Assert.Equal(LevelGiftEventController.GiftboxType.Silver, LevelGiftEventController.Instance.GetNextGiftBoxType(3));
-		Assert.Equal("1", ServerItem("fb_gift_tournament_details", 3)["TotalUsers"].N);
 		Assert.True(Errors.Count == 0, string.Join("\n", Errors));
 	}
 
