@@ -45,18 +45,4 @@ public class QuestTests : GameTest
 		Assert.Equal(100, quest.rewardData[0].Value);
 		Assert.Empty(Errors);
 	}
-
-	[Fact]
-	public void TheFirstOnlineStartAsksTheGameServicesToSignInAndKeepsTheirRefusal()
-	{
-		PlayerPrefs.SetInt("isGPGSSucessfully", 1);
-		EngineLoop.SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
-		Example.Scenes.Lay("LoadingScene");
-		EngineLoop.RunSeconds(1f);
-
-		Assert.Equal(1, PlayerPrefs.GetInt("AuthenticateGameServicesCalled"));
-		Assert.True(GameServices.Instance.AuthenticationCalled);
-		Assert.Equal(0, PlayerPrefs.GetInt("isGPGSSucessfully"));
-		Assert.False(GameServices.Instance.IsuserSignedIn());
-	}
 }

@@ -273,4 +273,18 @@ public class SettingsTests : GameTest
 		prefab.SetActive(true);
 		return prefab;
 	}
+
+	[Fact]
+	public void TheFirstOnlineStartAsksTheGameServicesToSignInAndKeepsTheirRefusal()
+	{
+		PlayerPrefs.SetInt("isGPGSSucessfully", 1);
+		EngineLoop.SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
+		Example.Scenes.Lay("LoadingScene");
+		EngineLoop.RunSeconds(1f);
+
+		Assert.Equal(1, PlayerPrefs.GetInt("AuthenticateGameServicesCalled"));
+		Assert.True(GameServices.Instance.AuthenticationCalled);
+		Assert.Equal(0, PlayerPrefs.GetInt("isGPGSSucessfully"));
+		Assert.False(GameServices.Instance.IsuserSignedIn());
+	}
 }
