@@ -743,10 +743,13 @@ public partial class GamePlay : MonoBehaviour
             princessBlocks.Remove(cells);
             princessCounter--;
             AddScore(2500, true);
-            Transform princess = cells[0]._Block.Find("princess");
-            if (princess != null)
+            foreach (BlockManager b in cells)
             {
-                Destroy(princess.gameObject);
+                Transform princess = b._Block.Find("princess");
+                if (princess != null)
+                {
+                    Destroy(princess.gameObject);
+                }
             }
             if (!birdFlyDone)
             {

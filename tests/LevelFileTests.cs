@@ -120,6 +120,7 @@ public class LevelFileTests : GameTest
 		}
 		BoardScene.Swipe(board._BlockList[6][2], board._BlockList[7][2]);
 		Assert.Empty(board.princessBlocks);
+		Assert.All(bird, b => Assert.Null(b._Block.Find("princess")));
 		Assert.False(board.objectives[4]);
 		Assert.Equal("0", Slot("ObjPrincess"));
 		Assert.All(new[] { 6, 7 }.SelectMany(row => board._BlockList[row].Take(2)), b => Assert.NotNull(b._Candy));
