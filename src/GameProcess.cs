@@ -96,6 +96,8 @@ public class GameProcess : MonoBehaviour
 		{
 			gameObject.AddComponent<GamePlayInput>();
 		}
+		// The pool of the board's effects comes on with the board (a honey jar's candies fly on it).
+		GameUIController.Instance.ActivateParticleSpawner();
 
 		// While the blast tournament runs, the rockets and bombs made by moves count for it.
 		GamePlay.instance.ShowTournamentParticle = TournamentController.Instance.isTournamentStarted;
