@@ -1008,10 +1008,15 @@ public partial class GamePlay : MonoBehaviour
     /// <summary>
     /// Makes Candy a special piece: it takes the tag, keeps its colour ("Candy_N") with the kind in
     /// its name after a comma, and gets the piece's look from Resources/GamePlay/prefabName as a
-    /// child. counter, when not "-1" or empty, goes on the piece's counter text.
+    /// child. counts name the count texts the board reads directly under the candy; counter, when
+    /// not "-1" or empty, goes on them and on the look's texts.
     /// </summary>
-    GameObject MakeSpecialPiece(GameObject Candy, string tag, string kind, string prefabName, string counter = "-1")
+    GameObject MakeSpecialPiece(GameObject Candy, string tag, string kind, string prefabName, string counter = "-1", params string[] counts)
     {
+        foreach (string count in counts)
+        {
+            new GameObject(count).AddComponent<TextMesh>().transform.SetParent(Candy.transform, false);
+        }
         string candyName = Candy.name.Length >= 7 ? Candy.name.Substring(0, 7) : Candy.name;
         Candy.name = candyName + "," + kind;
         Candy.tag = tag;
@@ -1044,11 +1049,13 @@ public partial class GamePlay : MonoBehaviour
     }
 
     /// <summary>
-    /// The box (kind 1 to 6 is its pattern, big the large one), broken by a match beside it.
+    /// The box (big the large one), broken by a match beside it; a box of kind 1 to 6 only by a
+    /// match of that colour (its "type" 11 to 16).
     /// </summary>
     void GenerateObjectBreak(GameObject Candy, int kind, bool big)
     {
-        MakeSpecialPiece(Candy, "8", big ? "BigBox" : "Box" + kind, big ? "objectBreakBig" : "objectBreak");
+        MakeSpecialPiece(Candy, "8", big ? "BigBox" : "Box" + kind, big ? "objectBreakBig" : "objectBreak", "-1", "type");
+        Candy.transform.Find("type").GetComponent<TextMesh>().text = (kind > 0 ? 10 + kind : 0).ToString();
     }
 
     /// <summary>
@@ -1102,7 +1109,7 @@ public partial class GamePlay : MonoBehaviour
     void GenerateColorBlastCandy(GameObject Candy, int candyNo, bool fromTop, string counter, bool animate)
     {
         changeCandyColor(Candy, candyNo);
-        MakeSpecialPiece(Candy, "13", "colorBlast", "colorBlast_" + candyNo, counter == "-1" ? ColorBlastCount.ToString() : counter);
+        MakeSpecialPiece(Candy, "13", "colorBlast", "colorBlast_" + candyNo, counter == "-1" ? ColorBlastCount.ToString() : counter, "main", "hide");
         colorBlastContainer.Add(Candy);
         if (animate)
         {
@@ -1112,13 +1119,14 @@ public partial class GamePlay : MonoBehaviour
     }
 
     /// <summary>
-    /// The gift of colour candyNo: matches beside it open it (its "main" count), and it gives a
-    /// power.
+    /// The gift of colour candyNo: the matches it is part of open it (its "main" count), and it
+    /// gives a power.
     /// </summary>
     void GenerateGiftCandy(GameObject Candy, int candyNo, bool fromTop, string counter)
     {
         changeCandyColor(Candy, candyNo);
-        MakeSpecialPiece(Candy, "12", "gift", "giftBox_" + candyNo, counter == "-1" ? GiftBlastCount.ToString() : counter);
+        MakeSpecialPiece(Candy, "12", "gift", "giftBox_" + candyNo, counter == "-1" ? GiftBlastCount.ToString() : counter, "main");
+        new GameObject("Candy_" + candyNo + "_Selected").transform.SetParent(Candy.transform, false);
         giftContainer.Add(Candy);
     }
 
@@ -1160,8 +1168,7 @@ public partial class GamePlay : MonoBehaviour
     {
         changeCandyColor(Candy, candyNo);
         // The hits it has left, on its own "health" text, where a hit and the bottom row read them.
-        new GameObject("health").AddComponent<TextMesh>().transform.SetParent(Candy.transform, false);
-        GameObject look = MakeSpecialPiece(Candy, "50", "candyBag", "CandyBag", health.ToString());
+        GameObject look = MakeSpecialPiece(Candy, "50", "candyBag", "CandyBag", health.ToString(), "health");
         look.name = "CandyBag";
         candyBagList.Add(Candy);
     }
@@ -1264,7 +1271,8 @@ public partial class GamePlay : MonoBehaviour
         }
         else if (candyId == 91)
         {
-            MakeSpecialPiece(Candy, "43", "worm", "worm", "2");
+            // A moving worm with two lives (its "type" 2), hurt by the matches beside it.
+            MakeSpecialPiece(Candy, "43", "worm", "worm", "2", "health", "type").AddComponent<wormAnim>();
             wormOnBoard = true;
         }
     }

@@ -99,7 +99,7 @@ public partial class GamePlay : MonoBehaviour
 			return false;
 		}
 		string tag = b._Candy.tag;
-		return tag == "0" || tag == "5" || tag == "6" || tag == "7";
+		return tag == "0" || tag == "5" || tag == "6" || tag == "7" || tag == "12";
 	}
 
 	static string ColorOf(BlockManager b)

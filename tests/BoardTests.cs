@@ -323,6 +323,32 @@ public class BoardTests : GameTest
 	}
 
 	[Fact]
+	public void AGiftHoneyJarBoxAndWormFromTheLevelFileSitThroughTheStartAndAMatchHitsThem()
+	{
+		// A swap of 1_2 and 0_2 lines up colour 2 in row 0 with the gift of that colour (56, opened
+		// by one hit) on 0_3; beside the line a box (9) and a worm (91), below it a honey jar of
+		// colour 2 (22) that takes 30. A target out of reach.
+		BoardScene.EditLevel(1, "<TargetScore>2000<", "<TargetScore>900000<", "<NoOfColors>", "<GiftBlast>1</GiftBlast><ColorBlast>30</ColorBlast><NoOfColors>",
+			"<Candy>", "<Candy><CandyTag>4,2,3,56,4</CandyTag><CandyTag>0,9,2,91</CandyTag><CandyTag>0,0,22</CandyTag>");
+		GamePlay board = BoardScene.Play(1);
+		GameObject gift = board._BlockList[0][3]._Candy, box = board._BlockList[1][1]._Candy, worm = board._BlockList[1][3]._Candy, jar = board._BlockList[2][2]._Candy;
+		Assert.Equal(new[] { "12", "8", "43", "13" }, new[] { gift, box, worm, jar }.Select(o => o.tag));
+
+		// The gift opens into a power in its cell, the box breaks, the worm loses one of its two
+		// lives and the jar takes the line's two candies; a second hit ends the worm.
+		BoardScene.Swipe(board._BlockList[1][2], board._BlockList[0][2]);
+		Assert.Same(gift, board._BlockList[0][3]._Candy);
+		Assert.Contains(gift.tag, new[] { "1", "2", "3", "4" });
+		Assert.Equal("0", box.tag);
+		Assert.Equal("1", worm.transform.Find("health").GetComponent<TextMesh>().text);
+		Assert.Equal(new[] { "28", "28" }, new[] { "main", "hide" }.Select(count => jar.transform.Find(count).GetComponent<TextMesh>().text));
+		board.DowngradeBlockEnergy(board.GetBlockFromCandy(worm), false);
+		EngineLoop.RunSeconds(1f);
+		Assert.Null(board.GetBlockFromCandy(worm));
+		NoErrors();
+	}
+
+	[Fact]
 	public void TheHammerClearsAPieceWithoutUsingAMove()
 	{
 		// A target out of reach, so that no cascade ends the level.
