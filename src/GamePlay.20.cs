@@ -429,7 +429,7 @@ public partial class GamePlay : MonoBehaviour
 
 	/// <summary>
 	/// The finished pieces (their indexes in done) leave the board's list of pieces: their cells
-	/// are given back to play, empty, and their columns refill.
+	/// are given back to play, empty, and their columns refill. A broken ice cream's picture goes.
 	/// </summary>
 	void DropFinishedPieces(List<List<BlockManager>> pieces, List<int> done)
 	{
@@ -437,6 +437,11 @@ public partial class GamePlay : MonoBehaviour
 		{
 			foreach (BlockManager b in pieces[piece])
 			{
+				Transform popsicle = b._Block.Find("popsicle");
+				if (popsicle != null)
+				{
+					popsicle.gameObject.SetActive(false);
+				}
 				b._BlockType = 47;
 				b._BlockOuterSprite.gameObject.SetActive(false);
 				if (!affectedColumns.Contains(b._ColumnID))
@@ -460,7 +465,8 @@ public partial class GamePlay : MonoBehaviour
 		while (row >= 0)
 		{
 			// One stretch of cells a piece can fall through, from the bottom up; holes (type 2 and
-			// under) and the cells of a ring or pizza are passed over, a fixed cell ends the stretch.
+			// under) and the cells of a ring, ice cream or pizza are passed over, a fixed cell ends
+			// the stretch.
 			// A teleporter's exit takes its pieces from the entry (teleport: the pair), so the stretch
 			// goes on up the entry's column and this column goes on above the exit (resumeRow); the
 			// cells under an entry take new pieces, the entry and its column above belonging to the
@@ -470,7 +476,7 @@ public partial class GamePlay : MonoBehaviour
 			while (row >= 0)
 			{
 				BlockManager b = _BlockList[row][walkCol];
-				if (b._BlockType <= 2 || isRingggBlock(b) || fruitPizzaBlocksList.Exists(o => o.Contains(b)))
+				if (b._BlockType <= 2 || isRingggBlock(b) || isIceCreamBlock(b) || fruitPizzaBlocksList.Exists(o => o.Contains(b)))
 				{
 					row--;
 					continue;

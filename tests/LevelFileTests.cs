@@ -106,10 +106,12 @@ public class LevelFileTests : GameTest
 		Assert.Equal(new[] { "0_3", "6_5", "7_5" }, Assert.Single(board.teleportColumns).Select(b => b._Block.name));
 		Assert.True(board.objectives[4] && board.objectives[6]);
 		// The match hits the bag beside it (3 to 2), which then leaves at the bottom of its column
-		// with its health; the candy on the entry 0_3 comes out of the exit into column 5.
+		// with its health, and column 6 refills through the ice cream; the candy on the entry 0_3
+		// comes out of the exit into column 5.
 		GameObject carried = board._BlockList[0][3]._Candy;
 		BoardScene.Swipe(board._BlockList[6][5], board._BlockList[7][5]);
 		Assert.Equal("2", board.topCounter[board.topNo.IndexOf(36)]);
+		Assert.All(new[] { 6, 7 }, row => Assert.NotNull(board._BlockList[row][6]._Candy));
 		Assert.Contains(carried, new[] { board._BlockList[6][5]._Candy, board._BlockList[7][5]._Candy });
 
 		// The glass off the bird's cover: the next move frees the bird and counts it. The cells
@@ -124,19 +126,23 @@ public class LevelFileTests : GameTest
 		Assert.False(board.objectives[4]);
 		Assert.Equal("0", Slot("ObjPrincess"));
 		Assert.All(new[] { 6, 7 }.SelectMany(row => board._BlockList[row].Take(2)), b => Assert.NotNull(b._Candy));
-		// A hit on the ring and the pizza before each move until both are done: they leave the
-		// board's lists and meet their orders, their cells refill, and a hit there scores no more.
+		// A hit on the ring, the pizza and the ice cream before each move until all are done: they
+		// leave the board's lists, the ring and pizza meet their orders, the ice cream's picture
+		// goes, their cells refill, and a hit there scores no more.
 		for (int move = 0; move < 3; move++)
 		{
 			board.DowngradeBlockEnergy(ring[3], false);
 			board.DowngradeBlockEnergy(pizza[3], false);
+			board.DowngradeBlockEnergy(iceCream[3], false);
 			List<BlockManager> swap = board.FindPossibleMove();
 			BoardScene.Swipe(swap[0], swap[1]);
 		}
 		Assert.Empty(board.ringggBlocksList);
 		Assert.Empty(board.fruitPizzaBlocksList);
+		Assert.Empty(board.iceCreamBlocksList);
+		Assert.False(iceCream[0]._Block.Find("popsicle").gameObject.activeSelf);
 		Assert.False(board.objectives[2]);
-		Assert.All(ring.Concat(pizza), b => Assert.NotNull(b._Candy));
+		Assert.All(ring.Concat(pizza).Concat(iceCream), b => Assert.NotNull(b._Candy));
 		int score = board.levelScore;
 		board.DowngradeBlockEnergy(ring[0], false);
 		board.DowngradeBlockEnergy(pizza[0], false);
