@@ -83,9 +83,9 @@ public class ActivateSpineParticles : MonoBehaviour
 
 	void DeActivateParticle(int particleIndex)
 	{
-		// This uses the activation list ParticleObj, indexed by the position in the deactivate
+		// This uses the deactivate list ParticleObjToDeactivate, indexed by the position in the deactivate
 		// name list.
-		ParticleObj[particleIndex].SetActive(false);
+		ParticleObjToDeactivate[particleIndex].SetActive(false);
 	}
 	void ActivateParticle(int particleIndex)
 	{
