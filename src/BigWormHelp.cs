@@ -408,8 +408,10 @@ public class BigWormHelp : MonoBehaviour {
 					UIAudioController.Instance.PlayButtonTapSound();
 					GamePlayUI.instance.HelpMatchCandyCount.Clear ();
 					BlackBgHelp.instance.BlackBgBlockDisable();
+					GamePlay.instance.isHelpOn = false;
+					ResetViewCandyBlockLayer (wormList);
 					// A skip waits 0.5 s before teardown, longer than the OK path's 0.1 s, which
-					// leaves time for the tap sound. The worm layers are not reset on this path.
+					// leaves time for the tap sound.
 					Invoke ("finishThisHelp", 0.5f);
 				}
 			}
