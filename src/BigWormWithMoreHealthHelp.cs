@@ -182,6 +182,8 @@ public class BigWormWithMoreHealthHelp : MonoBehaviour
             }
 			if (hit.transform.name.Equals ("SkipBtn") && InputController.canInput) {
 				UIAudioController.Instance.PlayButtonTapSound();
+				ResetViewCandyBlockLayer (wormList);
+				GamePlay.instance.isHelpOn = false;
 				GamePlayUI.instance.HelpMatchCandyCount.Clear ();
 				BlackBgHelp.instance.BlackBgBlockDisable ();
 				// The skip path clears the same state as FinishThisHelp and then waits 0.5 s,
