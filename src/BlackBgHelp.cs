@@ -8,6 +8,7 @@ public class BlackBgHelp : MonoBehaviour
     public static BlackBgHelp instance;
 
     public Sprite handDownSprite;
+    [SerializeField]
     Sprite handUpSprite;
     public GameObject hand;
     float yPosForHand = 0.8f;
@@ -33,8 +34,12 @@ public class BlackBgHelp : MonoBehaviour
 
     Dictionary<Transform, int> ChangedObj = new Dictionary<Transform, int>();
 
+    bool? lastLandscape = null;
+
     private void OnEnable()
     {
+        ScreenOrientation current = OrientationDetector.Instance.currentOrientation;
+        lastLandscape = current == ScreenOrientation.LandscapeLeft || current == ScreenOrientation.LandscapeRight;
         OrientationDetector.OnOrientationChanged
         += HandleOnOrientationChanged;
     }
@@ -51,13 +56,16 @@ public class BlackBgHelp : MonoBehaviour
         }
     }
     /// <summary>
-    /// LandscapeLeft moves the help box to LandScapePosition and raises the pointing hand by
+    /// LandscapeLeft or LandscapeRight moves the help box to LandScapePosition and raises the pointing hand by
     /// yPosForHand (0.8). Every other orientation uses the portrait spot and lowers it by the same
-    /// amount. Repeated events of one orientation therefore shift the hand again each time.
+    /// amount. The hand is shifted only when the layout changes between portrait and landscape.
     /// </summary>
     public void HandleOnOrientationChanged(ScreenOrientation obj)
     {
-        if (obj == ScreenOrientation.LandscapeLeft)
+        bool landscape = obj == ScreenOrientation.LandscapeLeft || obj == ScreenOrientation.LandscapeRight;
+        bool shiftHand = lastLandscape != landscape;
+        lastLandscape = landscape;
+        if (landscape)
         {
             // Nothing moves unless a "HelpBox1(Clone)" sibling exists.
             if (transform.parent.Find("HelpBox1(Clone)") != null)
@@ -66,7 +74,7 @@ public class BlackBgHelp : MonoBehaviour
                 transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
                 transform.parent.Find("HelpBox1(Clone)").GetComponent<RectTransform>().anchoredPosition = LandScapePosition;
 
-                if (transform.parent.Find("BlackBgHelp(Clone)/handParent1").gameObject.activeSelf)
+                if (shiftHand && transform.parent.Find("BlackBgHelp(Clone)/handParent1").gameObject.activeSelf)
                 {
                     Vector3 pos = transform.parent.Find("BlackBgHelp(Clone)/handParent1").localPosition;
                     transform.parent.Find("BlackBgHelp(Clone)/handParent1").localPosition = new Vector3(pos.x, pos.y + yPosForHand, pos.z);
@@ -82,7 +90,7 @@ public class BlackBgHelp : MonoBehaviour
             {
                 transform.parent.Find("HelpBox1(Clone)").GetComponent<RectTransform>().anchoredPosition = PortraitPosition;
 
-                if (transform.parent.Find("BlackBgHelp(Clone)/handParent1").gameObject.activeSelf)
+                if (shiftHand && transform.parent.Find("BlackBgHelp(Clone)/handParent1").gameObject.activeSelf)
                 {
                     Vector3 pos = transform.parent.Find("BlackBgHelp(Clone)/handParent1").localPosition;
                     transform.parent.Find("BlackBgHelp(Clone)/handParent1").localPosition = new Vector3(pos.x, pos.y - yPosForHand, pos.z);
