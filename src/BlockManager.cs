@@ -97,9 +97,9 @@ public class BlockManager
         _Block = Block;
         _Candy = Candy;
         _RowID = RowId;
-        // The inner argument goes to the outer field and the outer argument to the inner field.
-        _BlockOuterSprite = BlockInnerJelly;
-        _BlockInnerSprite = BlockOuterJelly;
+        // The outer argument goes to the outer field and the inner argument to the inner field.
+        _BlockOuterSprite = BlockOuterJelly;
+        _BlockInnerSprite = BlockInnerJelly;
 
         _ColumnID = ColumnId;
         _BlockType = BlockType;

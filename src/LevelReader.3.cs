@@ -462,8 +462,8 @@ public partial class LevelReader : MonoBehaviour
                     tk2dSprite inner = jellyRoot.Find("Jelly_Inner").GetComponent<tk2dSprite>();
                     tk2dSprite outer = jellyRoot.Find("Jelly_Outer").GetComponent<tk2dSprite>();
                     // The cell takes the outer sprite for its cover and the inner one for its
-                    // jelly (BlockManager's constructor crosses its two sprite arguments).
-                    b = new BlockManager(block.transform, null, row, col, inner, outer, blockType);
+                    // jelly.
+                    b = new BlockManager(block.transform, null, row, col, outer, inner, blockType);
                     SetCellLook(b);
                     // Where a candy bag leaving the bottom of its column sinks to.
                     LayObject(LayObject(block.transform, "candyBagTeleport", Vector3.zero, 0).transform, "mask", new Vector3(0f, -BlockDistance / 2f, 0f), 0);
