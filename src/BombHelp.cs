@@ -366,7 +366,7 @@ public class BombHelp : MonoBehaviour {
 	/// </summary>
 	GameObject GetPowerCreatedBlock(List<GameObject> candyList ){
 		foreach(GameObject candy in candyList){
-			if (candy.tag == "3") {
+			if (candy != null && candy.tag == "3") {
 				return candy;
 			}
 		}
