@@ -44,7 +44,7 @@ public class BoostHandHide : MonoBehaviour
                 {
                     // A screen closed or PopupToCheck opened, so show the container again if the
                     // top screen matches.
-                    if (screen.name == PopupToCheck || (isContainsCheck && PopupToCheck.Contains(screen.name)))
+                    if (screen.name == PopupToCheck || (isContainsCheck && screen.name.Contains(PopupToCheck)))
                     {
                         if (ActiveStatus)
                         {
