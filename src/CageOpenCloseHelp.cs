@@ -177,6 +177,8 @@ public class CageOpenCloseHelp : MonoBehaviour {
 		GameObject blackBg = UnityEngine.Object.Instantiate (GamePlayUI.instance.PrefabBlackBgHelp) as GameObject;
 		blackBg.transform.SetParent (helpRoot.transform);
 
+		blackBg.transform.Find ("BlackBg").gameObject.SetActive (true);
+		(blackBg.transform.Find ("BlackBg").GetComponent<SpriteRenderer> ()).enabled = true;
 		blackBg.transform.Find ("BlackBg").GetComponent<SpriteRenderer> ().color = new Color(32f/255f, 8f/255f, 37f/255f, 1f);
 
 		blackBg.GetComponent<RectTransform> ().anchoredPosition3D = new Vector3 (blackBg.GetComponent<RectTransform> ().anchoredPosition.x, blackBg.GetComponent<RectTransform> ().anchoredPosition.y, 0f);
