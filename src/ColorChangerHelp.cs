@@ -325,6 +325,7 @@ public class ColorChangerHelp : MonoBehaviour {
                 {
                     UIAudioController.Instance.PlayButtonTapSound();
                     
+                    GamePlay.instance.isHelpOn = false;
                     GamePlayUI.instance.HelpMatchCandyCount.Clear();
                     BlackBgHelp.instance.BlackBgBlockDisable();
                     // The 0.5 s delay lets the tap sound play and the mask disable take effect
