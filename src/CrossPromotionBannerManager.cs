@@ -90,10 +90,12 @@ public class CrossPromotionBannerManager : Singleton<CrossPromotionBannerManager
                     // the small one.
                     if (file.Name.Contains("big"))
                     {
+                        DestroySprite(lstLocalBanners[index].BigBanner);
                         lstLocalBanners[index].BigBanner = CreateBannerSprite(texture);
                     }
                     else
                     {
+                        DestroySprite(lstLocalBanners[index].SmallBanner);
                         lstLocalBanners[index].SmallBanner = CreateBannerSprite(texture);
                     }
                 }
@@ -113,6 +115,10 @@ public class CrossPromotionBannerManager : Singleton<CrossPromotionBannerManager
                     lstLocalBanners.Add(localBanner);
                 }
             }
+            else
+            {
+                UnityEngine.Object.Destroy(texture);
+            }
         }
     }
 
@@ -122,6 +128,9 @@ public class CrossPromotionBannerManager : Singleton<CrossPromotionBannerManager
     /// </summary>
     public void LoadSpotAdSprites(string folderName = "Banners")
     {
+        foreach (SpotAdIconAndBanner oldEntry in spotAdSpriteList)
+            foreach (Sprite oldSprite in oldEntry.ImageList)
+                DestroySprite(oldSprite);
         spotAdSpriteList = null;
         spotAdSpriteList = new List<SpotAdIconAndBanner>();
         DirectoryInfo dir = new DirectoryInfo(Application.persistentDataPath + "/" + folderName);
@@ -132,28 +141,23 @@ public class CrossPromotionBannerManager : Singleton<CrossPromotionBannerManager
         // The pruning below runs only when fewer files exist than the expected download count.
         if (dir.GetFiles().Length < DataBaseManager.Instance.numberOfImagesToDownload)
         {
-            foreach (OtherGamesBanner spotAdPriority in UserProfile.SpotAdPriorityList)
+            foreach (OtherGamesBanner spotAdPriority in new List<OtherGamesBanner>(UserProfile.SpotAdPriorityList))
             {
+                bool isFound = false;
                 foreach (FileInfo file in dir.GetFiles())
                 {
                     // Matching uses Contains, so a priority entry whose name holds the file name
                     // as a substring also counts as a match.
-                    if (spotAdPriority.BannerName.Contains(file.Name) || spotAdPriority.BannerName == file.Name)
+                    if (spotAdPriority.BannerName.Contains(file.Name) || spotAdPriority.BannerName == file.Name
+                        || spotAdPriority.IconName.Contains(file.Name) || spotAdPriority.IconName == file.Name)
                     {
+                        isFound = true;
                         break;
                     }
-                    else
-                    {
-                        UserProfile.instance.RemoveSpotAdData(spotAdPriority);
-                    }
-                    if (spotAdPriority.IconName.Contains(file.Name) || spotAdPriority.IconName == file.Name)
-                    {
-                        break;
-                    }
-                    else
-                    {
-                        UserProfile.instance.RemoveSpotAdData(spotAdPriority);
-                    }
+                }
+                if (!isFound)
+                {
+                    UserProfile.instance.RemoveSpotAdData(spotAdPriority);
                 }
             }
         }
@@ -163,7 +167,7 @@ public class CrossPromotionBannerManager : Singleton<CrossPromotionBannerManager
         foreach (FileInfo file in info)
         {
             // Every file in the folder is decoded, even ones no priority entry refers to; those
-            // sprites are simply dropped.
+            // sprites are destroyed again.
             Texture2D texture = LoadTextureFromFile(file.Name);
             texture.name = file.Name;
 
@@ -230,6 +234,8 @@ public class CrossPromotionBannerManager : Singleton<CrossPromotionBannerManager
                     break;
                 }
             }
+            if (!spotAdSpriteList.Exists(f => f.ImageList.Contains(banner)))
+                DestroySprite(banner);
         }
         // The ready flag and event fire one second later, not immediately after the list is built.
         Invoke("SetIsBannerDownloaded", 1);
@@ -266,6 +272,14 @@ public class CrossPromotionBannerManager : Singleton<CrossPromotionBannerManager
         {
             LastShowedBanner = null;
         }
+    }
+
+    private void DestroySprite(Sprite sprite)
+    {
+        if (sprite == null)
+            return;
+        UnityEngine.Object.Destroy(sprite.texture);
+        UnityEngine.Object.Destroy(sprite);
     }
 
     Sprite CreateBannerSprite(Texture2D banner)

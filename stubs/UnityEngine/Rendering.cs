@@ -65,11 +65,13 @@ namespace UnityEngine
 	public class Sprite : Object
 	{
 		public Rect rect { get; private set; }
+		public Texture2D texture { get; private set; }
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
 			Sprite sprite = new Sprite();
 			sprite.rect = rect;
+			sprite.texture = texture;
 			return sprite;
 		}
 	}
