@@ -497,7 +497,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
                     {
                         if (type != IpAddressManager.GameUser.Internet)
                         {
-                            UpdateUserProfileData(false);
+                            UpdateIndividualDataForSpotAdPopupViewed(popupName, clickedBannerName);
                         }
                     }));
                 }
@@ -566,7 +566,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
                     {
                         if (type != IpAddressManager.GameUser.Internet)
                         {
-                            UpdateUserProfileData(false);
+                            UpdateIndividualDataForSpotAdBannerClicked(popupName, clickedBannerName);
                         }
                     }));
                 }
