@@ -465,7 +465,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
                                     // BundleCoins shows "0".
                                     Singleton<InAppDataManager>.Instance.InAppData[index].rewardtext = coins.ToString();
                                     Singleton<InAppDataManager>.Instance.InAppData[index].purchaserewardsdata = offerData;
-                                    Singleton<InAppDataManager>.Instance.InAppData[index].discount = dynamicOfferData.DiscountValue;
+                                    Singleton<InAppDataManager>.Instance.InAppData[index].discount = discountValue;
                                 
                                     Singleton<InAppDataManager>.Instance.InAppData[index].actualprice = Singleton<InAppDataManager>.
                                         Instance.RemoveCurrenncySymbol(Singleton<InAppDataManager>.Instance.InAppData[index].price, discountValue.ToString());
@@ -621,7 +621,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
         // doAddHours is true here, so the new end time is OfferStartDate plus the OfferHours value
         // stored by GetUserOfferData. OfferStarted is raised only when that end time still lies
         // ahead.
-        SetOfferCountdown(Singleton<OfferController>.Instance.OfferStartDate, Singleton<OfferController>.Instance.OfferStartDate,
+        SetOfferCountdown(Singleton<OfferController>.Instance.OfferStartDate, Singleton<IpAddressManager>.Instance.GetCurrentServerTime().ToString(),
             Singleton<OfferController>.Instance.OfferHours, true, (obj) => {
                 if (obj == RequestStatus.Success) {
                     Singleton<OfferController>.Instance.CallOfferStartedEvent();
