@@ -164,7 +164,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
                                 var newData = new IndividualUserOfferData()
                                 {
                                     UniqueId = UserProfile.uniqueId,
-                                    OfferDate = DateTime.Parse(servertime).ToString("yyyy-MM-dd"),
+                                    OfferDate = DateForOfferTableRangeKey,
                                     OfferStartDate = date.ToString("yyyy-MM-dd HH':'mm':'ss"),
                                     BundlesPurchasedFromCoinShop = 0,
                                     BundlesPurchasedFromLFBanner = 0,
