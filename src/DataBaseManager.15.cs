@@ -8,6 +8,7 @@ using Amazon.DynamoDBv2.DataModel;
 using Amazon.DynamoDBv2.Model;
 using Amazon.Runtime;
 using System.Linq;
+using System.Globalization;
 
 public partial class DataBaseManager : Singleton<DataBaseManager>
 {
@@ -474,10 +475,9 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
                         sessionDetails.CompTime = attributeValue.S;
                         break;
                     case "SpentAmount":
-                        // float.Parse throws on a null or malformed value, unlike the TryParse
-                        // helpers used for the other numeric fields. It also follows the current
+                        // A null or malformed value gives 0. The value is read with the invariant
                         // culture's decimal separator.
-                        sessionDetails.SpentAmount = float.Parse(attributeValue.N);
+                        sessionDetails.SpentAmount = attributeValue.N.TryParseFloat();
                         break;
                     case "StartTime":
                         sessionDetails.StartTime = attributeValue.S;
@@ -604,7 +604,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
                 // what CompareServerSessions treats as unfinished.
                 itemAttributes.Add("StartTime", new AttributeValue { S = string.IsNullOrEmpty(lstNewAddedSessions[i].StartTime) ? "0" : lstNewAddedSessions[i].StartTime });
                 itemAttributes.Add("CompTime", new AttributeValue { S = string.IsNullOrEmpty(lstNewAddedSessions[i].CompTime) ? "0" : lstNewAddedSessions[i].CompTime });
-                itemAttributes.Add("SpentAmount", new AttributeValue { N = lstNewAddedSessions[i].SpentAmount.ToString() });
+                itemAttributes.Add("SpentAmount", new AttributeValue { N = lstNewAddedSessions[i].SpentAmount.ToString(CultureInfo.InvariantCulture) });
                 itemAttributes.Add("TotalPurchase", new AttributeValue { N = lstNewAddedSessions[i].TotalPurchase.ToString() });
                 itemAttributes.Add("InterSessionTime", new AttributeValue { S = string.IsNullOrEmpty(lstNewAddedSessions[i].InterSessionTime) ? "0" : lstNewAddedSessions[i].InterSessionTime });
                 itemAttributes.Add("SessionDuration", new AttributeValue { S = string.IsNullOrEmpty(lstNewAddedSessions[i].SessionDuration) ? "0" : lstNewAddedSessions[i].SessionDuration });
@@ -613,7 +613,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
                 itemAttributes.Add("CompletedLevels", new AttributeValue { N = lstNewAddedSessions[i].CompletedLevels.ToString() });
                 itemAttributes.Add("TotalRetries", new AttributeValue { N = lstNewAddedSessions[i].TotalRetries.ToString() });
                 itemAttributes.Add("TotalSpentCoins", new AttributeValue { N = lstNewAddedSessions[i].TotalSpentCoins.ToString() });
-                itemAttributes.Add("GameLoadingTime", new AttributeValue { N = lstNewAddedSessions[i].GameLoadingTime.ToString() });
+                itemAttributes.Add("GameLoadingTime", new AttributeValue { N = lstNewAddedSessions[i].GameLoadingTime.ToString(CultureInfo.InvariantCulture) });
                 itemAttributes.Add("ScreenFlow", new AttributeValue { S = string.IsNullOrEmpty(lstNewAddedSessions[i].ScreenFlow) ? "NA" : lstNewAddedSessions[i].ScreenFlow });
                 // Both stamps use server time, not the device clock. The quoted ':' separators
                 // keep the time format from picking up a culture's time separator.
