@@ -614,7 +614,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 				{
 					if (type != IpAddressManager.GameUser.None)
 					{
-						InsertNotificationData(notificationId, isRewardGiven);
+						UpdateNotificationData(notificationId, isRewardGiven);
 					}
 				}));
 			}
