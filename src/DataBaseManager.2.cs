@@ -46,6 +46,8 @@ public partial class DataBaseManager : Singleton<DataBaseManager> {
             if (result.Exception == null)
             {
                 fetchedUserProfileData = result.Result;
+                if (fetchedUserProfileData == null)
+                    return;
                 UserProfile.ResetCoins(fetchedUserProfileData.Coin, false);
                 UserProfile.ResetFreeCoin(fetchedUserProfileData.FreeCoin, false);
                 UserProfile.ResetSpentCoin(fetchedUserProfileData.SpentCoin, false);
@@ -394,6 +396,11 @@ public partial class DataBaseManager : Singleton<DataBaseManager> {
 					item.LicenseErrorCode = licenseErrorCode.ToString ();
 					Context.SaveAsync<UsersProfileData>(item, (result) =>
 						{
+							if (shouldUpdateRequest)
+							{
+								DecreaseRequestCounter();
+								DisableCommonSync(false);
+							}
 							if (result.Exception != null)
 							{
 								if (callback != null)
