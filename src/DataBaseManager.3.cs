@@ -134,9 +134,9 @@ public partial class DataBaseManager: Singleton<DataBaseManager>
                                 usersProfileDataRetrieved.RainbowPower = UserProfile.instance.GetPowerCount(7) + "_" + PlayerPrefs.GetInt("TotalPower7Used", 0);
                                 usersProfileDataRetrieved.BombPower = UserProfile.instance.GetPowerCount(8) + "_" + PlayerPrefs.GetInt("TotalPower8Used", 0);
                                 usersProfileDataRetrieved.TotalMultiRescueCount = UserProfile.LevelDetails.Sum(f => f.TotalMultiRescueCount);
-                                // Requires a LevelDetails entry for CurrentLevel, because the
-                                // result of Find is dereferenced directly.
-                                usersProfileDataRetrieved.LastLevelRetry = UserProfile.LevelDetails.Find(f => f.LevelNo == UserProfile.CurrentLevel).TotalLevelRetry;
+                                // A CurrentLevel without a LevelDetails entry counts as no retries.
+                                LevelData currentLevelData = UserProfile.LevelDetails.Find(f => f.LevelNo == UserProfile.CurrentLevel);
+                                usersProfileDataRetrieved.LastLevelRetry = currentLevelData == null ? 0 : currentLevelData.TotalLevelRetry;
                                 usersProfileDataRetrieved.TotalRescueCount = UserProfile.LevelDetails.Sum(f => f.TotalRescueCount);
                                 // The quoted ':' keeps the time separator literal whatever the
                                 // current culture is. Server time is used rather than the device
@@ -232,12 +232,17 @@ public partial class DataBaseManager: Singleton<DataBaseManager>
                                 Context.SaveAsync<UsersProfileData>(usersProfileDataRetrieved, (res) =>
                                 {
                                     // On a failed save, the request counter and sync state are
-                                    // left as they are, and only the callback is told.
+                                    // released as on a failed load, and the callback is told.
                                     if (res.Exception != null)
                                     {
                                         if (Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
                                         {
                                             DebugLogs("UpdateUserProfileData SaveAsync", res.Exception.Message);
+                                        }
+                                        if (shouldUpdateRequest)
+                                        {
+                                            DecreaseRequestCounter();
+                                            DisableCommonSync(false);
                                         }
                                         if (callback != null)
                                         {
@@ -251,7 +256,7 @@ public partial class DataBaseManager: Singleton<DataBaseManager>
                                         if (shouldUpdateRequest)
                                         {
                                             // The counter is decreased only for calls that asked
-                                            // for it, on a successful save or a failed load.
+                                            // for it, after a save or a failed load.
                                             DecreaseRequestCounter();
                                             DisableCommonSync(false);
                                         }
@@ -285,13 +290,12 @@ public partial class DataBaseManager: Singleton<DataBaseManager>
                 }
                 else
                 {
-                    // The retry passes no arguments, so the callback and both flags fall back to
-                    // their defaults.
+                    // The retry passes the original callback and both flags on.
                     StartCoroutine(Singleton<IpAddressManager>.Instance.CheckForLocalUser((type) =>
                     {
                         if (type != IpAddressManager.GameUser.Online)
                         {
-                            UpdateUserProfileData();
+                            UpdateUserProfileData(shouldUpdateRequest, callback, updateLastUnlockedLevelForcefully);
                         }
                     }));
                 }
@@ -434,6 +438,11 @@ public partial class DataBaseManager: Singleton<DataBaseManager>
                 {
                     DebugLogs("GetUserFriendsLevelsScoreHelper", result.Exception.Message);
                 }
+                fetchedFriendsScoreCounter++;
+                if (fetchedFriendsScoreCounter == totalLevelFriends && OnFriendsLevelScoreCompleted != null)
+                {
+                    OnFriendsLevelScoreCompleted(true);
+                }
             }
         }, null);
     }
@@ -538,11 +547,13 @@ public partial class DataBaseManager: Singleton<DataBaseManager>
                 foreach (Dictionary<string, AttributeValue> dictionaryItem in result.Response.Items)
                 {
                     UsersProfileData playerLog = new UsersProfileData();
-                    // Only Unique_Id, LastUnlockedLevel and Coin are copied from each row.
+                    // Only Unique_Id, FB_Id, LastUnlockedLevel and Coin are copied from each row.
                     foreach (KeyValuePair<string, AttributeValue> items in dictionaryItem)
                     {
 						if (items.Key == "Unique_Id") {
 							playerLog.Unique_Id = items.Value.S;
+						} else if (items.Key == "FB_Id") {
+							playerLog.FB_Id = items.Value.S;
 						} else if (items.Key == "LastUnlockedLevel") {
 							playerLog.LastUnlockedLevel = items.Value.N.TryParseInt (0);
 						} else if (items.Key == "Coin") {
