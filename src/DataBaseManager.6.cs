@@ -8,6 +8,7 @@ using Amazon.DynamoDBv2;
 using Amazon.DynamoDBv2.Model;
 using Amazon.DynamoDBv2.DataModel;
 using Amazon.Runtime;
+using System.Globalization;
 
     public partial class DataBaseManager : Singleton<DataBaseManager> {
 
@@ -146,28 +147,28 @@ using Amazon.Runtime;
                             N = leveldata.DifficultyBy.ToString()
                         });
                         levelAttributes.Add("PercentageScore", new AttributeValue {
-                            N = leveldata.PercentageScore.ToString()
+                            N = leveldata.PercentageScore.ToString(CultureInfo.InvariantCulture)
                         });
                         levelAttributes.Add("PercentageMoves", new AttributeValue {
-                            N = leveldata.PercentageMoves.ToString()
+                            N = leveldata.PercentageMoves.ToString(CultureInfo.InvariantCulture)
                         });
                         levelAttributes.Add("PercentageTime", new AttributeValue {
-                            N = leveldata.PercentageTime.ToString()
+                            N = leveldata.PercentageTime.ToString(CultureInfo.InvariantCulture)
                         });
                         levelAttributes.Add("PercentageObjectives", new AttributeValue {
-                            N = leveldata.PercentageObjectives.ToString()
+                            N = leveldata.PercentageObjectives.ToString(CultureInfo.InvariantCulture)
                         });
                         levelAttributes.Add("PercentageRetries", new AttributeValue {
-                            N = leveldata.PercentageRetries.ToString()
+                            N = leveldata.PercentageRetries.ToString(CultureInfo.InvariantCulture)
                         });
                         levelAttributes.Add("PercentageLevelType", new AttributeValue {
-                            N = leveldata.PercentageLevelType.ToString()
+                            N = leveldata.PercentageLevelType.ToString(CultureInfo.InvariantCulture)
                         });
                         levelAttributes.Add("PercentageAverage", new AttributeValue {
-                            N = leveldata.PercentageAverage.ToString()
+                            N = leveldata.PercentageAverage.ToString(CultureInfo.InvariantCulture)
                         });
                         levelAttributes.Add("PercentageTotalLevelAvg", new AttributeValue {
-                            N = leveldata.PercentageTotalLevelAvg.ToString()
+                            N = leveldata.PercentageTotalLevelAvg.ToString(CultureInfo.InvariantCulture)
                         });
                         levelAttributes.Add("FreeCoins", new AttributeValue {
                             N = leveldata.FreeCoins.ToString()
@@ -343,14 +344,14 @@ using Amazon.Runtime;
                                         InsertLastLevelDetails();
                                     }
                                     else {
-                                        Newlastleveldetails.LastLevelRetry = leveldata.TotalLevelRetry;
+                                        Newlastleveldetails.LastLevelRetry = leveldata == null ? 0 : leveldata.TotalLevelRetry;
                                         Newlastleveldetails.LastUnlockedLevel = UserProfile.LastUnlokedLevel;
                                         Newlastleveldetails.LastPurchaseOnLevel = purchaseData == null ? 0 : purchaseData.LastUnlockedLevel;
                                         Newlastleveldetails.TotalInApp = UserProfile.GetTotalInAppCount();
                                         Newlastleveldetails.CurrentCoins = UserProfile.CoinBalance;
                                         Newlastleveldetails.LastPlayedDate = Singleton<IpAddressManager>.Instance.GetCurrentServerTime().ToString("yyyy-MM-dd HH':'mm':'ss");
                                         Newlastleveldetails.FirstPlayingDate = UserProfile.firstPlayingDay.ToString("yyyy-MM-dd HH':'mm':'ss");
-                                        Newlastleveldetails.LastLevelStartDate = leveldata.StartTime;
+                                        Newlastleveldetails.LastLevelStartDate = leveldata == null ? "0" : leveldata.StartTime;
                                         // The insert path writes "0" in this field and this path
                                         // writes "NA" when there is no purchase. Readers of the
                                         // table see both values.
