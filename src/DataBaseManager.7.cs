@@ -279,6 +279,11 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
                                     else
                                     {
                                         if (Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live) { DebugLogs("UpdateUserProfileCoins SaveAsync", res.Exception.Message); }
+                                        if (shouldUpdateRequest)
+                                        {
+                                            DecreaseRequestCounter();
+                                            Singleton<DataBaseManager>.Instance.DisableCommonSync(false);
+                                        }
                                         if (callback != null)
                                         {
                                             callback.Invoke(RequestStatus.Exception);
