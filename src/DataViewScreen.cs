@@ -17,6 +17,8 @@ public class DataViewScreen : MonoBehaviour
 
 	private List<int> HelpLevelNo = new List<int>(){1,2,4,5,7,9,13,17,20,23,28,36};
 
+	private List<GameObject> levelRows = new List<GameObject>();
+
     public void OnCloseButtonPressed(Transform clickedButton)
     {
         GameUIController.Instance.UICanvas.transform.Find("DataViewScreen").gameObject.SetActive(false);
@@ -35,20 +37,27 @@ public class DataViewScreen : MonoBehaviour
 	private void SetLevels()
 	{
 		
-		// Clones the template row once per level. Rows are never cleared here, so enabling the
-		// screen again adds duplicate rows unless the object is destroyed on disable.
+		// Clones the template row once per level. Rows from a previous enable are removed
+		// first, so enabling the screen again rebuilds the list.
+		foreach (GameObject row in levelRows) {
+			if (row != null)
+				Destroy (row);
+		}
+		levelRows.Clear ();
+
 		for (int i = 1; i <= UserProfile.LastUnlokedLevel; i++) {
 			LevelData levelData = UserProfile.instance.GetLevelData (i, string.Empty);	
 
 			GameObject individualData = Instantiate (LevelContainer.gameObject);
+			levelRows.Add (individualData);
 			individualData.name = "Levels-" + i;
 			individualData.transform.SetParent (LevelContainer.parent);
 			individualData.transform.localScale = Vector3.one;
 			individualData.gameObject.SetActive (true);
 
 			individualData.GetComponent<Text> ().text = "" + i + "";
-			individualData.transform.Find ("RemainingMoves").GetComponent<Text> ().text = "" + levelData.RemainingMoves + "";
-			individualData.transform.Find ("LevelRetry").GetComponent<Text> ().text = "" + levelData.TotalLevelRetry + "";
+			individualData.transform.Find ("RemainingMoves").GetComponent<Text> ().text = "" + (levelData == null ? 0 : levelData.RemainingMoves) + "";
+			individualData.transform.Find ("LevelRetry").GetComponent<Text> ().text = "" + (levelData == null ? 0 : levelData.TotalLevelRetry) + "";
 		}
 
 
