@@ -130,7 +130,7 @@ public class EnterAge : MonoBehaviour
 
         // Does nothing while the input is empty, which keeps the later int.Parse calls from
         // throwing.
-        if (userAge.Length > 0)
+        if (userAge.Length > 0 && !IsInvoking("Enterdetails") && !IsInvoking("OnClose"))
         {
             
             Singleton<UIAudioController>.Instance.PlayButtonTapSound();
