@@ -518,13 +518,10 @@ public partial class GameEditor : MonoBehaviour
         yield return 0;
         for (int i = 0; i < ringggX.Count; i++)
         {
-            // A coordinate of "-1" or empty marks an unused slot, and no cell list is created for
-            // it.
-            if (ringggX[i] != "-1" && ringggX[i] != string.Empty && ringggY[i] != "-1" && ringggY[i] != string.Empty)
-            {
-                ringggBlockRowList.Add(new List<int>());
-                ringggBlockColList.Add(new List<int>());
-            }
+            // Every slot gets a cell list, so slot i's cells stay at index i; an unused slot ("-1"
+            // or empty) keeps an empty list and is skipped below.
+            ringggBlockRowList.Add(new List<int>());
+            ringggBlockColList.Add(new List<int>());
         }
         for (int i = 0; i < ringggX.Count; i++)
         {
@@ -535,6 +532,7 @@ public partial class GameEditor : MonoBehaviour
         }
         for (int i = 0; i < ringggBlockRowList.Count; i++)
         {
+            if (ringggBlockRowList[i].Count == 0) continue;
             GameObject ringObj = null;
 
             // Health above 4 selects the "New" worm prefab.
@@ -627,16 +625,13 @@ public partial class GameEditor : MonoBehaviour
         yield return 0;
         for (int i = 0; i < fruitPizzaX.Count; i++)
         {
-            // A slot is used only when x, y and id are all set (not "-1" and not empty).
-            if (fruitPizzaX[i] != "-1" && fruitPizzaX[i] != string.Empty && fruitPizzaY[i] != "-1" && fruitPizzaY[i] != string.Empty && fruitPizzaId[i] != "-1" && fruitPizzaId[i] != string.Empty)
-            {
-                fruitPizzaBlockRowList.Add(new List<int>());
-                fruitPizzaBlockColList.Add(new List<int>());
-                fruitPizzaIdList.Add(new List<int>());
-            }
+            fruitPizzaBlockRowList.Add(new List<int>());
+            fruitPizzaBlockColList.Add(new List<int>());
+            fruitPizzaIdList.Add(new List<int>());
         }
         for (int i = 0; i < fruitPizzaX.Count; i++)
         {
+            // A slot is used only when x, y and id are all set (not "-1" and not empty).
             if (fruitPizzaX[i] != "-1" && fruitPizzaX[i] != string.Empty && fruitPizzaY[i] != "-1" && fruitPizzaY[i] != string.Empty && fruitPizzaId[i] != "-1" && fruitPizzaId[i] != string.Empty)
             {
                 CustomFruitPizza(i, fruitPizzaBlockRowList, fruitPizzaBlockColList);
@@ -644,6 +639,7 @@ public partial class GameEditor : MonoBehaviour
         }
         for (int i = 0; i < fruitPizzaBlockRowList.Count; i++)
         {
+            if (fruitPizzaBlockRowList[i].Count == 0) continue;
             int id = int.Parse(fruitPizzaId[i]);
             GameObject fruit1x1 = (GameObject)Instantiate(Resources.Load("Prefabs/GamePlay/fruitPizza" + id));
             fruit1x1.name = "fruitPizza";
@@ -714,11 +710,8 @@ public partial class GameEditor : MonoBehaviour
         yield return 0;
         for (int i = 0; i < iceCreamX.Count; i++)
         {
-            if (iceCreamX[i] != "-1" && iceCreamX[i] != string.Empty && iceCreamY[i] != "-1" && iceCreamY[i] != string.Empty)
-            {
-                iceCreamBlockRowList.Add(new List<int>());
-                iceCreamBlockColList.Add(new List<int>());
-            }
+            iceCreamBlockRowList.Add(new List<int>());
+            iceCreamBlockColList.Add(new List<int>());
         }
         for (int i = 0; i < iceCreamX.Count; i++)
         {
@@ -729,6 +722,7 @@ public partial class GameEditor : MonoBehaviour
         }
         for (int i = 0; i < iceCreamBlockRowList.Count; i++)
         {
+            if (iceCreamBlockRowList[i].Count == 0) continue;
             GameObject iceCream = null;
 
             // Shapes come in groups of five per prefab: 1-5 is 2x2, 6-10 is 3x2, 11-15 is 2x3,
