@@ -22,8 +22,8 @@ public partial class GameEditor : MonoBehaviour
                 if(UserProfile.LevelName != string.Empty)
                 {
                     // Only the part before the first '_' is used, and the suffix is dropped, so
-                    // "12_b" becomes "11". A name without a numeric prefix makes int.Parse throw.
-                    UserProfile.LevelName = (int.Parse(UserProfile.LevelName.Split('_')[0]) - 1).ToString();
+                    // "12_b" becomes "11". A name without a numeric prefix counts as the current level.
+                    UserProfile.LevelName = (UserProfile.LevelName.Split('_')[0].TryParseInt(UserProfile.CurrentLevel) - 1).ToString();
                 }
                 else
                 {
@@ -36,7 +36,7 @@ public partial class GameEditor : MonoBehaviour
 		if (GUI.Button (new Rect (220, 2, 60, 20), "Next")) {
             if(UserProfile.LevelName != string.Empty)
             {
-                UserProfile.LevelName = (int.Parse(UserProfile.LevelName.Split('_')[0]) + 1).ToString();
+                UserProfile.LevelName = (UserProfile.LevelName.Split('_')[0].TryParseInt(UserProfile.CurrentLevel) + 1).ToString();
             }
             else
             {
@@ -95,23 +95,23 @@ public partial class GameEditor : MonoBehaviour
 		GUI.Label (new Rect (230, 55, 80, 20), "Remaining");
 		IdealRemainingMoves = GUI.TextField (new Rect (240, 72, 35, 20), IdealRemainingMoves, 3);
 
-		// GUI.Toggle returns true on every draw while checked, so the root swap runs each frame
-		// for the active option. The two toggles act as a pair because each sets inUse.
-		if (GUI.Toggle (new Rect (400, 180, 60, 20), inUse == isToggle, "In Use")) {
+		// GUI.Toggle returns true on every draw while checked, so the root swap runs only when
+		// the option changes. The two toggles act as a pair because each sets inUse.
+		if (GUI.Toggle (new Rect (400, 180, 60, 20), inUse == isToggle, "In Use") && !inUse) {
 			inUse = true;
             if (objectRoot != null) {
-				// The outgoing root is moved aside to x 50 before objectRoot is replaced, and the
+				// The other block root is moved aside to x 50 before objectRoot is replaced, and the
 				// new root is placed at x -0.5.
-				objectRoot.transform.position = new Vector3 (50, objectRoot.transform.position.y, objectRoot.transform.position.z);
+				objectRoot11.transform.position = new Vector3 (50, objectRoot11.transform.position.y, objectRoot11.transform.position.z);
                 objectRoot = objectRoot1;
                 objectRoot.transform.position = new Vector3(-0.5f, objectRoot.transform.position.y, objectRoot.transform.position.z);
             } 
 		}
-		if (GUI.Toggle (new Rect (400, 210, 60, 20), !inUse, "Extra")) {
+		if (GUI.Toggle (new Rect (400, 210, 60, 20), !inUse, "Extra") && inUse) {
 			inUse = false;
             if (objectRoot != null)
             {
-                objectRoot.transform.position = new Vector3(50, objectRoot.transform.position.y, objectRoot.transform.position.z);
+                objectRoot1.transform.position = new Vector3(50, objectRoot1.transform.position.y, objectRoot1.transform.position.z);
                 objectRoot = objectRoot11;
                 objectRoot.transform.position = new Vector3(-0.5f, objectRoot.transform.position.y, objectRoot.transform.position.z);
             }
@@ -326,7 +326,7 @@ public partial class GameEditor : MonoBehaviour
 			// tempR rises at each row index that is a multiple of 9 above 8. Starting from row 9,
 			// rows 9–17 read Goalpath[1] and rows 18–26 read Goalpath[2].
 			if (i > 8 && i % 9 == 0) {
-				tempR++;
+				tempR = i / 9;
 			}
 			for (int j = 0; j < int.Parse (NoOfColumns); j++) {
 				Block = (GameObject)Instantiate (Resources.Load ("Prefabs/Block_Editor"));
