@@ -18,8 +18,8 @@ public partial class GameEditor : MonoBehaviour {
 			GUI.Label(new Rect(45,25,30,20), "Col");
 			birdSCrollPosition = GUI.BeginScrollView (new Rect (0,45,200,120), birdSCrollPosition, new Rect (10, 40, 200, 350), GUIStyle.none, GUI.skin.verticalScrollbar);
 
-			// yPoss is not reset before this loop, so the row positions depend on whatever value
-			// it holds when the window is drawn.
+			// yPoss restarts at 50 each pass, so the rows stay in place across repaints.
+			yPoss = 50;
 			for (int i = 0; i < totalAvailablePrincess; i++) {
 				// textfileds for x and y positon of princess in gridMap
 				princessX[i] = GUI.TextField( new Rect ( 20, yPoss, 20, 20), princessX[i], 2);
