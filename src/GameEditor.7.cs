@@ -32,6 +32,16 @@ public partial class GameEditor : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// A one-character count field: a typed character is kept only when it is a digit, so the
+    /// count parses.
+    /// </summary>
+    string CountField(Rect position, string count)
+    {
+        string typed = GUI.TextField(position, count, 1);
+        return typed == string.Empty || (typed[0] >= '0' && typed[0] <= '9') ? typed : count;
+    }
+
     private void diamondWindow(int windowID)
     {
         // The view is 480 by 325 but the content is 800 wide and 0 tall, so it scrolls only
@@ -178,11 +188,11 @@ public partial class GameEditor : MonoBehaviour
             // The seven colours share the topCount, topInterval, topCounter and top arrays at
             // slots 54 to 60, from blue through pink, in the order they are drawn. The count field
             // takes one character, so a count runs from 0 to 9.
-            topCount[54] = GUI.TextField(new Rect(20, 25, 25, 20), topCount[54], 1);
+            topCount[54] = CountField(new Rect(20, 25, 25, 20), topCount[54]);
             if (topCount[54] != string.Empty)
             {
-                // int.Parse reads the count field again on every frame. The field accepts any
-                // single character, so only a digit gives a count.
+                // int.Parse reads the count field again on every frame. The field keeps a typed
+                // character only when it is a digit, so it gives a count.
                 for (int i = 0; i < int.Parse(topCount[54]); i++)
                 {
                     OnTopBlueDiamond_value[i] = GUI.TextField(new Rect(50 + 80 * i, 25, 75, 20),
@@ -197,7 +207,7 @@ public partial class GameEditor : MonoBehaviour
                 }
             }
 
-            topCount[55] = GUI.TextField(new Rect(20, 50, 25, 20), topCount[55], 1);
+            topCount[55] = CountField(new Rect(20, 50, 25, 20), topCount[55]);
             if (topCount[55] != string.Empty)
             {
                 for (int i = 0; i < int.Parse(topCount[55]); i++)
@@ -212,7 +222,7 @@ public partial class GameEditor : MonoBehaviour
                 }
             }
 
-            topCount[56] = GUI.TextField(new Rect(20, 75, 25, 20), topCount[56], 1);
+            topCount[56] = CountField(new Rect(20, 75, 25, 20), topCount[56]);
             if (topCount[56] != string.Empty)
             {
                 for (int i = 0; i < int.Parse(topCount[56]); i++)
@@ -227,7 +237,7 @@ public partial class GameEditor : MonoBehaviour
                 }
             }
 
-            topCount[57] = GUI.TextField(new Rect(20, 100, 25, 20), topCount[57], 1);
+            topCount[57] = CountField(new Rect(20, 100, 25, 20), topCount[57]);
             if (topCount[57] != string.Empty)
             {
                 for (int i = 0; i < int.Parse(topCount[57]); i++)
@@ -242,7 +252,7 @@ public partial class GameEditor : MonoBehaviour
                 }
             }
 
-            topCount[58] = GUI.TextField(new Rect(20, 125, 25, 20), topCount[58], 1);
+            topCount[58] = CountField(new Rect(20, 125, 25, 20), topCount[58]);
             if (topCount[58] != string.Empty)
             {
                 for (int i = 0; i < int.Parse(topCount[58]); i++)
@@ -257,7 +267,7 @@ public partial class GameEditor : MonoBehaviour
                 }
             }
 
-            topCount[59] = GUI.TextField(new Rect(20, 150, 25, 20), topCount[59], 1);
+            topCount[59] = CountField(new Rect(20, 150, 25, 20), topCount[59]);
             if (topCount[59] != string.Empty)
             {
                 for (int i = 0; i < int.Parse(topCount[59]); i++)
@@ -272,7 +282,7 @@ public partial class GameEditor : MonoBehaviour
                 }
             }
 
-            topCount[60] = GUI.TextField(new Rect(20, 175, 25, 20), topCount[60], 1);
+            topCount[60] = CountField(new Rect(20, 175, 25, 20), topCount[60]);
             if (topCount[60] != string.Empty)
             {
                 for (int i = 0; i < int.Parse(topCount[60]); i++)
@@ -312,7 +322,7 @@ public partial class GameEditor : MonoBehaviour
         {
             // The on-board count follows the same rules as the top counts: one character, slots 0
             // to count-1 drawn, and the rest cleared up to slot 13.
-            OnBoardDiamond_count = GUI.TextField(new Rect(10, 270, 25, 20), OnBoardDiamond_count, 1);
+            OnBoardDiamond_count = CountField(new Rect(10, 270, 25, 20), OnBoardDiamond_count);
             if (OnBoardDiamond_count != string.Empty)
             {
                 for (int i = 0; i < int.Parse(OnBoardDiamond_count); i++)
