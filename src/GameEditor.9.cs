@@ -1193,6 +1193,8 @@ public partial class GameEditor : MonoBehaviour
 							moldObjectsUsed = true;
 						else if (i == 49)
 							pinataObjectsUsed = true;
+						else if (i >= 54 && i <= 60)
+							colorDiamondObjectsUsed = true;
                         // Only the listed index groups write a Counter value. The Counter list can
                         // therefore be shorter than No, and is added only when non-empty.
                         if (!(i >= 12 && i<= 31) && i != 52 && !(i >= 54 && i <= 61) && i != 1 && i != 2 && i != 3 && !(i >= 42 && i <= 47) && i != 48 && i != 49 && i != 50 && i != 51)
