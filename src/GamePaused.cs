@@ -17,6 +17,7 @@ public class GamePaused : MonoBehaviour
     bool isCloseCalled=false;
     bool isOtherClickEnable = false;
     bool isQuitPressed = false;
+    bool is3DTouchShifted = false;
     /// <summary>
     /// The input lock of 0.5 seconds and the orientation lock are held while the opening animation
     /// plays. Orientation is unlocked again, and outside taps and Escape are accepted, one second
@@ -53,7 +54,7 @@ public class GamePaused : MonoBehaviour
                 t1.gameObject.SetActive(false);
             }
         }
-        else if(!AudioManager.isVibrateSupported)
+        else if(!AudioManager.isVibrateSupported && !is3DTouchShifted)
         {
             Transform t1 = transform.Find("Paused-Content/Conent/btn-3dTouch");
             if (t1 != null)
@@ -64,6 +65,7 @@ public class GamePaused : MonoBehaviour
 
                 up.PortraitPostion = new Vector2(up.PortraitPostion.x, up.PortraitPostion.y - 90);
                 up.LandscapePosition = new Vector2(up.LandscapePosition.x, up.LandscapePosition.y - 90);
+                is3DTouchShifted = true;
             }
         }
         // Outside taps and Escape are ignored until this runs, so a tap made while opening cannot
