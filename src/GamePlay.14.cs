@@ -316,13 +316,17 @@ public partial class GamePlay : MonoBehaviour
 									// Every spline point is taken 10% of the way from the first
 									// point toward a target, for example 0.1 of the distance to
 									// each cell.
-									Vector3 currentPos = Vector3.Lerp(rainbowSpline.LightningPath.List[0], BlksToBlast[i]._Block.transform.position, 0.1f);
-									rainbowSpline.LightningPath.List.Add(currentPos);
+									if (rainbowSpline != null)
+									{
+										Vector3 currentPos = Vector3.Lerp(rainbowSpline.LightningPath.List[0], BlksToBlast[i]._Block.transform.position, 0.1f);
+										rainbowSpline.LightningPath.List.Add(currentPos);
+									}
 									Vector3 position3 = BlksToBlast[i]._Block.transform.position;
 									position3.z = -2f;
 									// 1 / Count is integer division, so it gives 1 for a single
 									// target and 0 otherwise.
-									RainbowAnimation(i + 1, position3, rainbowSpline, 1 / BlksToBlast.Count);
+									if (rainbowSpline != null)
+										RainbowAnimation(i + 1, position3, rainbowSpline, 1 / BlksToBlast.Count);
 									bList.Add(BlksToBlast[i]);
 									// The spark steps are spread over about one second in total.
 									// With 5 targets, each wait is 0.2 s.
