@@ -191,7 +191,7 @@ public partial class GamePlay : MonoBehaviour
 
         if (_Candy.transform.childCount > 0)
         {
-            for (int i = 0; i < _Candy.transform.childCount; i++)
+            for (int i = _Candy.transform.childCount - 1; i >= 0; i--)
             {
                 Transform child = _Candy.transform.GetChild(i);
                 if (child.name.Contains("Rocket-Power"))
@@ -459,6 +459,7 @@ public partial class GamePlay : MonoBehaviour
                 BirdHit(b, false);
                 chkforbirdBlock.Add(b);
                 checkForPrincess = true;
+                break;
             }
         }
 
