@@ -373,12 +373,14 @@ public partial class GamePlay : MonoBehaviour {
                         }
                     }
                     // Removal goes by id, not index, because earlier removals shift positions. The
-                    // add-move lists are left as they are.
+                    // add-move lists are trimmed at the same index.
                     foreach (int ids in doneIDs) {
                         int temp = topMovingObjId.IndexOf(ids);
                         topMovingObjId.RemoveAt(temp);
                         topMovingObjCount.RemoveAt(temp);
                         topMovingObjInterval.RemoveAt(temp);
+                        topMovingObjAddMove.RemoveAt(temp);
+                        topMovingObjAddCounter.RemoveAt(temp);
                     }
                 }
             }
@@ -455,6 +457,8 @@ public partial class GamePlay : MonoBehaviour {
                         bottomMovingObjId.RemoveAt(temp);
                         bottomMovingObjCount.RemoveAt(temp);
                         bottomMovingObjInterval.RemoveAt(temp);
+                        bottomMovingObjAddMove.RemoveAt(temp);
+                        bottomMovingObjAddCounter.RemoveAt(temp);
                     }
                 }
             }
@@ -647,6 +651,12 @@ public partial class GamePlay : MonoBehaviour {
     }
     private IEnumerator StartBubbleObjectShineAnim() {
         yield return new WaitForSeconds(2.0f);
+        foreach (var bubbleShine in bubbleShineList) {
+            if (bubbleShine != null) {
+                ParticleSpawner.ParticlePool.Despawn(bubbleShine, 0.001f);
+                bubbleShine.SetParent(ParticleSpawner.PartiplePoolRoot);
+            }
+        }
         bubbleShineList.Clear();
         foreach (BlockManager b in totalUsebleBlockList) {
             if (b._Block != null) {
@@ -659,8 +669,8 @@ public partial class GamePlay : MonoBehaviour {
         }
         yield return new WaitForSeconds(1.5f);
         // The coroutine starts itself again every 3.5 seconds until StopBubbleObjectShineAnim
-        // stops it by name. The list is cleared without despawning, so only the particles of the
-        // last pass get despawned.
+        // stops it by name. Each pass despawns the previous pass's particles before clearing the
+        // list.
         StartCoroutine("StartBubbleObjectShineAnim");
     }
     private IEnumerator StopBubbleObjectShineAnim() {
@@ -674,6 +684,7 @@ public partial class GamePlay : MonoBehaviour {
                     bubbleShine.SetParent(ParticleSpawner.PartiplePoolRoot);
                 }
             }
+            bubbleShineList.Clear();
         }
         yield return null;
     }
