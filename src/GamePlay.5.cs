@@ -187,10 +187,9 @@ public partial class GamePlay : MonoBehaviour {
 			// adjusted together with it.
 			yield return new WaitForSeconds (1f);	// if this delay is change, before change Line delay from ColumnWave and RowWave
 
-			// The first index is TotalColumnCount/2 and the second TotalRowCount/2, while other
-			// lookups index rows first; on a board that is not square this picks a different cell
-			// than the centre.
-			BlockManager PositionBlock = _BlockList [TotalColumnCount / 2] [TotalRowCount / 2];
+			// The first index is TotalRowCount/2 and the second TotalColumnCount/2, as other
+			// lookups index rows first; this picks the centre cell of the board.
+			BlockManager PositionBlock = _BlockList [TotalRowCount / 2] [TotalColumnCount / 2];
 			float delay = 0.1f;
 			DowngradeBlockEnergy (PositionBlock, false, false, false, null, null, false);
 			// Candies tagged 16 or 62 are not destroyed directly here.
