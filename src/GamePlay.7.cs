@@ -689,6 +689,7 @@ public partial class GamePlay : MonoBehaviour {
 						}
 						if(child!=null){
 							StartCoroutine(RecycleThisCandy(child));
+							child = null;
 						}
 						if(!affectedColumns.Contains(block._ColumnID)){
 							affectedColumns.Add(block._ColumnID);
