@@ -56,9 +56,9 @@ public partial class GamePlay : MonoBehaviour
             }
             else
             {
-                // Without weights the fallback draws 0..29. Cases 31 to 33 can never come from
+                // Without weights the fallback draws 0..27. Cases 31 to 33 can never come from
                 // this draw.
-                caseId = UnityEngine.Random.Range(0, 30);
+                caseId = UnityEngine.Random.Range(0, 28);
             }
         }
 
