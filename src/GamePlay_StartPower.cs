@@ -37,24 +37,23 @@ public partial class GamePlay : MonoBehaviour
                     bool isNotFreePower = true;
                     bool isAssingReward = false;
                     // The bound uses <=, so pass 0 is for the chosen copy and passes
-                    // 1..GetFreePowerCount are for free copies. The count is decremented inside
-                    // the loop, which shrinks the bound while the loop runs.
-                    for (int CountData = 0; CountData <= p.GetFreePowerCount; CountData++)
+                    // 1..GetFreePowerCount are for free copies. The bound is taken before the
+                    // loop, so decrementing the count inside it does not shrink the bound.
+                    int freeCount = p.GetFreePowerCount;
+                    for (int CountData = 0; CountData <= freeCount; CountData++)
                     {
-                        // Reset on every pass so a free pass never charges stock. isAssingReward
-                        // is not reset, so after the first placing pass every later pass places
-                        // again.
+                        // Reset on every pass so a free pass never charges stock and a pass
+                        // that matches no branch places nothing.
                         isNotFreePower = true;
+                        isAssingReward = false;
                         if((CountData == 0 && p.isUsed))
                         {
                             isAssingReward = true;
                         }
                         else if (CountData > 0 && p.isGetFreePower && p.GetFreePowerCount > 0)
                         {
-                            // Clearing isGetFreePower lets only one pass take this branch. Later
-                            // passes still place because isAssingReward stays true from before,
-                            // but they are charged as if not free.
-                            p.isGetFreePower = false;
+                            // isGetFreePower is cleared once the last free copy is taken.
+                            p.isGetFreePower = p.GetFreePowerCount > 1;
                             p.GetFreePowerCount--;
                             isNotFreePower = false;
                             isAssingReward = true;
@@ -337,10 +336,12 @@ public partial class GamePlay : MonoBehaviour
                             }
                             else if (p.power_id == 11)
                             {
-                                // The BookmarkUsed stock is charged for every pass, including free
-                                // ones, since isNotFreePower is not checked here.
-                                int totalBossObj = UserProfile.instance.GetPowerCount((int)PowerUpController.Powers.BookmarkUsed);
-                                UserProfile.instance.SetPowerCount((int)PowerUpController.Powers.BookmarkUsed, totalBossObj - 1, true);
+                                // The BookmarkUsed stock is charged only for a chosen copy.
+                                if (isNotFreePower)
+                                {
+                                    int totalBossObj = UserProfile.instance.GetPowerCount((int)PowerUpController.Powers.BookmarkUsed);
+                                    UserProfile.instance.SetPowerCount((int)PowerUpController.Powers.BookmarkUsed, totalBossObj - 1, true);
+                                }
                                 // The extra 1.5 s wait is taken only when totalBoss is positive.
                                 if (totalBoss > 0)
                                 {
