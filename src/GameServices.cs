@@ -214,7 +214,7 @@ public class GameServices : Singleton<GameServices>
 	{
 		if (AchievementsIds.Count >= ach_id && ach_id != 0 && IsuserSignedIn())
 		{
-			UM_GameServiceManager.Instance.GetAchievementProgress(AchievementsName(ach_id));
+			UM_GameServiceManager.Instance.UnlockAchievement(AchievementsName(ach_id));
 		}
 	}
 

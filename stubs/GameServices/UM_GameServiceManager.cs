@@ -1,6 +1,5 @@
 // Stand-in for the Ultimate Mobile plugin's UM_GameServiceManager: with nobody signed in there are no
-// achievements or leaderboards to show or change, so every call is accepted and does nothing, and an
-// achievement's progress reads 0.
+// achievements or leaderboards to show or change, so every call is accepted and does nothing.
 public class UM_GameServiceManager
 {
 	static readonly UM_GameServiceManager instance = new UM_GameServiceManager();
@@ -22,9 +21,8 @@ public class UM_GameServiceManager
 	{
 	}
 
-	public float GetAchievementProgress(string id)
+	public void UnlockAchievement(string id)
 	{
-		return 0f;
 	}
 
 	public void ShowAchievementsUI()
