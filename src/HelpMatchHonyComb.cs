@@ -353,6 +353,7 @@ public class HelpMatchHonyComb : MonoBehaviour
             if (hit.transform.name.Equals("SkipBtn") && InputController.canInput && SkipBtnTap)
             {
                 Singleton<UIAudioController>.Instance.PlayButtonTapSound();
+                GamePlay.instance.isHelpOn = false;
                 GamePlayUI.instance.HelpMatchCandyCount.Clear();
 
                 BlackBgHelp.instance.BlackBgBlockDisable();
