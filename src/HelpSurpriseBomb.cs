@@ -265,6 +265,7 @@ public class HelpSurpriseBomb : MonoBehaviour {
                     if (SkipBtnTap)
                     {
                         Singleton<UIAudioController>.Instance.PlayButtonTapSound();
+                        GamePlay.instance.isHelpOn = false;
                         GamePlayUI.instance.HelpMatchCandyCount.Clear();
                         BlackBgHelp.instance.BlackBgBlockDisable();
                         // Invoke resolves the lowercase finishThisHelp by name. Teardown runs 0.5
