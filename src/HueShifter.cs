@@ -91,7 +91,7 @@ public class HueShifter : MonoBehaviour
 				newVal = newVal1;
 				GetComponent<Renderer> ().material.SetFloat ("_Middle", newVal);
 			}
-		}, 0.001f, 0.99f, 0.5f);
+		}, GetComponent<Renderer> ().material.GetFloat ("_Middle"), val, 0.5f);
 	}
 
 	/// <summary>

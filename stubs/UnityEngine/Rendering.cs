@@ -60,6 +60,13 @@ namespace UnityEngine
 		{
 			floats[name] = value;
 		}
+
+		public float GetFloat(string name)
+		{
+			float value;
+			floats.TryGetValue(name, out value);
+			return value;
+		}
 	}
 
 	public class Sprite : Object
