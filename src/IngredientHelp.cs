@@ -302,6 +302,7 @@ public class IngredientHelp : MonoBehaviour
             if (raycastHit2D.transform.name.Equals("SkipBtn") && InputController.canInput)
             {
                 Singleton<UIAudioController>.Instance.PlayButtonTapSound();
+                GamePlay.instance.isHelpOn = false;
                 GamePlayUI.instance.HelpMatchCandyCount.Clear();
                 BlackBgHelp.instance.BlackBgBlockDisable();
                 // Skipping waits 0.5 s before teardown, longer than the 0.1 s of a normal finish.
