@@ -459,7 +459,7 @@ public class LevelComplete : MonoBehaviour, INavigationController
         transform.Find("LevelComplete-Content/MainContent/Text-Content").GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 170);
         transform.Find("LevelComplete-Content/MainContent/Bottom-Panel").GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 45);
 
-			if (!GamePlayUI.withCreator) {
+			if (!GamePlayUI.withCreator && levData != null) {
 				// Saves to the user profile always, and to the database only outside a special
 				// theme.
 				UserProfile.instance.UpdateLevelData (levData, true, UserProfile.instance.GetCurrentRunningSpecialTheme());
@@ -498,7 +498,7 @@ public class LevelComplete : MonoBehaviour, INavigationController
             // Next is hidden on the last level of a special episode, since no further level exists
             // there.
             if (EpisodeScreenManager.instance != null && EpisodeScreenManager.instance.EpisodeData._isSpecialEpisode &&
-               levData.LevelNo == UserProfile.TotalSpecialEventLevles)
+               levData != null && levData.LevelNo == UserProfile.TotalSpecialEventLevles)
 			{
                 bottomPanel.Find ("btn-next").gameObject.SetActive (false);
             }
@@ -605,7 +605,8 @@ public class LevelComplete : MonoBehaviour, INavigationController
                 }
             }
 
-            if (UserProfile.CurrentLevel == CurrentEpisodeLastLevel && LevelUpdated)
+            if (LevelUpdated && UserProfile.instance.GetEpisodeNumberFromLevelNumber(UserProfile.CurrentLevel, string.Empty)
+                != UserProfile.instance.GetEpisodeNumberFromLevelNumber(UserProfile.LastUnlokedLevel, string.Empty))
             {
                 // its last level of that episode and load next episode
                 if (UserProfile.CurrentLevel != UserProfile.TotalLevels
