@@ -36,8 +36,8 @@ public partial class LevelReader : MonoBehaviour
         for (int i = 0; i < GamePlay.instance.ColorToDisplayForBoss.Count; i++)
         {
             // Boss colours are already colour numbers, so no offset is applied, but only values
-            // below 6 are taken.
-            if (GamePlay.instance.ColorToDisplayForBoss[i] < 6)
+            // up to 6 are taken.
+            if (GamePlay.instance.ColorToDisplayForBoss[i] <= 6)
             {
                 if (!GetOtherColors.Contains(GamePlay.instance.ColorToDisplayForBoss[i]))
                     GetOtherColors.Add(GamePlay.instance.ColorToDisplayForBoss[i]);
