@@ -691,11 +691,11 @@ public partial class LevelReader : MonoBehaviour
         }
         else if (UserProfile.isRuntimeEpisode)
         {
-            // The level type is written for the runtime episode even when this lookup returns
-            // null. The last lookup tried therefore leaves its suffix in levelType and in the
-            // saved level data. This holds even when that lookup finds nothing.
+            // The level type is written for the runtime episode only when this lookup finds the
+            // file, so levelType and the saved level data follow the variant actually loaded.
             xDoc = UserProfile.instance.CheckIfLevelExists("Level-" + UserProfile.CurrentLevel.ToString() + leveltype, XMLParser.PersistantDirectory.Episodelevels.ToString());
-            SetLevelTypeFromSuffix(LevelLoadFom.Runtime, leveltype);
+            if (xDoc != null)
+                SetLevelTypeFromSuffix(LevelLoadFom.Runtime, leveltype);
         }
         else
         {
