@@ -64,7 +64,7 @@ public class LevelSelector : MonoBehaviour
         {
             // When LevelName is set, it wins over the typed text. Its numeric prefix ("12_H" gives
             // 12) is stepped down and clamped to 1..3000, and the suffix is dropped.
-            int level = (int.Parse (UserProfile.LevelName.Split ('_') [0])) - 1;
+            int level = UserProfile.LevelName.Split ('_') [0].TryParseInt (0) - 1;
             level = Mathf.Clamp (level, 1, 3000);
             UserProfile.LevelName = "" + level;
         }
@@ -103,7 +103,7 @@ public class LevelSelector : MonoBehaviour
 
         if(!string.IsNullOrEmpty(UserProfile.LevelName))
         {
-            int level = (int.Parse (UserProfile.LevelName.Split ('_') [0])) + 1;
+            int level = UserProfile.LevelName.Split ('_') [0].TryParseInt (0) + 1;
             level = Mathf.Clamp (level, 1, 3000);
             UserProfile.LevelName = "" + level;
         }
@@ -224,11 +224,11 @@ public class LevelSelector : MonoBehaviour
 
     public void OnInputValueChanged(string text)
     {
-        // The clamped value is overwritten on the next line. That parse throws when the text is
-        // empty or its prefix is not numeric.
+        // The clamped value is overwritten on the next line when the text has a numeric prefix;
+        // otherwise the clamped value is kept.
         int.TryParse(inputLevelNo.text, out currentlevel);
         currentlevel = Mathf.Clamp(currentlevel, 1, 3000);
-        currentlevel = int.Parse(inputLevelNo.text.Trim().Split('_')[0]);
+        currentlevel = inputLevelNo.text.Trim().Split('_')[0].TryParseInt(currentlevel);
 
         UserProfile.SetCurrentLevel(currentlevel);
         UserProfile.LevelName = inputLevelNo.text;
