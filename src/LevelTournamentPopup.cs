@@ -32,6 +32,7 @@ public class LevelTournament_Status : MonoBehaviour
     private int totalGems;
 
     public AudioClip PopupStart;
+    private bool isLifeRewardPending;
 
     private void Start()
     {
@@ -97,14 +98,22 @@ public class LevelTournament_Status : MonoBehaviour
                         // Started by name so the single object argument is passed; the coroutine
                         // reads CoinsToAdd and totalCoins when it runs, so a second coin reward in
                         // the list would overwrite them for both runs.
-                        StartCoroutine("StartCoinAnimation", PowerContainer[result]);
+                        if (result > -1)
+                            StartCoroutine("StartCoinAnimation", PowerContainer[result]);
                     }
 
-                    // The life reward is not paid here; StartLifeAnimation pays it when its tween
-                    // completes, so closing the popup before then skips that payment.
+                    // The life reward is not paid here when its tile is shown; StartLifeAnimation
+                    // pays it when its tween completes, or OnDisable pays it if the popup closes
+                    // before then.
                     if (rewards[i].Id == GameRewardType.InfiniteLife)
                     {
-                        StartCoroutine("StartLifeAnimation", PowerContainer[result]);
+                        if (result > -1)
+                        {
+                            isLifeRewardPending = true;
+                            StartCoroutine("StartLifeAnimation", PowerContainer[result]);
+                        }
+                        else
+                            UserProfile.instance.UpdateCollectedRewards(rewards[i].Id, rewards[i].Value, false);
                        
                     }
                     // Every reward other than the unlimited life is paid immediately, before any
@@ -132,9 +141,8 @@ public class LevelTournament_Status : MonoBehaviour
                 }
 
             }
-            // Throws if no child of the container is active, so at least one reward tile must have
-            // matched.
-            GameObject lastchild = activeChild[activeChild.Count - 1];
+            // With no child of the container active the list is empty and nothing is hidden.
+            GameObject lastchild = activeChild.Count > 0 ? activeChild[activeChild.Count - 1] : null;
             if (lastchild != null)
             {
                 if (lastchild != null && lastchild.transform.Find("Image-plus") != null)
@@ -230,8 +238,9 @@ public class LevelTournament_Status : MonoBehaviour
             // Looks the reward up again instead of capturing it, so only the first unlimited life
             // entry is paid.
             int result = rewards.FindIndex(o => o.Id == GameRewardType.InfiniteLife);
-            if(result != -1)
+            if(result != -1 && isLifeRewardPending)
             {
+                isLifeRewardPending = false;
                 UserProfile.instance.UpdateCollectedRewards(rewards[result].Id, rewards[result].Value, false);
             }
         }).SetEase(Ease.InOutSine);
@@ -387,6 +396,13 @@ public class LevelTournament_Status : MonoBehaviour
         FacebookManager.OnLoginCompleted -= OnLoginCompleted;
         if (IsCompletePopup)
         {
+            if (isLifeRewardPending)
+            {
+                isLifeRewardPending = false;
+                int lifeIndex = rewards.FindIndex(o => o.Id == GameRewardType.InfiniteLife);
+                if (lifeIndex != -1)
+                    UserProfile.instance.UpdateCollectedRewards(rewards[lifeIndex].Id, rewards[lifeIndex].Value, false);
+            }
             if (EpisodeScreenManager.instance != null)
             {
                 // Reset so the episode screen state logic starts from episode zero after the popup
