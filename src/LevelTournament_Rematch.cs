@@ -95,8 +95,8 @@ public class LevelTournament_Rematch : MonoBehaviour
 			}
 		}
 		// This finds the last visible reward so its trailing plus sign can be hidden. If no child
-		// is active the list is empty and indexing it throws.
-		if(powerlist[powerlist.Count-1]!=null)
+		// is active the list is empty and nothing is hidden.
+		if(powerlist.Count > 0 && powerlist[powerlist.Count-1]!=null)
 		{
 			GameObject power = powerlist [powerlist.Count - 1];
 			if(power != null && power.transform.Find("Image-plus")!=null)
