@@ -14,6 +14,7 @@ public class MapProgress : MonoBehaviour
 {
     public Transform MapContainer, maplevel_blue, maplevel_orange;
     private List<GameObject> lstDisplayedObjects = new List<GameObject>();
+    private GameObject playerMarker;
 
     /// <summary>
     /// Only for runtime. If new map obejct required then create. It is not hardcoded.
@@ -58,7 +59,7 @@ public class MapProgress : MonoBehaviour
         // New maps go to the start of the container's child order.
         clone.transform.SetAsFirstSibling();
 
-        int startLevNumber = (episodeNumber * UserProfile.EpisodeTotalLevels) + 1;
+        int startLevNumber = ((episodeNumber - 1) * UserProfile.EpisodeTotalLevels) + 1;
 
         clone.transform.Find("img-map-path/Text").GetComponent<RectTransform>().anchoredPosition3D = new Vector3(-338, 88, 0);
         Transform targetObject = clone.transform.Find("img-map-path/Text");
@@ -278,7 +279,10 @@ public class MapProgress : MonoBehaviour
 
             MapContainer.Find("map-" + EpisodeNumber).Find("img-map-path/img-path/img-path-enable").GetComponent<Image>().fillAmount = lerpValue;
 
+            if (playerMarker != null)
+                Destroy(playerMarker);
             GameObject obj = Instantiate(maplevel_blue.gameObject) as GameObject;
+            playerMarker = obj;
             obj.transform.SetParent(maplevel_blue.transform.parent);
             obj.transform.localScale = Vector3.one;
             obj.transform.position = position;
