@@ -26,7 +26,7 @@ public class Map_5_KiteFlying : MonoBehaviour
     {
         if (trackEntry.animation.name.ToString().Equals("Flying_Kite_2"))
         {
-            trackEntry.Reset();
+            skeletonAnimation.state.ClearTracks();
             skeletonAnimation.state.AddAnimation(0, "Flying_Kite_3", false, 0f);
         }
         else if (skeletonAnimation.state.ToString().Equals("Flying_Kite_3"))

@@ -11,12 +11,6 @@ namespace Spine
         internal float trackTime;
         internal TrackEntry next;
 
-        /// <summary>Drops what was queued to play after this entry.</summary>
-        public void Reset()
-        {
-            next = null;
-        }
-
         public override string ToString()
         {
             return animation == null ? "<none>" : animation.name;
