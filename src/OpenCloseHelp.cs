@@ -59,8 +59,8 @@ public class OpenCloseHelp : MonoBehaviour
 		
 		List<BlockManager> blockViewlist= new List<BlockManager>();
 
-		// The first two entries are the row 4 cells; StartHandAnimation is given indices 0 and 3
-		// from this list, so changing the order moves the hand.
+		// The first two entries are the row 4 cells; StartHandAnimation is given index 0 of this
+		// list (3 is the hand's sorting order), so changing the order moves the hand.
 		blockViewlist.Add (GamePlay.instance._BlockList [4] [3]);
 		blockViewlist.Add (GamePlay.instance._BlockList [4] [4]);
 		blockViewlist.Add (GamePlay.instance._BlockList [3] [1]);
@@ -225,10 +225,11 @@ public class OpenCloseHelp : MonoBehaviour
 				if(InputController.canInput)
 				{
 					Singleton<UIAudioController>.Instance.PlayButtonTapSound();
+					GamePlay.instance.isHelpOn = false;
 					GamePlayUI.instance.HelpMatchCandyCount.Clear();
 					BlackBgHelp.instance.BlackBgBlockDisable();
 					// The 0.5 s delay lets the tap sound and overlay fade happen before teardown;
-					// isHelpOn is not cleared on this path.
+					// isHelpOn is cleared at once on this path.
 					Invoke("finishThisHelp", 0.5f);
 				}
 				
