@@ -32,6 +32,8 @@ public class PlaySounds : MonoBehaviour {
         if (!obj) {
             transform.audioSource().Stop();
         }else {
+            transform.audioSource().loop = true;
+            transform.audioSource().clip = SoundClip;
             transform.audioSource().Play();
         }
     }
