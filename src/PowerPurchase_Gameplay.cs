@@ -237,7 +237,7 @@ public class PowerPurchase_Gameplay : MonoBehaviour
         // Unpausing comes before the power-highlight logic restarts on GamePlay.
         if (GamePlay.instance != null)
         {
-            StartCoroutine(GamePlay.instance.InGamePowerHighlightLogic());
+            GamePlay.instance.StartCoroutine(GamePlay.instance.InGamePowerHighlightLogic());
         }
     }
 
