@@ -259,6 +259,11 @@ public class QuestRewardSuccess : MonoBehaviour
                     }
                     else if (lastRequestStage == DataBaseManager.RequestStages.Cancelled && obj == DataBaseManager.RequestStatus.Success)
                     {
+                        if (coinsToAdd > 0)
+                        {
+                            UserProfile.AddCoins(coinsToAdd,false,"Free");
+                            UserProfile.UpdateCoinBalance();
+                        }
                         if (Singleton<StackManager>.Instance.PeekScreen() != null && Singleton<StackManager>.Instance.PeekScreen().name.Contains("CommonPopup"))
                         {
 							Singleton<StackManager>.Instance.OnBackButtonPressed(true);
