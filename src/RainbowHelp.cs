@@ -309,7 +309,7 @@ public class RainbowHelp : MonoBehaviour
 	{
 		foreach (GameObject item in candyList)
 		{
-			if (item.tag == "4")
+			if (item != null && item.tag == "4")
 			{
 				return item;
 			}
