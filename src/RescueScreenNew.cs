@@ -53,7 +53,7 @@ public class RescueScreenNew : MonoBehaviour
 	private bool isWithOutObjective;
 
 	/// <summary>
-	/// Base coin price for five extra moves. OnEnable resets it to 12 and Start adds the per-level
+	/// Coin price for five extra moves. OnEnable and Start set it to 12 plus the per-level
 	/// surcharge.
 	/// </summary>
 	private int coinsToRescue = 12;
@@ -69,13 +69,13 @@ public class RescueScreenNew : MonoBehaviour
 	private List<Transform> DestroyCollection = new List<Transform>();
 
 	/// <summary>
-	/// Unity runs this after the first OnEnable, so the surcharge added here stays in the price. It
+	/// Unity runs this after the first OnEnable, so the price set here stays in the price. It
 	/// also writes into the txtCoinValue that OnEnable has already swapped for the label in the
 	/// active content panel. With RescueUseCountInLevel = 2 the price is 12 + 2 * 3 = 18.
 	/// </summary>
 	private void Start()
 	{
-		coinsToRescue += GamePlay.instance.RescueUseCountInLevel * 3;
+		coinsToRescue = 12 + GamePlay.instance.RescueUseCountInLevel * 3;
 		txtCoinValue.text = coinsToRescue.ToString();
 		if ((bool)GamePlayUI.instance && GamePlayUI.instance.isGamePlay)
 		{
@@ -168,9 +168,8 @@ public class RescueScreenNew : MonoBehaviour
 				LifeButton.gameObject.SetActive(false);
 			}
 		}
-		// This runs before Start on the first enable, and Start then adds the surcharge on top of
-		// it.
-		coinsToRescue = 12;
+		// This runs before Start on the first enable, and Start then sets the same price again.
+		coinsToRescue = 12 + GamePlay.instance.RescueUseCountInLevel * 3;
 		GamePlayUI.instance.isRescueDone = false;
 		// Blocks taps for half a second while the background music fades to 30% volume.
 		Singleton<InputController>.Instance.DisableInputForDelay(0.5f);
@@ -443,7 +442,7 @@ public class RescueScreenNew : MonoBehaviour
 		// When a level that already has a score is replayed during a star tournament, num2 becomes
 		// the star gain over the saved stars. When there is no gain this is zero or less, so the
 		// star row below is skipped.
-		if ((bool)Singleton<StarTournamentController>.Instance && Singleton<StarTournamentController>.Instance.isTournamentStarted && data != null && data.LevelScore > 0 && GamePlay.instance.starsInLevel - data.LevelStar <= 0)
+		if ((bool)Singleton<StarTournamentController>.Instance && Singleton<StarTournamentController>.Instance.isTournamentStarted && data != null && data.LevelScore > 0)
 		{
 			num2 = GamePlay.instance.starsInLevel - data.LevelStar;
 		}
