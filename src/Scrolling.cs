@@ -57,7 +57,10 @@ public class Scrolling : MonoBehaviour {
                 scrollDirection = -1;
             }
             velocity = velocity / 10 * Time.smoothDeltaTime;          
-            UpdateOffsetForClouds(velocity);
+            if (UpdateOffset)
+            {
+                UpdateOffsetForClouds(velocity);
+            }
             yPos = this.transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition.y;
             CancelInvoke("OnScrollEnd");
             Invoke("OnScrollEnd", 0.05f);
