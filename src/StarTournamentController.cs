@@ -553,6 +553,8 @@ public class StarTournamentController : Singleton<StarTournamentController>
             else
                 callback(DataBaseManager.RequestStatus.Exception);
         }
+        else
+            callback(DataBaseManager.RequestStatus.Exception);
         yield return new WaitForSeconds(0f);
     }
 
