@@ -18,6 +18,7 @@ public class StripeHelp : MonoBehaviour {
 	private GameObject helpRoot;
 
 	private Transform Rocket;
+	private Transform Rocket1;
 	private Transform block1;
 	private Transform block2;
 	private Camera boardCam;
@@ -78,8 +79,8 @@ public class StripeHelp : MonoBehaviour {
 		blockViewlist.Add (GamePlay.instance._BlockList [6] [4]);
 
 		BlackBgHelp.instance.BlackBgBlock (blockViewlist);
-		// Both rocket hints write the same Rocket field, so only the most recently spawned
-		// instance is tracked. StopRocketHint despawns just that one.
+		// Each rocket hint tracks its own highlight, replacing it on every pass. StopRocketHint
+		// despawns both.
 		StartCoroutine ("RocketHint", blockViewlist [1]);
 		StartCoroutine ("RocketHint1", blockViewlist [0]);
 
@@ -140,6 +141,7 @@ public class StripeHelp : MonoBehaviour {
 	/// until StopRocketHint or the component is destroyed.
 	/// </summary>
 	IEnumerator RocketHint(BlockManager b){
+		if (Rocket != null) ParticleSpawner.ParticlePool.Despawn(Rocket);
 		Rocket = ParticleSpawner.ParticlePool.Spawn ("candy_rocket_highlight");
 		Rocket.GetComponent<SpriteRenderer> ().sortingOrder = 3;
 		Rocket.transform.position = new Vector3 (b._Candy.transform.position.x, b._Candy.transform.position.y - 0.035f, -1f);
@@ -152,18 +154,22 @@ public class StripeHelp : MonoBehaviour {
 	}
 
 	IEnumerator RocketHint1(BlockManager b){
-		Rocket = ParticleSpawner.ParticlePool.Spawn ("candy_rocket_highlight");
-		Rocket.GetComponent<SpriteRenderer> ().sortingOrder = 3;
-		Rocket.transform.position = new Vector3 (b._Candy.transform.position.x, b._Candy.transform.position.y - 0.035f, -1f);
-		Rocket.transform.localScale = b._Candy.transform.lossyScale * 1.0625f;
-		Rocket.gameObject.SetActive (true);
-		Rocket.transform.localEulerAngles = new Vector3 (0, 0, 90f);
+		if (Rocket1 != null) ParticleSpawner.ParticlePool.Despawn(Rocket1);
+		Rocket1 = ParticleSpawner.ParticlePool.Spawn ("candy_rocket_highlight");
+		Rocket1.GetComponent<SpriteRenderer> ().sortingOrder = 3;
+		Rocket1.transform.position = new Vector3 (b._Candy.transform.position.x, b._Candy.transform.position.y - 0.035f, -1f);
+		Rocket1.transform.localScale = b._Candy.transform.lossyScale * 1.0625f;
+		Rocket1.gameObject.SetActive (true);
+		Rocket1.transform.localEulerAngles = new Vector3 (0, 0, 90f);
 		yield return new WaitForSeconds (2f);
 		StartCoroutine ("RocketHint1", b);
 	}
 
 	public void StopRocketHint(){
-		ParticleSpawner.ParticlePool.Despawn(Rocket);
+		if (Rocket != null) ParticleSpawner.ParticlePool.Despawn(Rocket);
+		Rocket = null;
+		if (Rocket1 != null) ParticleSpawner.ParticlePool.Despawn(Rocket1);
+		Rocket1 = null;
 		StopCoroutine("RocketHint");
 		StopCoroutine("RocketHint1");
 
@@ -389,12 +395,12 @@ public class StripeHelp : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Returns the first candy whose tag is "1" or "2", or null. A destroyed (null) entry in the
-	/// list would throw on .tag.
+	/// Returns the first candy whose tag is "1" or "2", or null. A destroyed (null) entry is
+	/// skipped.
 	/// </summary>
 	private GameObject GetPowerCreatedBlock (List<GameObject> candyList) {
 		foreach(GameObject size in candyList) {
-			if (size.tag == "1" || size.tag =="2") {
+			if (size != null && (size.tag == "1" || size.tag =="2")) {
 				return size;
 			}
 		}
@@ -495,6 +501,7 @@ public class StripeHelp : MonoBehaviour {
 	}
 
 	public void finishThisHelp(){		
+		StopRocketHint();
 		StopCoroutine("showMatch");
 		StopCoroutine("showMatchStop");
 		// Resets StripeHelpCount to zero.
