@@ -237,7 +237,7 @@ public class TeleporterHelp : MonoBehaviour
         BlackBgHelp.instance.ViewCandyBlock(GamePlay.instance._BlockList[3][3]);
         BlackBgHelp.instance.ViewCandyBlock(GamePlay.instance._BlockList[4][3]);
 
-        BlackBgHelp.instance.ViewCandyBlock(GamePlay.instance._BlockList[0][45]);
+        BlackBgHelp.instance.ViewCandyBlock(GamePlay.instance._BlockList[0][5]);
 
         GameObject helpDialog = Instantiate(GamePlayUI.instance.PrefabHelpBox1);
         helpDialog.transform.SetParent(helpRoot.transform);
