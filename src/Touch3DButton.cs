@@ -7,26 +7,29 @@ public class Touch3DButton : MonoBehaviour {
 	public Button btn3dTouch;
 	public Image btnTouchImage;
 	public Sprite touch3dOnSprite, touch3dOffSprite;
+	private UnityEngine.Events.UnityAction onTouchTap;
 
 	void OnEnable()
 	{
 		AudioManager.On3DTouchStatusChangedEvent += On3DTouchStatusChanged;
-		// A listener is added on each enable and never removed, so after several enables one tap
-		// toggles several times.
-		btn3dTouch.onClick.AddListener(()=>
+		// A listener is added on each enable and removed on disable, so one tap
+		// toggles once.
+		onTouchTap = ()=>
 			{
 				if (InputController.canInput) {
 					UIAudioController.Instance.OnButtonTap( btn3dTouch, ButtonTypes.Circlebutton_orange, true);
 					InputController.Instance.DisableInputForDelay (0.5f);
 					AudioManager.Toggle3DTouchStatus();
 				}
-			});
+			};
+		btn3dTouch.onClick.AddListener(onTouchTap);
 		init3DTouchStatus ();
 	}
 
 	void OnDisable()
 	{
 		AudioManager.On3DTouchStatusChangedEvent -= On3DTouchStatusChanged;
+		btn3dTouch.onClick.RemoveListener(onTouchTap);
 	}
 
 	private void init3DTouchStatus()

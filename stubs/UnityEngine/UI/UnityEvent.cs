@@ -14,6 +14,11 @@ namespace UnityEngine.Events
 			listeners.Add(call);
 		}
 
+		public void RemoveListener(UnityAction call)
+		{
+			listeners.Remove(call);
+		}
+
 		public void Invoke()
 		{
 			foreach (UnityAction call in listeners.ToArray())
