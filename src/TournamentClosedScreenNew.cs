@@ -23,6 +23,10 @@ public class TournamentClosedScreenNew : MonoBehaviour
     {
         txtLoading.text = Singleton<LocaleManager>.Instance.GetTextFromID("txt_tournament_closed") +" "+ Singleton<LocaleManager>.Instance.GetTextFromID("txtGiftEventClose2");
 
+        foreach (GameObject obj in lstObjects)
+        {
+            Destroy(obj);
+        }
         lstObjects.Clear();
 
         if (Singleton<TournamentController>.Instance.lstTournamentPlayersDetails != null && Singleton<TournamentController>.Instance.lstTournamentPlayersDetails.Count > 0)
