@@ -13,6 +13,7 @@ public class TournamentRescueScreen : MonoBehaviour {
         // screen opens.
         txtScore.text = GamePlay.instance.TournamentBlastCounter.ToString();
         GamePlayUI.instance.isRescueDone = false;
+        isContinueButtonClicked = false;
         Singleton<InputController>.Instance.DisableInputForDelay(1f);
 	}
 	
