@@ -78,7 +78,10 @@ public class TrophyTournamentScreen : MonoBehaviour
         Singleton<TrophyTournamentManager>.Instance.isfromEpisodeScreen = false;
         Singleton<TrophyTournamentManager>.Instance.isOpenBoostScreen = false;
         // The flags are cleared before this call, so the popup check runs with them already reset.
-        EpisodeScreenManager.instance.CheckForTournamentPopup();
+        if (EpisodeScreenManager.instance != null)
+        {
+            EpisodeScreenManager.instance.CheckForTournamentPopup();
+        }
     }
 
     private void Start()
@@ -240,7 +243,7 @@ public class TrophyTournamentScreen : MonoBehaviour
             var t = PowerContent.GetChild(i);
             for (int j = 0; j < 3; j++)
             {
-                t.GetChild(0).gameObject.SetActive(false);
+                t.GetChild(j).gameObject.SetActive(false);
             }
         }
 
