@@ -61,7 +61,7 @@ public class UIAudioController : Singleton<UIAudioController>
     /// </summary>
     public void PlayMusicClip(AudioSource audio_source, AudioClip clip)
     {
-        if (AudioManager.isSoundEnabled && clip != null)
+        if (AudioManager.isMusicEnabled && clip != null)
         {
             audio_source.clip = IsReplacedAudioAvailable(clip);
             audio_source.Play();
