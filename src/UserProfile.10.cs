@@ -219,7 +219,7 @@ public partial class UserProfile : MonoBehaviour
                     CompTime = Levels.Attribute("CompTime").Value,
                     EndSession = ExtentionMenthods.TryParseInt(Levels.Attribute("EndSession").Value, 0),
                     LevelNo = levelNo,
-                    LevelScore = ExtentionMenthods.TryParseInt(Levels.Attribute("LevelStar").Value, 0),
+                    LevelScore = ExtentionMenthods.TryParseInt(Levels.Attribute("LevelScore").Value, 0),
                     LevelStar = ExtentionMenthods.TryParseInt(Levels.Attribute("LevelStar").Value, 0),
                     LevelType = (Levels.Attribute("LevelType").Value),
                     RemainingMoves = ExtentionMenthods.TryParseInt(Levels.Attribute("EndSession").Value, 0),
