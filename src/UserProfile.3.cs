@@ -833,7 +833,7 @@ public partial class UserProfile : MonoBehaviour
 	public void SetPlayingDaysPrefs ()
 	{
 		var activePlayingDay = xdoc_userData.Root.Element ("ActivePlayingDay").Attribute ("value").Value.TryParseInt (1);
-		var playingDay = xdoc_userData.Root.Element ("PlayingDay").Attribute ("value").Value.TryParseInt (1);
+		var playingDay = GetPlayingDay ();
 		// After a manual update in this run, activeDayPrefsSetManually blocks the daily increment
 		// below until the flag is cleared.
 		if (activePlayingDay > playingDay && !activeDayPrefsSetManually) {
