@@ -26,7 +26,7 @@ public partial class UserProfile : MonoBehaviour
             }
             else
             {
-                _date = firstPlayingDay.AddDays(1).ToString("yyyy-MM-dd");
+                _date = _data.StartTime.Split(' ')[0];
                 if (_sessionCount > _count)
                 {
                     _count = _sessionCount;
@@ -34,7 +34,7 @@ public partial class UserProfile : MonoBehaviour
                 _sessionCount = 1;
             }
         }
-        return _count;
+        return Math.Max(_count, _sessionCount);
     }
 
 
@@ -422,7 +422,6 @@ public partial class UserProfile : MonoBehaviour
 
                 if (PlayerPrefs.GetInt("QuestLaunchCount", 0) == 0)
                 {
-                    PlayerPrefs.SetInt("QuestLaunchCount", 1);
                     if (LastUnlokedLevel > 160 && _data.id < 13)
                     {
                         if (_data.id < 13)
@@ -496,6 +495,7 @@ public partial class UserProfile : MonoBehaviour
                 _questDetails.Add(_data);
             }
         }
+        PlayerPrefs.SetInt("QuestLaunchCount", 1);
     }
 
     /// <summary>
