@@ -25,10 +25,9 @@ public partial class UserProfile : MonoBehaviour
             if (SpecialEventRow == null)
             {
                 this.CreatenodeWithDefaultValue(LevelNumber, LevelType);
-                // After the node is created, the lookup matches on LevelNo alone. With several
-                // themes in one document, it can return another theme's row with the same number.
+                // After the node is created, the lookup matches on LevelNo and Theme.
                 // If no row exists, the next line throws.
-                SpecialEventRow = SpecialEvent_xdoc_levelData.Root.Descendants("level").Where(o => o.Attribute("LevelNo").Value.TryParseInt(0) == LevelNumber).FirstOrDefault();
+                SpecialEventRow = SpecialEvent_xdoc_levelData.Root.Descendants("level").Where(o => o.Attribute("LevelNo").Value.TryParseInt(0) == LevelNumber && o.Attribute("Theme").Value == LevelType).FirstOrDefault();
                 int levelScore = SpecialEventRow.Attribute("LevelScore").Value.TryParseInt(0);
                 if (levelScore == 0)
                 {
@@ -54,7 +53,7 @@ public partial class UserProfile : MonoBehaviour
             if (levelrow == null)
             {
                 this.CreatenodeWithDefaultValue(LevelNumber, LevelType);
-                levelrow = Theme_xdoc_levelData.Root.Descendants("level").Where(o => o.Attribute("LevelNo").Value.TryParseInt(0) == LevelNumber).FirstOrDefault();
+                levelrow = Theme_xdoc_levelData.Root.Descendants("level").Where(o => o.Attribute("LevelNo").Value.TryParseInt(0) == LevelNumber && o.Attribute("Theme").Value == LevelType).FirstOrDefault();
                 int levelScore = levelrow.Attribute("LevelScore").Value.TryParseInt(0);
                 if (levelScore == 0)
                 {
@@ -422,7 +421,7 @@ public partial class UserProfile : MonoBehaviour
                 PlayerPrefs.SetInt("EpisdoeCompleteReward_" + i + "_RewardType", int.Parse(episodes[i - 1].Split('_')[2]));
             }
         }
-        else
+        else if (currentepisodestatus != "NA" && oldepisodestatus != "NA")
         {
             string[] oldepisodes = oldepisodestatus.Split(';');
             string[] currentepisode = currentepisodestatus.Split(';');
