@@ -555,6 +555,8 @@ public class TournamentController : Singleton<TournamentController>
             else
                 callback(DataBaseManager.RequestStatus.Exception);
         }
+        else
+            callback(DataBaseManager.RequestStatus.Exception);
         yield return new WaitForSeconds(0f);
     }
 
