@@ -278,6 +278,27 @@ public class BoardTests : GameTest
 	}
 
 	[Fact]
+	public void TheTutorialHandStaysPutWhenTheSameOrientationIsReportedAgain()
+	{
+		HelpLevelManager help = ScriptableObject.CreateInstance<HelpLevelManager>();
+		help.lst_HelpDetails.Add(new HelpDetails { HelpDesc = "simplematchhelp", HelpLevel = 1 });
+		Resources.Load<GameObject>("GamePlay").GetComponent<GamePlayUI>().HelpDetails = help;
+		BoardScene.EditLevel(1, "<Candy>", "<Candy><CandyTag>0</CandyTag><CandyTag>0</CandyTag><CandyTag>0</CandyTag><CandyTag>1,1,2,1,0,0,0</CandyTag>");
+		BoardScene.Play(1);
+		Transform hand = BlackBgHelp.instance.transform.Find("handParent1");
+		Assert.True(hand.gameObject.activeSelf);
+		Vector3 shown = hand.localPosition;
+
+		for (int i = 0; i < 2; i++)
+		{
+			OrientationDetector.Instance.Invoke("callOrientationChangedEvent", 0f);
+			EngineLoop.RunSeconds(1f);
+		}
+		Assert.Equal(shown, hand.localPosition);
+		NoErrors();
+	}
+
+	[Fact]
 	public void PlayOnTheBoosterScreenStartsTheLevelWithTheArmedExtraMovesAndTakesALife()
 	{
 		// A player who has reached level 8 replays level 1.
@@ -292,6 +313,24 @@ public class BoardTests : GameTest
 		Assert.Equal(lives - 1, LifeController.Instance.livesCount);
 		Assert.Equal(23, GamePlayUI.instance.moveCount);
 		Assert.Equal(1, UserProfile.instance.GetPowerCount(6));
+		NoErrors();
+	}
+
+	[Fact]
+	public void FreeCopiesOfABoosterAreAllPlacedWithoutTouchingTheStock()
+	{
+		UserProfile.SetLastUnlokedLevel(8);
+		UserProfile.instance.SetPowerCount(6, 2);
+		BoostScreen boost = BoardScene.OpenBoostScreen(1);
+		// Two extra moves boosters earned free (as a watched video grants them), none chosen.
+		PowerDetails extraMoves = boost.powerDetails.Find(p => p.power_id == 6);
+		extraMoves.isGetFreePower = true;
+		extraMoves.GetFreePowerCount = 2;
+
+		BoardScene.Play(boost);
+
+		Assert.Equal(26, GamePlayUI.instance.moveCount);
+		Assert.Equal(2, UserProfile.instance.GetPowerCount(6));
 		NoErrors();
 	}
 
