@@ -45,4 +45,24 @@ public class QuestTests : GameTest
 		Assert.Equal(100, quest.rewardData[0].Value);
 		Assert.Empty(Errors);
 	}
+
+	[Fact]
+	public void TheFirstQuestLoadFinishesEveryQuestOfTheEpisodesThePlayerHasPassed()
+	{
+		// Quests 1 to 3 belong to the first 40 levels; this player is at level 45 when quests first load.
+		XMLParser.SaveXML(XDocument.Parse("<Resources>"
+			+ "<Quest Id=\"1\" Count=\"3\" Completed_Count=\"0\" EpisodeNo=\"1\" Status=\"Deactive\"/>"
+			+ "<Quest Id=\"2\" Count=\"3\" Completed_Count=\"0\" EpisodeNo=\"1\" Status=\"Deactive\"/>"
+			+ "<Quest Id=\"3\" Count=\"3\" Completed_Count=\"0\" EpisodeNo=\"1\" Status=\"Deactive\"/>"
+			+ "</Resources>"), "QuestDetails.xml", true);
+		Example.Scenes.Lay("LoadingScene");
+		EngineLoop.RunSeconds(3f);
+		UserProfile.SetLastUnlokedLevel(45);
+
+		UserProfile.instance.LoadQuestDetails();
+
+		Assert.Equal(3, UserProfile.QuestDetails.Count);
+		Assert.All(UserProfile.QuestDetails, quest => Assert.Equal(QuestStatus.Finished, quest.status));
+		Assert.Empty(Errors);
+	}
 }

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -51,6 +52,24 @@ public class UserDataTests : GameTest
 	}
 
 	[Fact]
+	public void ASpecialEventLevelResultIsReadBackWithItsScoreAfterARestart()
+	{
+		Boot();
+		string eventName = UserProfile.CurrentSpecialEvent;
+		LevelData level = UserProfile.instance.GetLevelData(1, eventName);
+		level.LevelScore = 4200;
+		level.LevelStar = 2;
+		UserProfile.instance.UpdateLevelData(level, true, eventName);
+		Restart();
+
+		UserProfile.instance.GetSpecialEventLevelDetails();
+		LevelData saved = UserProfile.instance.GetLevelData(1, eventName);
+		Assert.Equal(4200, saved.LevelScore);
+		Assert.Equal(2, saved.LevelStar);
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
 	public void EachStartOpensANewSessionAndGoingToTheBackgroundRecordsTheEndOfTheCurrentOne()
 	{
 		Boot();
@@ -62,6 +81,24 @@ public class UserDataTests : GameTest
 		Assert.Equal(first + 1, Singleton<SessionManager>.Instance.SessionCount);
 		Assert.NotEqual("0", UserProfile.instance.GetSessionData(first).CompTime);
 		Assert.Equal("0", UserProfile.instance.GetSessionData(first + 1).CompTime);
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void APlayerWhoPlaysOnTheFirstSecondAndFourthDayHasThreeActiveDaysAndABusiestDayOfThreeSessions()
+	{
+		// One session on the first day, one on the next, then three on the fourth day.
+		Boot();
+		foreach (int daysLater in new[] { 1, 3, 3, 3 })
+		{
+			EngineLoop.Reset();
+			UnbiasedTime.TestAdvance(TimeSpan.FromDays(daysLater));
+			Boot();
+		}
+
+		Assert.Equal(5, UserProfile.SessionDetails.Count);
+		Assert.Equal(3, UserProfile.instance.GetActivePlayingDay());
+		Assert.Equal(3, UserProfile.instance.GetMaxSessionPerDay());
 		Assert.Empty(Errors);
 	}
 }
