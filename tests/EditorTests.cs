@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -15,7 +16,7 @@ using Xunit;
 public class EditorTests : GameTest
 {
 	[Fact]
-	public void ALevelEditedAndSavedInTheEditorIsWrittenAsXmlAndReadBackWithItsGridMovesAndObjectives()
+	public void ALevelEditedAndSavedInTheEditorIsWrittenAsXmlAndReadBackWithItsGridMovesObjectivesAndFallingDiamonds()
 	{
 		UserProfile.LevelName = "1";
 		GameEditor editor = LayEditor();
@@ -30,6 +31,13 @@ public class EditorTests : GameTest
 		Set(editor, "moveORtime", "33");
 		Set(editor, "jelly", true);
 		Set(editor, "star3", "900");
+		// Two blue diamonds fall from the top; the diamonds also have on-board counts and an exit column.
+		Set(editor, "fromTop", true);
+		((List<bool>)Get(editor, "top"))[54] = true;
+		((List<string>)Get(editor, "topCount"))[54] = "2";
+		((List<string>)Get(editor, "topCounter"))[54] = "1@2";
+		Set(editor, "colorDiamondCount", "2@5");
+		Set(editor, "diamondExitCol", "3");
 		Call(editor, "SaveThisLevel");
 
 		XElement level = XDocument.Load(Path.Combine(DataPath, "Level-1.xml")).Root;
@@ -39,6 +47,8 @@ public class EditorTests : GameTest
 		Assert.EndsWith(",900", level.Element("Star").Value);
 		// Jelly takes the place of the score objective the bundled level had.
 		Assert.Equal("False,True", string.Join(",", level.Element("Objectives").Value.Split(',').Take(2)));
+		Assert.Equal("2@5", (string)level.Element("ColorDiamond"));
+		Assert.Equal("3", (string)level.Element("ColorDiamondExitCol"));
 
 		// The editor scene laid again opens the saved copy, not the bundled level.
 		EngineLoop.Reset();
@@ -49,6 +59,8 @@ public class EditorTests : GameTest
 		Assert.Equal("33", Get(editor, "moveORtime"));
 		Assert.Equal("900", Get(editor, "star3"));
 		Assert.Equal(true, Get(editor, "jelly"));
+		Assert.Equal("2@5", Get(editor, "colorDiamondCount"));
+		Assert.Equal("3", Get(editor, "diamondExitCol"));
 		Assert.Empty(Errors);
 	}
 

@@ -56,6 +56,24 @@ public class ServerTests : GameTest
 	}
 
 	[Fact]
+	public void TheProfileIsSavedForACurrentLevelNotYetPlayed()
+	{
+		AmazonDynamoDBClient.ResetStore();
+		BootWithServerSync();
+		DataBaseManager dataBase = Singleton<DataBaseManager>.Instance;
+		dataBase.UpdateUserProfileData();
+		EngineLoop.RunSeconds(1f);
+
+		UserProfile.SetCurrentLevel(2);
+		UserProfile.AddCoins(50, false);
+		dataBase.UpdateUserProfileData();
+		EngineLoop.RunSeconds(1f);
+
+		Assert.Equal("50", SettingsTests.Rows("fb_userprofile")[0]["Coin"].N);
+		Assert.True(Errors.Count == 0, string.Join("\n", Errors));
+	}
+
+	[Fact]
 	public void APlayerAged13OrUnderSendsNothingToTheServer()
 	{
 		AmazonDynamoDBClient.ResetStore();

@@ -175,4 +175,24 @@ public class ShopTests : GameTest
 		Assert.Equal(30, Saved("SpentCoin"));
 		Assert.Equal(120, UserProfile.CoinBalance);
 	}
+
+	[Fact]
+	public void AServerOfferGivesItsCoinPackTheCoinsDiscountAndItsBundleTheBundleDiscount()
+	{
+		PlayerPrefs.SetInt("userage", 20);
+		EngineLoop.SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
+		Boot();
+		SkuData coins = InAppDataManager.Instance.InAppData.Find(f => f.sku.EndsWith(".spuseroffercoins1"));
+		SkuData bundle = InAppDataManager.Instance.InAppData.Find(f => f.sku.EndsWith(".spuserofferbundle1"));
+		DataBaseManager.Instance.Context.SaveAsync(new DynamicOfferDetails { OfferId = 5, Sku = coins.sku + "," + bundle.sku,
+			DiscountValue = 60, CoinsDiscountValue = 30, Coins = 100 }, r => { });
+
+		DataBaseManager.Instance.SetUserOfferId(5);
+		EngineLoop.RunSeconds(1);
+
+		Assert.Equal(30, coins.discount);
+		Assert.Equal("100", coins.rewardtext);
+		Assert.Equal(60, bundle.discount);
+		Assert.True(Errors.Count == 0, string.Join("\n", Errors));
+	}
 }

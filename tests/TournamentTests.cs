@@ -55,9 +55,10 @@ public class TournamentTests : GameTest
 
 	/// <summary>
 	/// The server runs a level tournament (id 7; five levels unless another type is given) that
-	/// started an hour ago; the game looks it up.
+	/// started an hour ago, paying 250 coins and 2 hammers unless other rewards are given; the game
+	/// looks it up.
 	/// </summary>
-	void StartLevelTournamentFromServer(double endsInHours, string type = "Level_5")
+	void StartLevelTournamentFromServer(double endsInHours, string type = "Level_5", string rewards = "Coin_250,Hammer_2")
 	{
 		AmazonDynamoDBClient.ResetStore();
 		ServerRow("fb_level_tournament", new Dictionary<string, AttributeValue>
@@ -66,7 +67,7 @@ public class TournamentTests : GameTest
 			{ "EventType", new AttributeValue { S = type } },
 			{ "StartDate", new AttributeValue { S = ServerTime(-1) } },
 			{ "EndDate", new AttributeValue { S = ServerTime(endsInHours) } },
-			{ "Rewards", new AttributeValue { S = "Coin_250,Hammer_2" } }
+			{ "Rewards", new AttributeValue { S = rewards } }
 		});
 		DataBaseManager.Instance.GetLevelTournamentDetails();
 		EngineLoop.RunFrames(3);
@@ -300,6 +301,28 @@ public class TournamentTests : GameTest
 		Assert.True(TournamentManager.Instance.isRepeatMode);
 		Assert.Equal(1, UserProfile.CurrentLevel);
 		Assert.Equal("21", OrderCount(OpenTournamentBoost()));
+		Assert.True(Errors.Count == 0, string.Join("\n", Errors));
+	}
+
+	[Fact]
+	public void ACompletePopupWithoutALifeTileStillPaysEveryRewardOnce()
+	{
+		Boot();
+		StartLevelTournamentFromServer(24, rewards: "Coin_250,Hammer_2,InfiniteLife_1");
+		int coins = UserProfile.CoinBalance;
+		int hammers = UserProfile.instance.GetPowerCount(1);
+
+		// The popup's prefab has tiles for coins and hammers only.
+		LayCompletePopup("LevelTournament_5_Complete");
+		StackManager.Instance.SpawnUIScreen("LevelTournament_5_Complete");
+		EngineLoop.RunSeconds(5f);
+
+		Assert.Equal(coins + 250, UserProfile.CoinBalance);
+		Assert.Equal(hammers + 2, UserProfile.instance.GetPowerCount(1));
+		Assert.Equal("1", ServerItem("fb_level_tournament", 7)["Total_Completed"].N);
+		Assert.True(LifeController.Instance.isInfiniteTimer);
+		DateTime lifeEnds = DateTime.FromBinary(long.Parse(PlayerPrefs.GetString("InfiniteLifeEndTime")));
+		Assert.InRange((lifeEnds - UnbiasedTime.Instance.Now()).TotalMinutes, 50, 60);
 		Assert.True(Errors.Count == 0, string.Join("\n", Errors));
 	}
 
