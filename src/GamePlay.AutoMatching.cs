@@ -618,7 +618,7 @@ public partial class GamePlay : MonoBehaviour {
 		}
 
 		if (readyForHoneyBee.Count>0){
-			int countttt = 0;
+			int beeIndex = 0;
 			List<BlockManager> normalBlocks = GetNormalCandyBlock(0);
 			bool found = false;
 			foreach(BlockManager block in readyForHoneyBee){
@@ -627,21 +627,21 @@ public partial class GamePlay : MonoBehaviour {
 				if(normalBlocks.Count>0){
 					found = true;
 		            // The _OnHoneyCombCount, _HoneyCombColumns, _HcandyNo and _TotalHCCount lists
-		            // are parallel to readyForHoneyBee and indexed by countttt. Each entry is
+		            // are parallel to readyForHoneyBee and indexed by beeIndex. Each entry is
 		            // '/'-separated, with one value per honeycomb the bee places.
-		            List<string> OnHCount = _OnHoneyCombCount[countttt].Split('/').ToList();
-					List<string> HcColumn = _HoneyCombColumns[countttt].Split('/').ToList();
+		            List<string> OnHCount = _OnHoneyCombCount[beeIndex].Split('/').ToList();
+					List<string> HcColumn = _HoneyCombColumns[beeIndex].Split('/').ToList();
 					StartCoroutine (PlayClip (GamePlaySounds.instance.bee_jar_break, 0));
                    
-		            Transform exp = ParticleSpawner.ParticlePool.Spawn("jar_break_" + _HcandyNo[countttt]);
+		            Transform exp = ParticleSpawner.ParticlePool.Spawn("jar_break_" + _HcandyNo[beeIndex]);
 					exp.position = new Vector3(block._Block.transform.position.x, block._Block.transform.position.y, block._Block.transform.position.z - 5.5f);
-		            GameObject bee = (GameObject)Instantiate(Resources.Load("GamePlay/bee_"+_HcandyNo[countttt]+""));
-		            bee.tag = _HcandyNo[countttt] + "";
+		            GameObject bee = (GameObject)Instantiate(Resources.Load("GamePlay/bee_"+_HcandyNo[beeIndex]+""));
+		            bee.tag = _HcandyNo[beeIndex] + "";
 					bee.transform.SetParent(transform);
 					bee.transform.position = new Vector3(block._Block.transform.position.x, block._Block.transform.position.y, block._Block.transform.position.z-1.5f);
 		            StartCoroutine(PlayClip(GamePlaySounds.instance.bee_free, 0.1f));
 		            StartCoroutine(PlayClip(GamePlaySounds.instance.Bee_trail, 0.7f));
-					for (int i = 0; i < _TotalHCCount[countttt]; i++){
+					for (int i = 0; i < _TotalHCCount[beeIndex]; i++){
 						string onH = string.Empty;
 						if(OnHCount.Count>i){
 							// An empty or "0" count defaults to "5".
@@ -678,7 +678,7 @@ public partial class GamePlay : MonoBehaviour {
 							}
 						}
 					
-						StartCoroutine (BeeAnim (bee, hcBlk, countttt, onH));
+						StartCoroutine (BeeAnim (bee, hcBlk, beeIndex, onH));
 						block._Candy = null;
 						if(block._BlockType == 42){
 							block._BlockType = 44;
@@ -698,7 +698,7 @@ public partial class GamePlay : MonoBehaviour {
 				}
 				// The counter advances even when no normal block exists, so the parallel lists
 				// stay aligned with readyForHoneyBee.
-				countttt++;
+				beeIndex++;
 			}
 			if(found){
 				yield return new WaitForSeconds(1.5f);

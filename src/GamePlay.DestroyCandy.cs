@@ -897,20 +897,20 @@ public partial class GamePlay : MonoBehaviour
 									bigJawBreakerLayerDone = true;
 									StartCoroutine(PlayClip(GamePlaySounds.instance.bigJawBreakerLayerDown));
 								}
-								tk2dSprite tmptmp = oSpParent.GetComponent<tk2dSprite>();
+								tk2dSprite jawbreakerSprite = oSpParent.GetComponent<tk2dSprite>();
 								// Health 2 and 1 switch the sprite and particle. Other counts
 								// above 0 only update the text.
 								if (count == 2)
 								{
-									tmptmp.SetSprite("jawbreaker_obj-2");
-									Transform mmm = ParticleSpawner.ParticlePool.Spawn("big_jaw_breaker-1");
-									mmm.position = new Vector3(oSpParent.position.x, oSpParent.position.y, oSpParent.position.z - 5f);
+									jawbreakerSprite.SetSprite("jawbreaker_obj-2");
+									Transform layerParticle = ParticleSpawner.ParticlePool.Spawn("big_jaw_breaker-1");
+									layerParticle.position = new Vector3(oSpParent.position.x, oSpParent.position.y, oSpParent.position.z - 5f);
 								}
 								else if (count == 1)
 								{
-									tmptmp.SetSprite("jawbreaker_obj-3");
-									Transform xxx = ParticleSpawner.ParticlePool.Spawn("big_jaw_breaker-2");
-									xxx.position = new Vector3(oSpParent.position.x, oSpParent.position.y, oSpParent.position.z - 5f);
+									jawbreakerSprite.SetSprite("jawbreaker_obj-3");
+									Transform lastLayerParticle = ParticleSpawner.ParticlePool.Spawn("big_jaw_breaker-2");
+									lastLayerParticle.position = new Vector3(oSpParent.position.x, oSpParent.position.y, oSpParent.position.z - 5f);
 								}
 							}
 							else

@@ -743,10 +743,10 @@ public partial class GamePlay : MonoBehaviour
                         {
                             // The shape's display lives on the candy of its first block; shapes
                             // without a "main" counter are skipped.
-                            Transform bppppp = o._ShapeBlocks[0]._Candy.transform.Find("shapedHC");
-                            if (bppppp.Find("main") != null)
+                            Transform shapedHc = o._ShapeBlocks[0]._Candy.transform.Find("shapedHC");
+                            if (shapedHc.Find("main") != null)
                             {
-                                GameObject counter2 = bppppp.Find("main").gameObject;
+                                GameObject counter2 = shapedHc.Find("main").gameObject;
                                 GameObject Candy = (GameObject)ParticleSpawner.ParticlePool.Spawn("Candy_1_Anim").gameObject;
                                 tk2dSprite CandySprite = Candy.GetComponent<tk2dSprite>();
                                 CandySprite.spriteId = CandySprite.GetSpriteIdByName(b._Candy.name.Substring(0, 7));
