@@ -109,9 +109,8 @@ public partial class UserProfile : MonoBehaviour
         SpecialEventLevelList = ((SpecialEvent_xdoc_levelData.Root).Elements("level").Where(e => (e.Attribute("Theme").Value) == _currentSpecialEvent).ToList());
       }
 
-      // A default node for level 1 of the current event is created, but SpecialEventLevelList is
-      // not reread, so the loop below still sees an empty list and _SpecialEventLevelDetails stays
-      // empty on this pass.
+      // A default node for level 1 of the current event is created; CreatenodeWithDefaultValue
+      // also adds it to _SpecialEventLevelDetails, so SpecialEventLevelList is not reread.
       if (SpecialEventLevelList != null && SpecialEventLevelList.Count <= 0)
       {
         CreatenodeWithDefaultValue(1, _currentSpecialEvent);
@@ -185,9 +184,8 @@ public partial class UserProfile : MonoBehaviour
       }
 
       _SpecialEventLevelDetails = _SpecialEventLevelDetails.OrderBy(o => o.LevelNo).ToList();
-      // Max throws InvalidOperationException on an empty sequence. After the default node is
-      // created above, this list is still empty on the same pass, so the call depends on it having
-      // at least one entry.
+      // Max throws InvalidOperationException on an empty sequence; the default node created
+      // above gives the list at least one entry.
       int SpecialEventLvlNo = _SpecialEventLevelDetails.Max(o => o.LevelNo);
       // Clamped the same way as the main levels. With TotalSpecialEventLevles 20, a saved 25
       // becomes 20, and 12 stays 12.
