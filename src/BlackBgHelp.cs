@@ -34,7 +34,7 @@ public class BlackBgHelp : MonoBehaviour
 
     Dictionary<Transform, int> ChangedObj = new Dictionary<Transform, int>();
 
-    bool? lastLandscape = null;
+    bool lastLandscape;
 
     private void OnEnable()
     {
