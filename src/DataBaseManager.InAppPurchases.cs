@@ -243,7 +243,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
                                 {
                                     if (callback != null)
                                     {
-                                        callback.Invoke(RequestStatus.Success);
+                                        callback.Invoke(obj);
                                     }
                                 });
                             }

@@ -404,7 +404,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager> {
 							if (result.Exception != null)
 							{
 								if (callback != null)
-									callback(RequestStatus.Success);
+									callback(RequestStatus.Exception);
 								if (Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
 									DebugLogs("InsertUserProfileData PutItemAsync", result.Exception.Message);
 							}

@@ -34,9 +34,7 @@ public partial class DataBaseManager: Singleton<DataBaseManager>
                             
                             if (usersProfileDataRetrieved == null)
                             {
-                                // The callback is not passed on, so the caller is not notified on
-                                // this path.
-                                InsertUserProfileData(shouldUpdateRequest);
+                                InsertUserProfileData(shouldUpdateRequest, callback);
                             }
                             else
                             {

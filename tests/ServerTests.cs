@@ -56,13 +56,16 @@ public class ServerTests : GameTest
 	}
 
 	[Fact]
-	public void TheProfileIsSavedForACurrentLevelNotYetPlayed()
+	public void TheFirstSyncCreatesTheProfileAndAnswersAndItIsSavedForACurrentLevelNotYetPlayed()
 	{
 		AmazonDynamoDBClient.ResetStore();
 		BootWithServerSync();
 		DataBaseManager dataBase = Singleton<DataBaseManager>.Instance;
-		dataBase.UpdateUserProfileData();
+		// The first sync finds no row and creates it; its caller hears back.
+		DataBaseManager.RequestStatus? firstSync = null;
+		dataBase.UpdateUserProfileData(false, status => firstSync = status);
 		EngineLoop.RunSeconds(1f);
+		Assert.Equal(DataBaseManager.RequestStatus.Success, firstSync);
 
 		UserProfile.SetCurrentLevel(2);
 		UserProfile.AddCoins(50, false);
