@@ -586,8 +586,7 @@ public partial class DataBaseManager: Singleton<DataBaseManager>
                         GetUserProfileData(null);
                     }
 
-                    // The list is emptied after the choice so the next call starts fresh. After a
-                    // query error it keeps earlier pages, and GetUserProfileData is not called.
+                    // The list is emptied after the choice so the next call starts fresh.
                     ProfileDatalist.Clear();
                 }
 
@@ -598,6 +597,9 @@ public partial class DataBaseManager: Singleton<DataBaseManager>
                 {
                     DebugLogs("GetUserAdId retrived", result.Exception.Message);
                 }
+                // As when no row holds the ad id, the player's own profile is loaded.
+                ProfileDatalist.Clear();
+                GetUserProfileData(null);
             }
         },null);
     }
