@@ -160,9 +160,9 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 					}
 				}
 			};
-			// Descending sort-key order. Every item that holds a usable value overwrites the
-			// stored one, so the value kept comes from the last item read across all pages.
-			request.ScanIndexForward = false;//note that this is false for getting latest updated data since indexed by Date Time
+			// Ascending sort-key order. Every item that holds a usable value overwrites the
+			// stored one, so the value kept comes from the latest item, read last across all pages.
+			request.ScanIndexForward = true;
 			request.ExclusiveStartKey = lastKeyEvaluated;
 			// Only this attribute is returned, so each item holds at most this one pair. Items
 			// without it add nothing.
