@@ -331,7 +331,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
                         }
                         else if (clickedFrom == "LifeController")
                         {
-                            cpbData.LifeControllerClick = 1;
+                            cpbData.LifeControllerClick++;
                         }
                         // ClickDownload is overwritten with the latest value, not added to.
                         cpbData.ClickDownload = clickedDownload;
