@@ -472,7 +472,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
             {
                 string data = null;
                 var response = responseObj.Response;
-                if (response.ResponseStream != null)
+                if (response != null && response.ResponseStream != null)
                 {
                     using (StreamReader reader = new StreamReader(response.ResponseStream))
                     {
@@ -497,6 +497,10 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
                 }
                 else
                 {
+                    // A failed file is taken off the count too, so the event still fires when
+                    // the files after it arrive. It is not raised for the failure itself, because
+                    // its listener would ask for the same file again.
+                    totalXMLToBeDownloaded--;
                     if (Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
                         DebugLogs("UpdateManager DownloadEpisodeXML Exception", null);
                 }

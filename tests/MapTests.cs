@@ -95,6 +95,38 @@ public class MapTests : GameTest
 	}
 
 	[Fact]
+	public void AnEpisodeFileThatFailsToDownloadDoesNotStopItsOtherMissingFileFromBeingSaved()
+	{
+		// As above, but two level files were never saved; the server holds only the second.
+		int episode = UserProfile.TotalLevels / UserProfile.EpisodeTotalLevels + 1;
+		int firstLevel = UserProfile.TotalLevels + 1;
+		int lastLevel = UserProfile.TotalLevels + UserProfile.EpisodeTotalLevels;
+		SaveDownloaded("Episode-" + episode + ".xml", XDocument.Parse("<Episode><TotalLevels value=\"30\"/><EpisodeNumber value=\"" + episode + "\"/></Episode>"));
+		for (int level = firstLevel + 2; level <= lastLevel; level++)
+			SaveDownloaded("Level-" + level + ".xml", XDocument.Parse("<Level><NoOfColors>4</NoOfColors></Level>"));
+		string served = System.IO.Path.Combine(DataPath, "s3", "fruitblast", "runtime-episodes", "episode-" + episode + "-xmls");
+		System.IO.Directory.CreateDirectory(served);
+		System.IO.File.WriteAllText(System.IO.Path.Combine(served, "Level-" + (firstLevel + 1) + ".xml"), "<Level><NoOfColors>5</NoOfColors></Level>");
+		System.Environment.SetEnvironmentVariable("GAME_S3_FOLDER", System.IO.Path.Combine(DataPath, "s3"));
+		PlayerPrefs.SetInt("LevelUpdateForVersion_1.2.1", lastLevel);
+		PlayerPrefs.SetInt("RuntimeEpisode_" + episode + "_xmlDownloaded", 1);
+		EngineLoop.SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
+		try
+		{
+			Example.Scenes.Lay("LoadingScene");
+			EngineLoop.RunSeconds(5f);
+		}
+		finally
+		{
+			System.Environment.SetEnvironmentVariable("GAME_S3_FOLDER", null);
+		}
+		UserProfile.SetTotalLevel(firstLevel - 1);
+
+		Assert.NotNull(UserProfile.instance.CheckIfLevelExists("Level-" + (firstLevel + 1), XMLParser.PersistantDirectory.Episodelevels.ToString()));
+		Assert.DoesNotContain(Errors, e => e.Contains("Exception"));
+	}
+
+	[Fact]
 	public void OpeningTheMapOnTheSecondLaunchQuitsTheGameWhoseIdentifierIsNotTheProductsOwn()
 	{
 		int totalLevels = UserProfile.TotalLevels;
