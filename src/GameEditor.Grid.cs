@@ -103,10 +103,11 @@ public partial class GameEditor : MonoBehaviour {
                                  }
                              }
                          }
+                     }
+                 }
                      
-                         // Goal path entries have the form "row_col". These are only checked when
-                         // sticks exist, and a cell is left unchanged when the board's path list
-                         // is empty.
+                         // Goal path entries have the form "row_col". A cell is left unchanged
+                         // when the board's path list is empty.
                          if(Goalpath != null && Goalpath.Count >= j + 1 && Goalpath[j] != null) {
                              if(Goalpath[j].Count > 0) {
                                  int findpath = Goalpath[j].FindIndex(o => (o.Split('_')[0] == i.ToString( ) && o.Split('_')[1] == jj.ToString( )));
@@ -118,9 +119,6 @@ public partial class GameEditor : MonoBehaviour {
                                  }
                              }
                          }
-
-                     }
-                 }
 
                  BlockPosition_X = BlockPosition_X + 0.7f;
              }

@@ -16,7 +16,7 @@ using Xunit;
 public class EditorTests : GameTest
 {
 	[Fact]
-	public void ALevelEditedAndSavedInTheEditorIsWrittenAsXmlAndReadBackWithItsGridMovesObjectivesAndFallingDiamonds()
+	public void ALevelEditedAndSavedInTheEditorIsWrittenAsXmlAndReadBackWithItsGridMovesObjectivesFallingDiamondsAndGoalPath()
 	{
 		UserProfile.LevelName = "1";
 		GameEditor editor = LayEditor();
@@ -38,6 +38,8 @@ public class EditorTests : GameTest
 		((List<string>)Get(editor, "topCounter"))[54] = "1@2";
 		Set(editor, "colorDiamondCount", "2@5");
 		Set(editor, "diamondExitCol", "3");
+		// A goal path on a board with no sticks.
+		((List<List<string>>)Get(editor, "Goalpath"))[0].Add("3_4");
 		Call(editor, "SaveThisLevel");
 
 		XElement level = XDocument.Load(Path.Combine(DataPath, "Level-1.xml")).Root;
@@ -61,6 +63,7 @@ public class EditorTests : GameTest
 		Assert.Equal(true, Get(editor, "jelly"));
 		Assert.Equal("2@5", Get(editor, "colorDiamondCount"));
 		Assert.Equal("3", Get(editor, "diamondExitCol"));
+		Assert.True(editor.BlockContainer.transform.Find("Block_3_4").Find("goalPath").gameObject.activeSelf);
 		Assert.Empty(Errors);
 	}
 
