@@ -159,29 +159,27 @@ public partial class GameEditor : MonoBehaviour
                 }
                 else if (int.Parse(princessRow[i]) == 10)
                 {
-                    // For shapes 10 to 15 the table maps every index to itself, so flipping only
-                    // sets FlipX and keeps the sprite order.
-                    flippedShapes = new List<int>() { 0, 1, 2, 3, 4, 5, 6, 7, 8 };
+                    flippedShapes = new List<int>() { 0, 4, 3, 2, 1, 8, 7, 6, 5 };
                 }
                 else if (int.Parse(princessRow[i]) == 11)
                 {
-                    flippedShapes = new List<int>() { 0, 1, 2, 3, 4, 5, 6, 7, 8 };
+                    flippedShapes = new List<int>() { 0, 4, 3, 2, 1, 8, 7, 6, 5 };
                 }
                 else if (int.Parse(princessRow[i]) == 12)
                 {
-                    flippedShapes = new List<int>() { 0, 1, 2, 3, 4, 5, 6, 7, 8 };
+                    flippedShapes = new List<int>() { 0, 4, 3, 2, 1, 8, 7, 6, 5 };
                 }
                 else if (int.Parse(princessRow[i]) == 13)
                 {
-                    flippedShapes = new List<int>() { 0, 1, 2, 3, 4, 5, 6, 7, 8 };
+                    flippedShapes = new List<int>() { 0, 2, 1, 4, 3, 6, 5, 8, 7 };
                 }
                 else if (int.Parse(princessRow[i]) == 14)
                 {
-                    flippedShapes = new List<int>() { 0, 1, 2, 3, 4, 5, 6, 7, 8 };
+                    flippedShapes = new List<int>() { 0, 2, 1, 4, 3, 6, 5, 8, 7 };
                 }
                 else if (int.Parse(princessRow[i]) == 15)
                 {
-                    flippedShapes = new List<int>() { 0, 1, 2, 3, 4, 5, 6, 7, 8 };
+                    flippedShapes = new List<int>() { 0, 2, 1, 4, 3, 6, 5, 8, 7 };
                 }
             }
             for (int j = 0; j < princessBlockRowList[i].Count; j++)
