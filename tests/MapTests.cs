@@ -95,7 +95,7 @@ public class MapTests : GameTest
 	}
 
 	[Fact]
-	public void AnEpisodeFileThatFailsToDownloadDoesNotStopItsOtherMissingFileFromBeingSaved()
+	public void AnEpisodeFileThatFailsToDownloadThrowsNothingAndItsOtherMissingFileIsSaved()
 	{
 		// As above, but two level files were never saved; the server holds only the second.
 		int episode = UserProfile.TotalLevels / UserProfile.EpisodeTotalLevels + 1;
